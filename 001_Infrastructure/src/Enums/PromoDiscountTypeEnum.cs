@@ -1,0 +1,12 @@
+namespace Infrastructure.Enums
+{
+    /// <summary>
+    /// Value is 1 and Percentage is 3; there is no member for 2.
+    /// </summary>
+    public enum PromoDiscountTypeEnum
+    {
+        Value = 1,
+
+        Percentage = 3
+    }
+}

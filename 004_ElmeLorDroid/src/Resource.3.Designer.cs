@@ -1,0 +1,18 @@
+#pragma warning disable 1591
+
+namespace ElmeLor.Droid {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.2.120")]
+    public partial class Resource {
+
+        public partial class Color {
+            
+            static Color() {
+                global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+            }
+            
+            private Color() {
+            }
+        }
+    }
+}
+#pragma warning restore 1591
