@@ -1,0 +1,123 @@
+// Stand-in for Acr.UserDialogs: alerts and prompts go to Xamarin.Forms' own page dialogs; toasts and loading to "Device.Shown".
+using System;
+using System.Collections;
+using System.Linq;
+using System.Threading;
+using System.Threading.Tasks;
+using Xamarin.Forms;
+
+namespace Acr.UserDialogs
+{
+    public enum MaskType { None, Clear, Black, Gradient }
+
+    public enum ToastPosition { Top, Bottom }
+
+    public interface IUserDialogs
+    {
+        Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null);
+        Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
+        Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons);
+        void ShowLoading(string title = null, MaskType? maskType = null);
+        void HideLoading();
+        IDisposable Toast(ToastConfig cfg);
+    }
+
+    public static class UserDialogs
+    {
+        public static IUserDialogs Instance { get; set; } = new FormsUserDialogs();
+    }
+
+    public class ToastConfig
+    {
+        public ToastConfig(string message) { Message = message; }
+        public string Message { get; set; }
+        public System.Drawing.Color? MessageTextColor { get; set; }
+        public System.Drawing.Color? BackgroundColor { get; set; }
+        public TimeSpan Duration { get; set; } = TimeSpan.FromSeconds(2.5);
+        public ToastPosition Position { get; set; } = ToastPosition.Bottom;
+    }
+
+    public class AlertConfig { public static string DefaultOkText { get; set; } = "Ok"; }
+
+    public class ConfirmConfig
+    {
+        public static string DefaultYes { get; set; } = "Yes";
+        public static string DefaultNo { get; set; } = "No";
+        public static string DefaultOkText { get; set; } = "Ok";
+        public static string DefaultCancelText { get; set; } = "Cancel";
+    }
+
+    public class ActionSheetConfig
+    {
+        public static string DefaultCancelText { get; set; } = "Cancel";
+        public static string DefaultDestructiveText { get; set; } = "Remove";
+    }
+
+    public class ProgressDialogConfig
+    {
+        public static string DefaultTitle { get; set; } = "Loading";
+        public static string DefaultCancelText { get; set; } = "Cancel";
+    }
+
+    public class DatePromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+
+    public class TimePromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+
+    public class PromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+
+    public class LoginConfig
+    {
+        public static string DefaultCancelText { get; set; } = "Cancel";
+        public static string DefaultTitle { get; set; } = "Login";
+        public static string DefaultLoginPlaceholder { get; set; } = "User Name";
+        public static string DefaultPasswordPlaceholder { get; set; } = "Password";
+    }
+
+    internal class FormsUserDialogs : IUserDialogs
+    {
+        public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
+            => OnPage(page => page.DisplayAlert(title, message, okText ?? AlertConfig.DefaultOkText).ContinueWith(_ => true), true);
+
+        public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
+            => OnPage(page => page.DisplayAlert(title, message, okText ?? ConfirmConfig.DefaultOkText, cancelText ?? ConfirmConfig.DefaultCancelText), false);
+
+        public Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
+            => OnPage(page => page.DisplayActionSheet(title, cancel, destructive, buttons), cancel);
+
+        public void ShowLoading(string title = null, MaskType? maskType = null) => Shown("loading: on");
+
+        public void HideLoading() => Shown("loading: off");
+
+        public IDisposable Toast(ToastConfig cfg)
+        {
+            Shown("toast: " + cfg.Message);
+            return new NoOp();
+        }
+
+        private static void Shown(string text)
+            => MessagingCenter.Send<object, string>(Application.Current ?? new object(), "Device.Shown", text);
+
+        // The question is asked on the UI thread, on the top popup, else the top modal page, else the main page.
+        private static Task<T> OnPage<T>(Func<Page, Task<T>> ask, T noPage)
+            => Device.InvokeOnMainThreadAsync(() =>
+            {
+                var page = CurrentPage();
+                return page == null ? Task.FromResult(noPage) : ask(page);
+            });
+
+        private static Page CurrentPage()
+        {
+            var instance = Type.GetType("Rg.Plugins.Popup.Services.PopupNavigation, Rg.Plugins.Popup")?.GetProperty("Instance");
+            var popups = instance?.PropertyType.GetProperty("PopupStack")?.GetValue(instance.GetValue(null)) as IEnumerable;
+            var popup = popups?.OfType<Page>().LastOrDefault();
+            if (popup != null)
+            {
+                return popup;
+            }
+            var main = Application.Current?.MainPage;
+            return main?.Navigation.ModalStack.LastOrDefault() ?? main;
+        }
+
+        private class NoOp : IDisposable { public void Dispose() { } }
+    }
+}

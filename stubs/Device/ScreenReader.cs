@@ -1,0 +1,265 @@
+// Reads the screen as a phone user sees it: the top popup, else the top modal, else the main page; visible elements only.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Input;
+using Rg.Plugins.Popup.Services;
+using Xamarin.CommunityToolkit.Effects;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using ZXing.Net.Mobile.Forms;
+
+namespace DeviceStandIn
+{
+	sealed class ScreenReader
+	{
+		// One thing on the screen: the element, the text a finger looks for, the line shown (null: not printed), what a tap on it does.
+		public sealed class Shown
+		{
+			public Element Element;
+			public string Text;
+			public string Line;
+			public Action Tap;
+		}
+
+		// Views made from item templates, kept per items view and item as a list keeps its rows.
+		static readonly ConditionalWeakTable<Element, Dictionary<object, View>> s_rows = new ConditionalWeakTable<Element, Dictionary<object, View>>();
+
+		public readonly List<Shown> Items = new List<Shown>();
+		int _depth;
+
+		public ScreenReader()
+		{
+			var main = Application.Current?.MainPage;
+			var page = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? main?.Navigation.ModalStack.LastOrDefault() ?? main;
+			if (page != null)
+				ReadPage(page);
+		}
+
+		public override string ToString() => string.Join("\n", Items.Where(i => i.Line != null).Select(i => i.Line));
+
+		void Add(Element element, string line, string text = null, Action tap = null) =>
+			Items.Add(new Shown { Element = element, Line = line == null ? null : new string(' ', 2 * _depth) + line, Text = text, Tap = tap });
+
+		void ReadPage(Page page)
+		{
+			switch (page)
+			{
+				case NavigationPage navigation:
+					ReadPage(navigation.CurrentPage);
+					return;
+				case TabbedPage tabs:
+					Add(tabs, "tabs: " + string.Join(" | ", tabs.Children.Select(c => c == tabs.CurrentPage ? $"[{c.Title}]" : c.Title)));
+					foreach (var child in tabs.Children)
+						Add(child, null, child.Title, () => tabs.CurrentPage = child);
+					ReadPage(tabs.CurrentPage);
+					return;
+				case FlyoutPage flyout:
+					ReadPage(flyout.IsPresented ? flyout.Flyout : flyout.Detail);
+					return;
+			}
+			if (!string.IsNullOrEmpty(page.Title))
+				Add(page, "# " + page.Title);
+			foreach (var item in page.ToolbarItems)
+				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
+			Read(page);
+		}
+
+		void Read(Element element)
+		{
+			if (element is VisualElement visual && !visual.IsVisible)
+				return;
+			switch (element)
+			{
+				case Label label:
+					var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
+					if (!string.IsNullOrEmpty(text))
+						Add(label, text, text);
+					return;
+				case Button button:
+					Add(button, $"({button.Text}{(button.IsEnabled ? "" : ", disabled")})", button.Text);
+					return;
+				case ImageButton imageButton:
+					Add(imageButton, $"(image {Name(imageButton.Source)})", Name(imageButton.Source));
+					return;
+				case InputView input:
+					var shown = input is Entry entry && entry.IsPassword ? new string('*', input.Text?.Length ?? 0) : input.Text;
+					Add(input, string.IsNullOrEmpty(input.Placeholder) ? $"[{shown}]" : $"[{input.Placeholder}: {shown}]", input.Placeholder);
+					return;
+				case Switch toggle:
+					Add(toggle, toggle.IsToggled ? "[on]" : "[off]");
+					return;
+				case CheckBox check:
+					Add(check, check.IsChecked ? "[x]" : "[ ]");
+					return;
+				case RadioButton radio:
+					Add(radio, (radio.IsChecked ? "(o) " : "( ) ") + radio.Content, radio.Content?.ToString());
+					return;
+				case Picker picker:
+					Add(picker, $"[{picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}]", picker.Title);
+					return;
+				case DatePicker date:
+					Add(date, $"[date {date.Date:yyyy-MM-dd}]");
+					return;
+				case ZXingBarcodeImageView barcode:
+					Add(barcode, "barcode " + barcode.BarcodeValue);
+					return;
+				case ZXingScannerView scanner:
+					Add(scanner, "[scanner]");
+					return;
+				case Image image:
+					if (image.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(image) != null)
+						Add(image, $"<{Name(image.Source)}>", Name(image.Source));
+					return;
+				case WebView web:
+					Add(web, "web " + ((web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.Html));
+					return;
+				case ListView list:
+					var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
+					for (var i = 0; i < cells.Count; i++)
+					{
+						var cell = cells[i];
+						var index = i;
+						Platform.Attach(cell);
+						if (cell is ViewCell viewCell)
+							Row(viewCell.View, () => list.NotifyRowTapped(index, cell));
+						else if (cell is TextCell textCell)
+							Add(textCell, "- " + textCell.Text, textCell.Text, () => list.NotifyRowTapped(index, cell));
+					}
+					return;
+				case CarouselView carousel:
+					if (carousel.CurrentItem != null)
+						Row(Materialize(carousel, carousel.ItemTemplate, carousel.CurrentItem), null);
+					return;
+				case StructuredItemsView items:
+					ReadItems(items);
+					return;
+			}
+			foreach (var child in ((IElementController)element).LogicalChildren)
+				Read(child);
+		}
+
+		void ReadItems(StructuredItemsView view)
+		{
+			ReadExtra(view, view.Header, view.HeaderTemplate);
+			var grouped = view is GroupableItemsView groupable && groupable.IsGrouped;
+			var any = false;
+			foreach (var item in view.ItemsSource ?? Array.Empty<object>())
+			{
+				any = true;
+				if (!grouped)
+				{
+					Row(Materialize(view, view.ItemTemplate, item), Select(view, item));
+					continue;
+				}
+				ReadExtra(view, item, ((GroupableItemsView)view).GroupHeaderTemplate);
+				foreach (var inner in (IEnumerable)item)
+					Row(Materialize(view, view.ItemTemplate, inner), Select(view, inner));
+			}
+			if (!any)
+				ReadExtra(view, view.EmptyView, view.EmptyViewTemplate);
+			ReadExtra(view, view.Footer, view.FooterTemplate);
+		}
+
+		// A header, footer, group header or empty view: a view, a template for an object, or a string.
+		void ReadExtra(ItemsView view, object content, DataTemplate template)
+		{
+			if (content is View shown)
+				Read(shown);
+			else if (content != null && template != null)
+				Read(Materialize(view, template, content));
+			else if (content is string text)
+				Add(view, text, text);
+		}
+
+		static Action Select(ItemsView view, object item)
+		{
+			if (!(view is SelectableItemsView selectable))
+				return null;
+			return selectable.SelectionMode switch
+			{
+				SelectionMode.Single => () => selectable.SelectedItem = item,
+				SelectionMode.Multiple => () =>
+				{
+					var selected = selectable.SelectedItems.ToList();
+					if (!selected.Remove(item))
+						selected.Add(item);
+					selectable.UpdateSelectedItems(selected);
+				},
+				_ => null,
+			};
+		}
+
+		// A row: its own lines indented, a tap on it (when nothing inside takes the tap) selects it.
+		void Row(View row, Action select)
+		{
+			_depth++;
+			var first = Items.Count;
+			Read(row);
+			if (select != null)
+				Add(row, null, null, select);
+			_depth--;
+			var line = Items.Skip(first).FirstOrDefault(i => i.Line != null);
+			if (line != null)
+				line.Line = new string(' ', 2 * _depth) + "- " + line.Line.TrimStart();
+		}
+
+		static View Materialize(ItemsView view, DataTemplate template, object item)
+		{
+			var rows = s_rows.GetOrCreateValue(view);
+			if (rows.TryGetValue(item, out var row))
+				return row;
+			if (template is DataTemplateSelector selector)
+				template = selector.SelectTemplate(item, view);
+			var content = template?.CreateContent();
+			row = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+			row.BindingContext = item;
+			row.Parent = view;
+			Platform.Attach(row);
+			return rows[item] = row;
+		}
+
+		static string Name(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? source?.ToString();
+
+		// What a finger on this element runs: the element's own action, else that of the nearest ancestor that takes taps.
+		public Action TapOn(Shown shown)
+		{
+			if (shown.Tap != null)
+				return shown.Tap;
+			for (var element = shown.Element; element != null && !(element is Page); element = element.Parent)
+			{
+				switch (element)
+				{
+					case Button button:
+						return button.IsEnabled ? button.SendClicked : null;
+					case ImageButton imageButton:
+						return imageButton.IsEnabled ? ((IButtonController)imageButton).SendClicked : null;
+					case InputView input:
+						return () => input.Focus();
+					case Switch toggle:
+						return () => toggle.IsToggled = !toggle.IsToggled;
+					case CheckBox check:
+						return () => check.IsChecked = !check.IsChecked;
+					case RadioButton radio:
+						return () => radio.IsChecked = true;
+				}
+				if (element is View view && view.IsEnabled)
+				{
+					var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
+					if (tap != null)
+						return () => tap.SendTapped(view);
+					ICommand command = TouchEffect.GetCommand(view);
+					var parameter = TouchEffect.GetCommandParameter(view);
+					if (command != null)
+						return () => { if (command.CanExecute(parameter)) command.Execute(parameter); };
+				}
+				var row = Items.FirstOrDefault(i => i.Element == element && i.Tap != null);
+				if (row != null)
+					return row.Tap;
+			}
+			return null;
+		}
+	}
+}

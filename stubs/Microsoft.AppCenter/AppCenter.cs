@@ -1,0 +1,28 @@
+// Stand-in for Microsoft.AppCenter (+Analytics, +Crashes): no reporting service; tracked errors are written to stderr.
+using System;
+
+namespace Microsoft.AppCenter
+{
+    public static class AppCenter
+    {
+        public static string UserId { get; private set; }
+
+        public static void Start(string appSecret, params Type[] services) { }
+
+        public static void SetUserId(string userId) => UserId = userId;
+    }
+}
+
+namespace Microsoft.AppCenter.Analytics
+{
+    public class Analytics { }
+}
+
+namespace Microsoft.AppCenter.Crashes
+{
+    public class Crashes
+    {
+        public static void TrackError(Exception exception)
+            => Console.Error.WriteLine($"[Crashes.TrackError] {exception}");
+    }
+}
