@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.CommunityToolkit.Helpers: the generic WeakEventManager (handlers held weakly by target) and XCT.Init.
+// Stand-in for Xamarin.CommunityToolkit.Helpers: the generic WeakEventManager (handlers held weakly by target), RaiseEvent on Xamarin.Forms' WeakEventManager, and XCT.Init.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -85,6 +85,14 @@ namespace Xamarin.CommunityToolkit.Helpers
                     ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
                 }
             }
+        }
+    }
+
+    public static class WeakEventManagerExtensions
+    {
+        public static void RaiseEvent(this Xamarin.Forms.WeakEventManager weakEventManager, object sender, object eventArgs, string eventName)
+        {
+            weakEventManager.HandleEvent(sender, eventArgs, eventName);
         }
     }
 

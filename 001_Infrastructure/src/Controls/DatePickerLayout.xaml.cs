@@ -6,7 +6,6 @@ using System.ComponentModel;
 
 namespace Infrastructure.Controls
 {
-    [XamlFilePath("Controls\\DatePickerLayout.xaml")]
     public partial class DatePickerLayout : Frame
     {
         public static BindableProperty HintTextProperty = BindableProperty.Create(

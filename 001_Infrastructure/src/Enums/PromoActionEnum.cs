@@ -23,6 +23,12 @@ namespace Infrastructure.Enums
 
         PrintPromoVoucher = 9,
 
-        PrintText = 10
+        PrintText = 10,
+
+        DiscountToTheArticle = DiscountToPromotedItems,
+
+        FreeArticle = SellTheChipestItems,
+
+        FreeArticleFlex = OfferTheCheapestItems
     }
 }

@@ -5,6 +5,8 @@ namespace Infrastructure.Enums
     /// </summary>
     public enum PromoDiscountTypeEnum
     {
+        Unset = 0,
+
         Value = 1,
 
         Percentage = 3

@@ -212,7 +212,7 @@ namespace Infrastructure.Mappers
 
             // The first payment, whatever its type, is the one shown; with no payments the card
             // number shows as "-".
-            orderViewModel.PaymentMethod = new CreditCardViewModel(payment?.CardNumber ?? "-", expMonth: "-", expYear: "-", cvv: "-");
+            orderViewModel.PaymentMethod = new CreditCardViewModel(payment?.CardNumber ?? "-", expireDate: "-", cvv: "-", zipCode: "-");
 
             // Only Total is divided by 100, while Tax and Tip are copied unchanged. If Total is an
             // integer type the division truncates, e.g. 1999 becomes 19.

@@ -15,7 +15,7 @@ namespace Refit.Implementation
     [InfrastructureRefitInternalGenerated.Preserve]
     [global::System.Diagnostics.DebuggerNonUserCode]
     [System.Reflection.Obfuscation(Exclude=true)]
-    internal static partial class Generated
+    internal static partial class GeneratedInfrastructure
     {
         [ExcludeFromCodeCoverage]
         [global::System.Diagnostics.DebuggerNonUserCode]

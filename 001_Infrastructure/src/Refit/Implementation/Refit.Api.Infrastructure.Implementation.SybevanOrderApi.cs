@@ -9,12 +9,9 @@ namespace Refit.Implementation
     using System.Threading;
     using System.Runtime.CompilerServices;
 
-    [ExcludeFromCodeCoverage]
-    [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [InfrastructureRefitInternalGenerated.Preserve]
-    [global::System.Diagnostics.DebuggerNonUserCode]
     [System.Reflection.Obfuscation(Exclude=true)]
-    internal static partial class Generated
+    internal static partial class GeneratedInfrastructure
     {
         [ExcludeFromCodeCoverage]
         [global::System.Diagnostics.DebuggerNonUserCode]

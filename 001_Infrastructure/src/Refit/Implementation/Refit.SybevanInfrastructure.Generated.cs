@@ -9,12 +9,9 @@ namespace Refit.Implementation
     using System.Threading.Tasks;
     using System.Runtime.CompilerServices;
     
-    [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
-    [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
     [InfrastructureRefitInternalGenerated.Preserve]
-    [global::System.Diagnostics.DebuggerNonUserCode]
     [System.Reflection.Obfuscation(Exclude=true)]
-    internal static partial class Generated
+    internal static partial class GeneratedInfrastructure
     {
         [System.Diagnostics.CodeAnalysis.ExcludeFromCodeCoverage]
         [global::System.Diagnostics.DebuggerNonUserCode]

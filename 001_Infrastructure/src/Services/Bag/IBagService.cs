@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Infrastructure.Enums;
-using Infrastructure.Extensions;
 using Infrastructure.Models.EventArguments;
 using Infrastructure.Models.UI;
 using Infrastructure.Models.UI.Products;

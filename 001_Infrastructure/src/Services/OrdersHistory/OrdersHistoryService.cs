@@ -132,7 +132,7 @@ namespace Infrastructure.Services.OrdersHistory
                             result.Add(viewModel);
                         }
                     });
-                }, showLoader: false);
+                }, isShowLoader: false, isBaseResponse: false);
             
             // Reuses the latest store search rather than starting a new one, and gets an empty
             // list if none has run.

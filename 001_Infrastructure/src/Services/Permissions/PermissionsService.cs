@@ -6,6 +6,8 @@ using I18NPortable;
 
 namespace Infrastructure.Services.Permissions
 {
+    using Permissions = Xamarin.Essentials.Permissions;
+
     /// <summary>
     /// Checks and requests device permissions, and offers a route to the settings page when a
     /// permission is denied.

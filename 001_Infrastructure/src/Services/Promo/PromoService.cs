@@ -45,7 +45,7 @@ namespace Infrastructure.Services.Promo
                         promosResult = response?.MapToPromoViewModelCollection().ToList() ?? new List<PromoViewModel>();
                     });
                 },
-                showLoader: false);
+                isShowLoader: false, isBaseResponse: false);
 
             return promosResult;
         }

@@ -66,7 +66,7 @@ namespace Infrastructure.Services.Stores
             // Replaced before the request starts, so callers of the parameterless overload get
             // this search's task.
             _taskCompletionSource = new TaskCompletionSource<List<StoreViewModel>>();
-            _apiClient.ExecuteRequest(
+            _apiClient.ExecuteRequest<List<StoreResponseModel>>(
                  () => _apiClient.SybevanOrderApi.GetStore(requestData),
                 handlers =>
                 {

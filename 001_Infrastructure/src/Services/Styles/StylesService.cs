@@ -69,7 +69,7 @@ namespace Infrastructure.Services.Styles
                 AppConfiguration.CrmTenantId), handlers =>
                 {
                     handlers.OnComplete(OnGetStylesComplete);
-                }, showLoader: false);
+                }, isShowLoader: false, isBaseResponse: false);
 
             // Stays null if the request never completes, and then nothing is applied, so the
             // cached styles remain in place.

@@ -81,6 +81,25 @@ namespace Infrastructure.Utils.Constants
            public static string CardDateMask = "XX/XX";
        }
 
+       /// <summary>
+       /// Navigation parameter keys; they equal what the callers send.
+       /// </summary>
+       public static class NavigationParameterConstants
+       {
+           public const string IsEdit = "isEdit";
+           public const string BagItemViewModel = "BagItemViewModel";
+           public const string StoreViewModel = "StoreViewModel";
+           public const string ProductViewModel = "ProductViewModel";
+       }
+
+       /// <summary>
+       /// Keys of colours in the application's resources.
+       /// </summary>
+       public static class ColorsConstants
+       {
+           public const string PrimaryColor = "PrimaryColor";
+       }
+
        public static class MediaConstants
        {
            public static int CompressionQuality = 75;

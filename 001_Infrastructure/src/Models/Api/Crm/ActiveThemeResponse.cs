@@ -1,5 +1,4 @@
 using Infrastructure.Enums;
-using Infrastructure.Models.Api.Crm.Enums;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

@@ -75,7 +75,7 @@ namespace Infrastructure.ViewModels.Pages.Auth
             if (response?.Success ?? false)
             {                
                 await NavigationService.NavigateWithoutResult(InfoPopupViewModel.PageName, Localization["we_have_sent_otp"]);
-                await NavigationService.NavigateAsync(RestorePasswordPageViewModel.PageName, AccountId);
+                await NavigationService.NavigateWithParameter(RestorePasswordPageViewModel.PageName, AccountId);
             }
             else
             {

@@ -210,7 +210,7 @@ namespace Infrastructure.ViewModels.Pages.Auth
                                               // and this page stays open.
                                               handlers.OnComplete(OnAuthenticateMemberOTPComplete);
                                           },
-                                          blockPage: true);
+                                          isShowLoader: true);
         }
 
         /// <summary>

@@ -27,7 +27,6 @@ using Xamarin.CommunityToolkit.ObjectModel;
 using FluentValidation.Results;
 using Infrastructure.Models.Api.BaseModels;
 using Infrastructure.Models.Api.Requests;
-using Infrastructure.Models.UI.Enums;
 
 namespace Infrastructure.ViewModels.Pages.CreditCards
 {

@@ -11,7 +11,6 @@ using Infrastructure.Api;
 using Infrastructure.Enums;
 using Infrastructure.Models.Api.BaseModels;
 using Infrastructure.Models.Api.Requests;
-using Infrastructure.Models.EventBus;
 using Infrastructure.Models.NavigationParams;
 using Infrastructure.Models.UI.Cards;
 using Infrastructure.Services.Cache;

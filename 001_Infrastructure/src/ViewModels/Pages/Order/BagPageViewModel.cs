@@ -20,10 +20,7 @@ using Infrastructure.Models.UI;
 using Infrastructure.Models.UI.Products;
 using Infrastructure.Models.UI.Rewards;
 using Infrastructure.Services.Bag;
-using Infrastructure.Services.Brush;
-using Infrastructure.Services.MenuItem;
 using Infrastructure.Services.User;
-using Infrastructure.Services.UserCache;
 using Infrastructure.Utils;
 using Infrastructure.Utils.Extensions;
 using Infrastructure.ViewModels.Pages.Auth;
@@ -342,7 +339,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 
 		private void SetupTimer()
 		{
-			_countDownTimer.Interval = Constants.AppConstants.DateTimeConstants.CheckSoldOutStatus;
+			_countDownTimer.Interval = Utils.Constants.AppConstants.DateTimeConstants.CheckSoldOutStatus;
 			_countDownTimer.Elapsed += OnCheckSoldOut;
 			_countDownTimer.Start();
 		}
@@ -412,7 +409,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 			// structured fields.
 			var orderMadel = new GetProcessTimeDataMadel(productList);
 			var serializedProductList = JsonConvert.SerializeObject(orderMadel);
-			await _apiClient.ExecuteRequest(
+			await _apiClient.ExecuteRequest<int>(
 				() => _apiClient.SybevanOrderApi.GetProcessTime(new GetProductProcessTimeRequestModel(Store.Id, serializedProductList)),
 				handlers => handlers.OnComplete(OnGetProcessTimeComplete),
 				false,
@@ -441,7 +438,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 				var rewardKeyCollection = rewardsResponse.Data.Select(reward => new RewardInformationModel(reward.Key, DiscountType.Reward)).ToArray();
 				var data = new GetRewardInformationModel(productIdCollection, rewardKeyCollection);
 				var serializedData = JsonConvert.SerializeObject(data);
-				await _apiClient.ExecuteRequest(
+				await _apiClient.ExecuteRequest<List<GetRewardInformationResponseModel>>(
 					() => _apiClient.SybevanPatronWebServiceApi.GetRewardInformation(new DataRequestModel(serializedData)),
 					handlers => handlers.OnComplete(OnGetRewardInformationComplete),
 					false,
@@ -623,7 +620,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 			// The index is range-checked because the local collection can differ from the
 			// service's item list, for example before the first load. A removal outside the range
 			// leaves BagItems untouched.
-			if (eventArgs.EventType == BagItemsEventType.BagItemRemoved
+			if (eventArgs.EventType == BagItemsEventType.Removed
 				&& eventArgs.ChangedItemIndex >= 0
 				&& eventArgs.ChangedItemIndex < BagItems.Count)
 			{

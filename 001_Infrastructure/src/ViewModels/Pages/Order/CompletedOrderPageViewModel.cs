@@ -8,7 +8,6 @@ using System.Threading.Tasks;
 using System.Timers;
 using System.Windows.Input;
 using Infrastructure.Api;
-using Infrastructure.Components;
 using Infrastructure.Enums;
 using Infrastructure.Models.UI;
 using Infrastructure.Services.Cache;
@@ -270,7 +269,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                     new Models.Api.Requests.GetOrderStatusRequestModel(Store.OrderNumber, _memberId)), handlers =>
             {
                 handlers.OnComplete(OnCheckOrderStatusComplete);
-            });
+            }, isBaseResponse: false);
         }
         
         private async Task OpenMapExecute()

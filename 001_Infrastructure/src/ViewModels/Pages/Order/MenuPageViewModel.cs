@@ -2,9 +2,7 @@ using Infrastructure.Services.Bag;
 using I18NPortable;
 using Infrastructure.Api;
 using Infrastructure.Api.Handlers;
-using Infrastructure.Api.Models.Clover;
 using Infrastructure.Enums;
-using Infrastructure.Extensions;
 using Infrastructure.Mappers;
 using Infrastructure.Models.Api.Promo;
 using Infrastructure.Models.Api.SybevanOrderModel;
@@ -21,7 +19,6 @@ using Infrastructure.Utils.Extensions;
 using Infrastructure.ViewModels.Pages.Base;
 using Infrastructure.ViewModels.Popups;
 using Infrastructure.ViewModels.Popups.Shared;
-using Infrastructure.Views;
 using Prism;
 using Prism.AppModel;
 using Prism.Events;
@@ -43,7 +40,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 {
 	public class MenuPageViewModel : BaseRefreshDataViewModel
 	{
-		public static string PageName { get; } = nameof(DI.Views.MenuPage);
+		public static string PageName { get; } = "MenuPage";
 
 		private readonly ICacheService _cacheService;
 		private readonly IBagService _bagService;

@@ -7,7 +7,6 @@ using System.Windows.Input;
 using FluentValidation.Results;
 using Infrastructure.Api;
 using Infrastructure.Api.Handlers;
-using Infrastructure.Api.Handlers.Common;
 using Infrastructure.Enums;
 using Infrastructure.Mappers;
 using Infrastructure.Models.Api;
@@ -26,7 +25,6 @@ using Infrastructure.Utils.Constants;
 using Infrastructure.Utils.Extensions;
 using Infrastructure.Validation;
 using Infrastructure.ViewModels.Pages.Base;
-using Infrastructure.ViewModels.Pages.Outlets;
 using Infrastructure.ViewModels.Popups;
 using Infrastructure.ViewModels.Popups.Shared;
 using I18NPortable;
@@ -611,7 +609,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 
             string serializedProductList = JsonConvert.SerializeObject(new GetProcessTimeDataMadel(_productDetailsList));
 
-            await _apiClient.ExecuteRequest(
+            await _apiClient.ExecuteRequest<int>(
                 () =>_apiClient.SybevanOrderApi.GetProcessTime(new GetProductProcessTimeRequestModel(Store.Id, serializedProductList)),
                 handlers => handlers.OnComplete(OnGetProcessTimeComplete));
         }
@@ -930,7 +928,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                 string pickupTime = string.Empty;
                 string serializedProductList = JsonConvert.SerializeObject(new GetProcessTimeDataMadel(_productDetailsList));
 
-                await _apiClient.ExecuteRequest(
+                await _apiClient.ExecuteRequest<int>(
                     () =>_apiClient.SybevanOrderApi.GetProcessTime(new GetProductProcessTimeRequestModel(Store.Id, serializedProductList)),
                     handlers => handlers.OnComplete(seconds =>
                     {
@@ -1228,7 +1226,7 @@ namespace Infrastructure.ViewModels.Pages.Order
         {
             string serializedProductList = JsonConvert.SerializeObject(new GetProcessTimeDataMadel(_productDetailsList));
 
-            await _apiClient.ExecuteRequest(
+            await _apiClient.ExecuteRequest<int>(
                 () =>_apiClient.SybevanOrderApi.GetProcessTime(new GetProductProcessTimeRequestModel(Store.Id, serializedProductList)),
                 handlers => handlers.OnComplete(OnGetProcessTimeComplete));
         }

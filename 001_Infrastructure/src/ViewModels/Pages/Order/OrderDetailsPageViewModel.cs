@@ -107,8 +107,8 @@ namespace Infrastructure.ViewModels.Pages.Order
                 handlers =>
                 {
                     handlers.OnComplete(OnGetOrderStatusComplete);
-                }, isCheckSuccess: false, 
-                isShowDialog: true);
+                },
+                isShowLoader: true);
         }
 
         private async void OnGetOrderStatusComplete(List<GetOrderStatusResponseModel> response)
@@ -116,15 +116,15 @@ namespace Infrastructure.ViewModels.Pages.Order
             // Only the first status entry is checked; an empty list makes First throw. Only a
             // still-placed order may be cancelled, otherwise the customer is told it is in
             // progress.
-            if (response.First().CurrentStatus.ToOrderStatusEnum() == OrderStatus.Placed)
+            if (response.First().CurrentStatus.ToOrderStatusEnum() == Enums.OrderStatusEnum.Pending)
             {
                 await _apiClient.ExecuteRequest<object>(
                     () => _apiClient.SybevanOrderApi.CancelOrder(new CancelOrderRequestModel(Order.Id, _reason)),
                     handlers =>
                     {
                         handlers.OnComplete(OnCancelOrderComplete);
-                    }, isCheckSuccess: false, 
-                    isShowDialog: true);
+                    },
+                    isShowLoader: true);
             }
             else
             {
@@ -194,7 +194,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                 handlers =>
                 {
                     handlers.OnComplete(OnCloverPayComplete);
-                }, isCheckSuccess: false);
+                }, isBaseResponse: false);
         }
         
         private async void OnCloverPayComplete(CloverPayResponseModel response)

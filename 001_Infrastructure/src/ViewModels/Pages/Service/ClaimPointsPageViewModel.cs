@@ -11,7 +11,6 @@ using Infrastructure.Api.Handlers;
 using Infrastructure.Models.UI;
 using Infrastructure.Services.Stores;
 using Infrastructure.Services.User;
-using Infrastructure.Utils.Enums;
 using Infrastructure.Utils.Extensions;
 using Infrastructure.ViewModels.Pages.Base;
 using Infrastructure.ViewModels.Popups.Shared;
@@ -164,7 +163,7 @@ namespace Infrastructure.ViewModels.Pages.Service
             await base.InitializeAsync(parameters);
             // Zero coordinates and the two false flags are passed as given; only retailers in the
             // claim-points filter are listed.
-            _cashedStores = await _storesService.GetStoresAsync(0d, 0d, QuaviliaRetailersTypeFilterOptions.ClaimPointsRetailers, false, false);
+            _cashedStores = await _storesService.GetStoresAsync(0d, 0d, 0, false, false);
             StoresNames = new ObservableCollection<string>(_cashedStores.Select(store => store.Name));
             // The localized prompt sits at index 0 and matches no store name, so leaving it
             // selected leads to a missing store in SubmitAsync.

@@ -15,7 +15,6 @@ using Infrastructure.Services.User;
 using Infrastructure.ViewModels.Cells;
 using Infrastructure.ViewModels.Pages.AccountSettings;
 using Infrastructure.ViewModels.Pages.Base;
-using Infrastructure.ViewModels.Pages.OnBoarding.Login;
 using Infrastructure.ViewModels.Pages.Service;
 using Infrastructure.ViewModels.Pages.Shared;
 using I18NPortable;

@@ -312,7 +312,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
                 () => _apiClient.SybevanInfrastructureApi.GetMembersCards(_userService.MemberId),
                 handlers => { handlers.OnComplete(OnGetMembersCardsComplete); },
                 !isForce,
-                isDisableErrorHandling: true);
+                showToast: false);
 
             // Set after the request whatever its outcome, so a failed load still ends the loading
             // state.
@@ -437,7 +437,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
                             });
                         },
                         true,
-                        isDisableErrorHandling: true);
+                        showToast: false);
                 }
             }
         }
@@ -531,8 +531,8 @@ namespace Infrastructure.ViewModels.Pages.Tabs
             await _apiClient.ExecuteRequest<BaseResponseModel<List<GiftCardResponseModel>>>(
                 () => _apiClient.SybevanInfrastructureApi.GetMembersCards(_userService.MemberId),
                 handlers => { handlers.OnComplete(OnGetMembersCardsComplete); },
-                forceCacheUpdate: true,
-                isDisableErrorHandling: true);            
+                isGetFromCache: false,
+                showToast: false);            
         }
 
         private void UserServiceOnOnUserLoggedIn(object sender, System.EventArgs e)

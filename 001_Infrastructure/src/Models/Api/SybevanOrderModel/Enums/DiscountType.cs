@@ -7,6 +7,8 @@ namespace Infrastructure.Models.Api.SybevanOrderModel.Enums
     {
         Offer,
 
-        Reward
+        Reward,
+
+        Coupon
     }
 }

@@ -1,0 +1,7 @@
+namespace InfrastructureRefitInternalGenerated
+{
+    [System.AttributeUsage(System.AttributeTargets.Class | System.AttributeTargets.Method, AllowMultiple = true)]
+    sealed class PreserveAttribute : System.Attribute
+    {
+    }
+}
