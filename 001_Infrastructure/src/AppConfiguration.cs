@@ -71,6 +71,15 @@ namespace Infrastructure
 
         public const string GeneralTopic = "general";
 
+		/// <summary>
+		/// Hosts the services name themselves; a setting may point them elsewhere, the real hosts stay the defaults.
+		/// </summary>
+		public static string ConnectionCheckUrl { get; set; } = "https://google.com";
+
+		public static string GoogleMapsApiUrl { get; set; } = "https://maps.googleapis.com/maps/";
+
+		public static string BranchIoApiUrl { get; set; } = "https://api2.branch.io/";
+
 	    private static string _devBranchIoPublicKey;
 	    private static string _prodBranchIoPublicKey;
 		/// <summary>

@@ -19,12 +19,12 @@ namespace CloverApi
     /// </summary>
     public class CloverApiService : ICloverApiService
     {
-        private const string PublicEncryptionKeysUrl = "https://checkout.clover.com";
+        public static string PublicEncryptionKeysUrl = "https://checkout.clover.com";
         private const string PrefixId = "00000000";
         private const string SendBoxApiUrl = "https://apisandbox.dev.clover.com";
-        private const string ApiUrl = "https://api.clover.com";
+        public static string ApiUrl = "https://api.clover.com";
         private const string SendBoxTokenUrl = "https://token-sandbox.dev.clover.com";
-        private const string TokenUrl = "https://token.clover.com";
+        public static string TokenUrl = "https://token.clover.com";
 
         private readonly string _accessToken;
         private readonly bool _isSandBoxEnvironment;

@@ -1,5 +1,8 @@
 // Stand-in for Mono.Android, AndroidX.Core and Java.Lang: the few members the Android parts and MainActivity call.
 using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace Java.Lang
 {
@@ -69,6 +72,32 @@ namespace Android.Content
 		public const string InputMethodService = "input_method";
 
 		public abstract Java.Lang.Object GetSystemService(string name);
+
+		public Android.Content.Res.Resources Resources { get; } = new Android.Content.Res.Resources();
+
+		public string PackageName => "com.elmelor.app";
+	}
+}
+
+namespace Android.Content.Res
+{
+	// The app's resources are the files of Resources/<type>/ shipped beside the program; an id is the file's place in the list.
+	public sealed class Resources : Java.Lang.Object
+	{
+		readonly List<string> _files = new List<string>();
+
+		public int GetIdentifier(string name, string defType, string defPackage)
+		{
+			var folder = Path.Combine(AppContext.BaseDirectory, "Resources", defType);
+			var file = Directory.Exists(folder) ? Directory.EnumerateFiles(folder, name + ".*").FirstOrDefault() : null;
+			if (file == null)
+				return 0;
+			if (!_files.Contains(file))
+				_files.Add(file);
+			return _files.IndexOf(file) + 1;
+		}
+
+		public Stream OpenRawResource(int id) => File.OpenRead(_files[id - 1]);
 	}
 }
 

@@ -61,7 +61,7 @@ namespace Infrastructure.Services.BranchIo
         {
             var httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://api2.branch.io/")
+                BaseAddress = new Uri(AppConfiguration.BranchIoApiUrl)
             };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

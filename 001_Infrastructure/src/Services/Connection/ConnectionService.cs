@@ -48,7 +48,7 @@ namespace Infrastructure.Services.Connection
                 Stopwatch stopWatch = new Stopwatch();
                 stopWatch.Start();
 
-                var response = await _httpClient.GetAsync("https://google.com");
+                var response = await _httpClient.GetAsync(AppConfiguration.ConnectionCheckUrl);
 
                 if (response.StatusCode != HttpStatusCode.OK)
                 {
@@ -63,7 +63,7 @@ namespace Infrastructure.Services.Connection
 
                 // A second request is timed on its own; the connection counts as stable only if
                 // both requests answer OK within 2000 ms each.
-                response = await _httpClient.GetAsync("https://google.com");
+                response = await _httpClient.GetAsync(AppConfiguration.ConnectionCheckUrl);
 
                 if (response.StatusCode != HttpStatusCode.OK)
                 {

@@ -29,7 +29,7 @@ namespace Infrastructure.Services.GoogleMaps
         {
             var httpClient = new HttpClient
             {
-                BaseAddress = new Uri("https://maps.googleapis.com/maps/")
+                BaseAddress = new Uri(AppConfiguration.GoogleMapsApiUrl)
             };
             httpClient.DefaultRequestHeaders.Accept.Clear();
             httpClient.DefaultRequestHeaders.Accept.Add(new MediaTypeWithQualityHeaderValue("application/json"));

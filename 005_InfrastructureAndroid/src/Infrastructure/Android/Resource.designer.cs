@@ -11,6 +11,12 @@ namespace Infrastructure.Android {
             }
         }
         
+        public partial class Color {
+            
+            private Color() {
+            }
+        }
+        
         public partial class Boolean {
             
             // aapt resource value: 0x7f040000
