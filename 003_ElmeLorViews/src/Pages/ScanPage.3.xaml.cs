@@ -11,8 +11,10 @@ namespace ElmeLor.Views.Pages
     [XamlFilePath("Views\\Pages\\Tabs\\ScanPage.xaml")]
     public partial class ScanPage : ElmeLor.Views.Pages.Base.BaseContentPage
     {
-        private sealed partial class r
+        private sealed partial class CardTemplate
         {
+            internal ScanPage root;
+
             /// <summary>
             /// Builds the visual for one gift card. Item bindings ("Number", "Pin", "IsPrimary",
             /// "FaceValueString") resolve against the card itself, while captions and commands come

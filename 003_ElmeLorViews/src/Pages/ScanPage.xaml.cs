@@ -1,7 +1,3 @@
-using ElmeLor.Helpers;
-using ElmeLor.Models;
-using ElmeLor.Services;
-using ElmeLor.ViewModels.Pages;
 using ElmeLor.Views.Pages.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -10,6 +6,9 @@ namespace ElmeLor.Views.Pages
 {
     public partial class ScanPage : BaseContentPage
     {
+        private ScanPage This;
+        private IndicatorView IndicatorView;
+
         public ScanPage()
         {
             // Loads the XAML layout; named elements stay null until this runs.

@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElmeLor.Views.Popups
 {
-    [XamlFilePath("Views\\Popups\\AddFundsPopup.xaml")]
     public partial class AddFundsPopup : PopupPage
     {
         /// <summary>

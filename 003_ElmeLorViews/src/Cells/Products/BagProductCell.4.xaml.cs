@@ -8,12 +8,12 @@ using Xamarin.Forms.Xaml;
 namespace ElmeLor.Views.Cells.Products
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    public partial class BagProductCell : ContentView
+    public partial class BagProductToppingsView : ContentView
     {
         /// <summary>
         /// Shows toppings of a ToppingGroupViewModel; rows whose Quantity is zero stay hidden.
         /// </summary>
-        public BagProductCell()
+        public BagProductToppingsView()
         {
             InitializeComponent();
         }

@@ -90,6 +90,20 @@ namespace ElmeLor.Views.Pages.Base
         }
 
         /// <summary>
+        /// Pages that build part of their layout in code override this; the page's constructor calls it.
+        /// </summary>
+        protected virtual void SetBindingsRuntime()
+        {
+        }
+
+        /// <summary>
+        /// Runs from Destroy; overrides detach the handlers they attached.
+        /// </summary>
+        protected virtual void CleanUp()
+        {
+        }
+
+        /// <summary>
         /// Prism calls this when the page leaves navigation. Overrides must call base so the
         /// keyboard handlers are detached.
         /// </summary>
@@ -97,6 +111,7 @@ namespace ElmeLor.Views.Pages.Base
         {
             _keyboardService.KeyboardIsShown -= KeyboardServiceOnKeyboardIsShown;
             _keyboardService.KeyboardIsHidden -= KeyboardServiceOnKeyboardIsHidden;
+            CleanUp();
         }
     }
 }

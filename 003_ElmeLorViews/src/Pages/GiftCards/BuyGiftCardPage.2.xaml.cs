@@ -58,7 +58,7 @@ namespace ElmeLor.Views.Pages.GiftCards
             {
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 VerticalScrollBarVisibility = ScrollBarVisibility.Never,
-                Background = (Brush)FindResource("GreyBackgroundColor"),
+                Background = (Color)FindResource("GreyBackgroundColor"),
                 Content = content
             };
 

@@ -1,5 +1,4 @@
 using ElmeLor.Views.Pages.Base;
-using Infrastructure.Constants;
 using Infrastructure.ViewModels.Pages.Order;
 
 using Xamarin.Forms;

@@ -1,4 +1,7 @@
-using ElmeLor.Controls.LanguageContent;
+using LCIEntry = Xamarin.Forms.Entry;
+using LCILabel = Xamarin.Forms.Label;
+using LCIPicker = Xamarin.Forms.Picker;
+using LCIStackLayout = Xamarin.Forms.StackLayout;
 using ElmeLor.Views.Pages.Base;
 using Infrastructure.ViewModels.Pages.Order;
 using Xamarin.Forms;
@@ -21,6 +24,7 @@ namespace ElmeLor.Views.Pages.Order
             InitializeComponent();
             
             SetBindingsRuntime();
+            BindExtensionsMessages();
         }
 
         #region -- Protected methods --

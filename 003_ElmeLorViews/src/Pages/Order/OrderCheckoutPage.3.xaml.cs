@@ -33,6 +33,63 @@ namespace ElmeLor.Views.Pages.Order
             SubmitButton.SetBinding(Button.CommandProperty, nameof(OrderCheckoutPageViewModel.SubmitCommand));
         }
 
+        private Entry CustomerNameEntry;
+        private Entry CustomerPhoneEntry;
+        private Entry CardTipUserEntry;
+        private Frame BorderCustomerName;
+        private Frame BorderCustomerPhone;
+        private Frame BorderCardTipUser;
+
+        private OrderCheckoutPageViewModel CheckoutViewModel => BindingContext as OrderCheckoutPageViewModel;
+
+        /// <summary>
+        /// Typing clears the view model's error flag; leaving an empty field outlines it in red.
+        /// </summary>
+        private void CustomerNameTextEntryOnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (CheckoutViewModel != null)
+                CheckoutViewModel.IsCustomerNameInvalid = false;
+        }
+
+        private void CustomerPhoneTextEntryOnTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (CheckoutViewModel != null)
+                CheckoutViewModel.IsPhoneNumberInvalid = false;
+        }
+
+        /// <summary>
+        /// The tip entry has no Text binding: a number typed here becomes the view model's TipValue.
+        /// </summary>
+        private void EntryTipUserTextChanged(object sender, TextChangedEventArgs e)
+        {
+            if (CheckoutViewModel != null && decimal.TryParse(e.NewTextValue, out var tip))
+            {
+                CheckoutViewModel.IsTipInvalid = false;
+                CheckoutViewModel.TipValue = tip;
+            }
+        }
+
+        private void EntryCustomerNameUnfocused(object sender, FocusEventArgs e) =>
+            MarkBorder(BorderCustomerName, string.IsNullOrWhiteSpace(CustomerNameEntry.Text));
+
+        private void EntryCustomerPhoneUnfocused(object sender, FocusEventArgs e) =>
+            MarkBorder(BorderCustomerPhone, string.IsNullOrWhiteSpace(CustomerPhoneEntry.Text));
+
+        private void EntryTipUserUnfocused(object sender, FocusEventArgs e) =>
+            MarkBorder(BorderCardTipUser, !string.IsNullOrEmpty(CardTipUserEntry.Text) && !decimal.TryParse(CardTipUserEntry.Text, out _));
+
+        private void EntryCustomerNameBindingContextChanged(object sender, System.EventArgs e) => MarkBorder(BorderCustomerName, false);
+
+        private void EntryCustomerPhoneBindingContextChanged(object sender, System.EventArgs e) => MarkBorder(BorderCustomerPhone, false);
+
+        private void EntryTipUserBindingContextChanged(object sender, System.EventArgs e) => MarkBorder(BorderCardTipUser, false);
+
+        private static void MarkBorder(Frame border, bool invalid)
+        {
+            if (border != null)
+                border.BorderColor = invalid ? Color.Red : Color.FromHex("#CAD4D9");
+        }
+
         #endregion
     }
 }

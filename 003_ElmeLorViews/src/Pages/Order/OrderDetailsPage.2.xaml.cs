@@ -164,7 +164,7 @@ namespace ElmeLor.Views.Pages.Order
                 Setters =
                 {
                     new Setter { Property = PancakeView.BorderProperty, Value = null },
-                    new Setter { Property = Layout.PaddingProperty, Value = new Thickness(0) }
+                    new Setter { Property = Xamarin.Forms.Layout.PaddingProperty, Value = new Thickness(0) }
                 }
             };
             productsCard.Triggers.Add(noCartPromoTrigger);

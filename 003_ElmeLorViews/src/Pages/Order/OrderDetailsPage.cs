@@ -44,5 +44,21 @@ namespace ElmeLor.Views.Pages.Order
 
 			return grid;
 		}
+
+		private sealed class ProductItemTemplate
+		{
+			internal object[] parentValues;
+			internal OrderDetailsPage root;
+
+			internal object LoadDataTemplate() => new OrderProductView();
+		}
+
+		private sealed class GiftCardItemTemplate
+		{
+			internal object[] parentValues;
+			internal OrderDetailsPage root;
+
+			internal object LoadDataTemplate() => root.CreateGiftCardView();
+		}
 	}
 }

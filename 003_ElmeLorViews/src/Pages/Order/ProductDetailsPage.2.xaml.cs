@@ -2,7 +2,6 @@ using Infrastructure.Controls;
 using Infrastructure.Models.UI;
 using Infrastructure.ViewModels.Pages.Order;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace ElmeLor.Views.Pages.Order
@@ -21,7 +20,7 @@ namespace ElmeLor.Views.Pages.Order
 		/// </summary>
 		protected override bool OnBackButtonPressed()
 		{
-			((ProductDetailsPageViewModel) BindingContext).OpenPreviousPage();
+			((ProductDetailsPageViewModel) BindingContext).OnBack();
 
 			// Returning true stops the platform from popping the page itself, so only the view
 			// model's navigation runs.

@@ -5,6 +5,12 @@ namespace ElmeLor.Views.Pages.Tabs
 {
     public partial class HomePage
     {
+        private void InitializeComponent()
+        {
+            Prism.Mvvm.ViewModelLocator.SetAutowireViewModel(this, true);
+            Content = CreateContent();
+        }
+
         /// <summary>
         /// Every binding below uses a string path against the page's BindingContext, with no
         /// explicit source, so a renamed view-model property fails silently at runtime instead of

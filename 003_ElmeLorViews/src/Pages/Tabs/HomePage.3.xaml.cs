@@ -16,6 +16,8 @@ namespace ElmeLor.Views.Pages.Tabs
 
         private sealed partial class ProgressTemplate
         {
+            internal object[] parentValues;
+
             internal object LoadDataTemplate()
             {
                 var progressView = new SteppedProgressView();

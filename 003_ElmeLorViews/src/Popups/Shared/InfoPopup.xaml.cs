@@ -1,6 +1,3 @@
-using ElmeLor.Controls.Base.Control;
-using ElmeLor.Services.Framework;
-using ElmeLor.Services.Framework.Navigation;
 using Infrastructure.ViewModels.Popups.Shared;
 using Prism.Navigation;
 using Prism.Services;
