@@ -1,4 +1,5 @@
-// The device stand-in's console: starts the app, prints the screen after each command read from standard input.
+// The device stand-in's console: starts the app, prints the screen after each command read from standard input,
+// each answer ending with a line ">" (the prompt).
 using System;
 using System.IO;
 
@@ -6,12 +7,13 @@ namespace DeviceStandIn
 {
 	static class Program
 	{
-		static void Main()
+		static void Main(string[] args)
 		{
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("DEVICE_APPDATA")))
 				Environment.SetEnvironmentVariable("DEVICE_APPDATA", Directory.CreateTempSubdirectory("device-").FullName);
 			using var phone = new Phone();
-			Console.WriteLine(phone.Start());
+			Console.WriteLine(phone.Start(args.Length > 0 ? args[0] : null));
+			Console.WriteLine(">");
 			string line;
 			while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
 			{
@@ -25,6 +27,7 @@ namespace DeviceStandIn
 				{
 					Console.WriteLine("! " + e.Message);
 				}
+				Console.WriteLine(">");
 			}
 		}
 	}

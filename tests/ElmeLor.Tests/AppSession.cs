@@ -1,0 +1,136 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using Microsoft.AspNetCore.Builder;
+using Server;
+
+namespace ElmeLor.Tests
+{
+	/// <summary>
+	/// One run of the app for a test: the server stand-in with a fresh seed on a free loopback port, and the device
+	/// stand-in as its own process (a fresh phone) whose MainActivity starts the app against that server.
+	/// </summary>
+	public sealed class AppSession : IDisposable
+	{
+		readonly WebApplication _server;
+		readonly StringBuilder _errors = new StringBuilder();
+		Process _device;
+
+		public AppSession(Action<JsonObject> editSeed = null, string link = null)
+		{
+			_server = ServerStandIn.Start("http://127.0.0.1:0", editSeed);
+			ServerUrl = _server.Urls.First();
+			DataFolder = Directory.CreateTempSubdirectory("elmelor-test-").FullName;
+			Launch(link);
+		}
+
+		public string ServerUrl { get; }
+
+		/// <summary>The phone's app-data folder: it outlives a restart of the app, like a phone's storage.</summary>
+		public string DataFolder { get; }
+
+		public string Screen { get; private set; }
+
+		public HttpClient Server => new HttpClient { BaseAddress = new Uri(ServerUrl) };
+
+		/// <summary>Starts the app, opened with an app link if one is given.</summary>
+		public string Launch(string link = null)
+		{
+			var start = new ProcessStartInfo("dotnet") { RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true };
+			start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Device.dll"));
+			if (link != null)
+				start.ArgumentList.Add(link);
+			start.Environment["DEVICE_APPDATA"] = DataFolder;
+			start.Environment["ELMELOR_SERVER_URL"] = ServerUrl;
+			_device = Process.Start(start);
+			_device.ErrorDataReceived += (_, e) => { lock (_errors) _errors.AppendLine(e.Data); };
+			_device.BeginErrorReadLine();
+			return Screen = ReadAnswer();
+		}
+
+		public string Restart(string link = null)
+		{
+			Quit();
+			return Launch(link);
+		}
+
+		/// <summary>Runs one device command (tap, type, toggle, tab, back, answer, scan, link, location, wait, screen)
+		/// and returns the screen after it; a command the screen cannot take fails the test.</summary>
+		public string Do(string command)
+		{
+			_device.StandardInput.WriteLine(command);
+			Screen = ReadAnswer();
+			if (Screen.StartsWith("! "))
+				throw new InvalidOperationException($"{command}: {Screen}\n{Errors}");
+			return Screen;
+		}
+
+		/// <summary>Runs the commands in order; returns the last screen.</summary>
+		public string Do(params string[] commands) => commands.Select(c => Do(c)).Last();
+
+		/// <summary>Waits (in device time) until the screen shows the text.</summary>
+		public string WaitFor(string text, int seconds = 30)
+		{
+			for (var i = 0; !Screen.Contains(text); i++)
+			{
+				if (i == seconds)
+					throw new TimeoutException($"'{text}' never showed:\n{Screen}\n{Errors}");
+				Do("wait 1");
+			}
+			return Screen;
+		}
+
+		public string Errors
+		{
+			get { lock (_errors) return _errors.ToString(); }
+		}
+
+		string ReadAnswer()
+		{
+			var answer = new StringBuilder();
+			string line;
+			while ((line = _device.StandardOutput.ReadLine()) != ">")
+			{
+				if (line == null)
+					throw new InvalidOperationException($"The device stopped:\n{answer}\n{Errors}");
+				answer.AppendLine(line);
+			}
+			return answer.ToString();
+		}
+
+		void Quit()
+		{
+			if (_device == null)
+				return;
+			try
+			{
+				_device.StandardInput.WriteLine("quit");
+				if (!_device.WaitForExit(10000))
+					_device.Kill(true);
+			}
+			catch (InvalidOperationException)
+			{
+			}
+			_device.Dispose();
+			_device = null;
+		}
+
+		public void Dispose()
+		{
+			Quit();
+			_server.StopAsync().GetAwaiter().GetResult();
+			try
+			{
+				Directory.Delete(DataFolder, true);
+			}
+			catch (IOException)
+			{
+			}
+		}
+	}
+}
