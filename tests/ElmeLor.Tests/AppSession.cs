@@ -71,7 +71,12 @@ namespace ElmeLor.Tests
 		}
 
 		/// <summary>Runs the commands in order; returns the last screen.</summary>
-		public string Do(params string[] commands) => commands.Select(c => Do(c)).Last();
+		public string Do(params string[] commands)
+		{
+			foreach (var command in commands)
+				Do(command);
+			return Screen;
+		}
 
 		/// <summary>Waits (in device time) until the screen shows the text.</summary>
 		public string WaitFor(string text, int seconds = 30)
@@ -83,6 +88,13 @@ namespace ElmeLor.Tests
 				Do("wait 1");
 			}
 			return Screen;
+		}
+
+		/// <summary>Signs in from the authorization page (the seeded member by default); returns the home screen.</summary>
+		public string SignIn(string login = "demo@example.com", string password = "Passw0rd!")
+		{
+			Do("tap Login", $"type Email address or phone = {login}", $"type Password = {password}", "tap Login");
+			return WaitFor("tabs: [Home]");
 		}
 
 		public string Errors

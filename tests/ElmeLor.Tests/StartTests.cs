@@ -12,5 +12,13 @@ namespace ElmeLor.Tests
 			Assert.Contains("(Sign up)", app.Screen);
 			Assert.Contains("(Continue as guest)", app.Screen);
 		}
+
+		[Fact]
+		public void SignedInMemberStartsOnTheTabsAfterARestart()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			Assert.Contains("tabs: [Home]", app.Restart());
+		}
 	}
 }
