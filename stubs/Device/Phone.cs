@@ -158,6 +158,10 @@ namespace DeviceStandIn
 				case "link":
 					Act(() => () => _activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg))));
 					break;
+				case "open":
+					// No finger can do this: the app navigates to a registered page by its name (pages the app itself never opens).
+					Act(() => () => ((Prism.Navigation.INavigationService)Prism.Ioc.ContainerLocator.Container.Resolve(typeof(Prism.Navigation.INavigationService))).NavigateAsync(arg));
+					break;
 				case "location":
 					var parts = arg.Split(',');
 					Xamarin.Essentials.Geolocation.DeviceLocation = parts.Length == 2
@@ -165,7 +169,7 @@ namespace DeviceStandIn
 						: null;
 					break;
 				default:
-					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, link, location, wait, screen.");
+					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, link, open, location, wait, screen.");
 			}
 		}
 
