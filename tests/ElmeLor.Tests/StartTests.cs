@@ -1,9 +1,11 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using Infrastructure;
 using Prism.Ioc;
+using Xamarin.Forms;
 using Xunit;
 
 namespace ElmeLor.Tests
@@ -40,6 +42,31 @@ namespace ElmeLor.Tests
 				.Select(property => (string)property.GetValue(null))
 				.Append("NavigationPage");
 			Assert.All(names, name => Assert.NotNull(Prism.Navigation.PageRegistry.ViewFor(name)));
+		}
+
+		[Fact]
+		public void EveryPageAndPopupLoadsWithTheAppResources()
+		{
+			Environment.SetEnvironmentVariable("DEVICE_APPDATA", Directory.CreateTempSubdirectory("elmelor-test-").FullName);
+			using var phone = new DeviceStandIn.Phone();
+			phone.Start();
+
+			var pages = typeof(App).Assembly.GetTypes()
+				.Where(type => typeof(Page).IsAssignableFrom(type) && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null);
+			var failures = Xamarin.Forms.Device.InvokeOnMainThreadAsync(() => pages.Select(type =>
+			{
+				try
+				{
+					Activator.CreateInstance(type);
+					return null;
+				}
+				catch (TargetInvocationException e)
+				{
+					return $"{type.Name}: {e.InnerException}";
+				}
+			}).Where(failure => failure != null).ToList()).GetAwaiter().GetResult();
+			Assert.Empty(failures);
+			Assert.True(pages.Count() > 50);
 		}
 
 		sealed class NoRegistry : IContainerRegistry
