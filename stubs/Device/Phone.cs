@@ -155,6 +155,14 @@ namespace DeviceStandIn
 						return () => { if (!scanner.RaiseScanResult(arg)) throw new InvalidOperationException("The scanner is not scanning."); };
 					});
 					break;
+				case "scroll":
+					// The finger scrolls the lists on the screen to their end: each list that loads more is told it reached its threshold.
+					Act(() =>
+					{
+						var lists = new ScreenReader().Items.Select(s => s.Element).OfType<ItemsView>().Where(v => v.RemainingItemsThreshold >= 0).ToList();
+						return lists.Count > 0 ? () => lists.ForEach(v => v.SendRemainingItemsThresholdReached()) : throw new InvalidOperationException("No list on the screen loads more.");
+					});
+					break;
 				case "link":
 					Act(() => () => _activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg))));
 					break;
@@ -169,7 +177,7 @@ namespace DeviceStandIn
 						: null;
 					break;
 				default:
-					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, link, open, location, wait, screen.");
+					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, scroll, link, open, location, wait, screen.");
 			}
 		}
 

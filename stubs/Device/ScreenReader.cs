@@ -143,6 +143,7 @@ namespace DeviceStandIn
 
 		void ReadItems(StructuredItemsView view)
 		{
+			Add(view, null);
 			ReadExtra(view, view.Header, view.HeaderTemplate);
 			var grouped = view is GroupableItemsView groupable && groupable.IsGrouped;
 			var any = false;

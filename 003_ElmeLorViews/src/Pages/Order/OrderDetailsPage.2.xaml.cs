@@ -365,6 +365,16 @@ namespace ElmeLor.Views.Pages.Order
 
             detailsCard.Content = detailsGrid;
             contentLayout.Children.Add(detailsCard);
+
+            var cancelButton = new Button { Style = GetResource<Style>("PrimaryButtonStyle") };
+            cancelButton.SetBinding(Button.TextProperty, new Binding("Localization[cancel_order]"));
+            cancelButton.SetBinding(Button.CommandProperty, new Binding("CancelCommand"));
+            contentLayout.Children.Add(cancelButton);
+
+            var repeatOrderButton = new Button { Style = GetResource<Style>("PrimaryButtonStyle") };
+            repeatOrderButton.SetBinding(Button.TextProperty, new Binding("Localization[repeat_order]"));
+            repeatOrderButton.SetBinding(Button.CommandProperty, new Binding("RepeatOrderCommand"));
+            contentLayout.Children.Add(repeatOrderButton);
             scrollView.Content = contentLayout;
             rootGrid.Children.Add(scrollView);
             Content = rootGrid;

@@ -103,7 +103,7 @@ namespace Infrastructure.ViewModels.Pages.Order
         private async Task CancelOrder()
         {
             await _apiClient.ExecuteRequest<List<GetOrderStatusResponseModel>>(
-                () => _apiClient.SybevanOrderApi.GetOrderStatus(new GetOrderStatusRequestModel(Order.Id, _userService.MemberId)),
+                () => _apiClient.SybevanOrderApi.GetOrderStatus(new GetOrderStatusRequestModel(Order.Id.TrimStart('#'), _userService.MemberId)),
                 handlers =>
                 {
                     handlers.OnComplete(OnGetOrderStatusComplete);
@@ -119,7 +119,7 @@ namespace Infrastructure.ViewModels.Pages.Order
             if (response.First().CurrentStatus.ToOrderStatusEnum() == Enums.OrderStatusEnum.Pending)
             {
                 await _apiClient.ExecuteRequest<object>(
-                    () => _apiClient.SybevanOrderApi.CancelOrder(new CancelOrderRequestModel(Order.Id, _reason)),
+                    () => _apiClient.SybevanOrderApi.CancelOrder(new CancelOrderRequestModel(Order.Id.TrimStart('#'), _reason)),
                     handlers =>
                     {
                         handlers.OnComplete(OnCancelOrderComplete);
@@ -223,6 +223,10 @@ namespace Infrastructure.ViewModels.Pages.Order
                 Shop = Order.Store.Name,
                 Total = (int) (Order.Store.OrderTotal * 100)
             };
+
+            await _apiClient.ExecuteRequest<BaseResponseModel<string>>(
+                () => _apiClient.SybevanInfrastructureApi.CreateOrder(new CreateOrderRequestModel { Data = importOrderRequestModel.AesEncrypt() }),
+                handlers => handlers.OnComplete(OnImportOrderComplete));
         }
 
         /// <summary>
