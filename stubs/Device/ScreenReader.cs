@@ -64,6 +64,8 @@ namespace DeviceStandIn
 				Add(page, "# " + page.Title);
 			foreach (var item in page.ToolbarItems)
 				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
+			if (NavigationPage.GetTitleView(page) is View titleView)
+				Read(titleView);
 			Read(page);
 		}
 
@@ -77,9 +79,13 @@ namespace DeviceStandIn
 					var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 					if (!string.IsNullOrEmpty(text))
 						Add(label, text, text);
+					// A span that takes taps (a link inside a sentence) is tapped by its own text.
+					foreach (var span in label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) ?? Enumerable.Empty<Span>())
+						Add(span, null, span.Text, () => span.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(label));
 					return;
 				case Button button:
-					Add(button, $"({button.Text}{(button.IsEnabled ? "" : ", disabled")})", button.Text);
+					var face = string.IsNullOrEmpty(button.Text) && button.ImageSource != null ? "image " + Name(button.ImageSource) : button.Text;
+					Add(button, $"({face}{(button.IsEnabled ? "" : ", disabled")})", string.IsNullOrEmpty(button.Text) ? Name(button.ImageSource) : button.Text);
 					return;
 				case ImageButton imageButton:
 					Add(imageButton, $"(image {Name(imageButton.Source)})", Name(imageButton.Source));
@@ -115,6 +121,20 @@ namespace DeviceStandIn
 					return;
 				case WebView web:
 					Add(web, "web " + ((web.Source as UrlWebViewSource)?.Url ?? (web.Source as HtmlWebViewSource)?.Html));
+					return;
+				case BoxView dot when dot.IsSet(VisualElement.IsVisibleProperty):
+					// A box the app shows and hides (not a mere line): a badge dot.
+					Add(dot, "•");
+					return;
+				case View drawn when drawn.GetType().GetProperty("Progress")?.GetValue(drawn) is double progress:
+					// A progress bar or a drawn progress line: its value.
+					Add(drawn, $"progress {progress}");
+					return;
+				case SwipeView swipe:
+					// The swiped-in items are shown beside the row; a tap on one is a swipe and a tap.
+					Read(swipe.Content);
+					foreach (var item in swipe.LeftItems.Concat(swipe.RightItems).OfType<SwipeItem>())
+						Add(item, $"(swipe {item.Text})", item.Text, ((IMenuItemController)item).Activate);
 					return;
 				case ListView list:
 					var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;

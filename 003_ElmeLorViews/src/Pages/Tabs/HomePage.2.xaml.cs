@@ -1,3 +1,5 @@
+using ElmeLor.Views.Cells;
+using Xamarin.CommunityToolkit.Converters;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 
@@ -27,14 +29,14 @@ namespace ElmeLor.Views.Pages.Tabs
             var userIdLabel = new Label();
             userIdLabel.SetBinding(Label.TextProperty, "UserId");
 
-            var memberQrCodeButton = new Button();
+            var memberQrCodeButton = new Button { ImageSource = "ic_qr_code" };
             memberQrCodeButton.SetBinding(Button.CommandProperty, "MemberQrCodeCommand");
 
             var memberPanel = new StackLayout
             {
                 Children = { greetingLabel, userNameLabel, userIdLabel, memberQrCodeButton }
             };
-            memberPanel.SetBinding(VisualElement.IsVisibleProperty, "IsGuest");
+            memberPanel.SetBinding(VisualElement.IsVisibleProperty, "IsGuest", converter: new InvertedBoolConverter());
 
             var messagesIndicator = new BoxView();
             messagesIndicator.SetBinding(VisualElement.IsVisibleProperty, "HasMessages");
@@ -71,15 +73,16 @@ namespace ElmeLor.Views.Pages.Tabs
 
             var rewardOptionsPanel = new StackLayout
             {
-                Children = { rewardOptionsLabel }
+                Children = { rewardOptionsLabel, (View)new ProgressTemplate().LoadDataTemplate() }
             };
-            rewardOptionsPanel.SetBinding(VisualElement.IsVisibleProperty, "IsGuest");
+            rewardOptionsPanel.SetBinding(VisualElement.IsVisibleProperty, "IsGuest", converter: new InvertedBoolConverter());
             // This attached StateLayout property switches the panel's displayed state from
             // LemonadeLayoutState.
             rewardOptionsPanel.SetBinding(StateLayout.CurrentStateProperty, "LemonadeLayoutState");
 
             var messagesList = new CollectionView();
             messagesList.SetBinding(ItemsView.ItemsSourceProperty, "ShortListMessages");
+            messagesList.ItemTemplate = new DataTemplate(typeof(CustomNewsMessageCell));
 
             // The scroll view lets the stacked panels run taller than the screen.
             return new ScrollView

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using I18NPortable;
+using Newtonsoft.Json.Linq;
 using Infrastructure.Api;
 using Infrastructure.Api.Handlers;
 using Infrastructure.Models.UI;
@@ -34,8 +35,8 @@ namespace Infrastructure.ViewModels.Pages.Service
         /// </summary>
         private List<StoreViewModel> _cashedStores;
         /// <summary>
-        /// The four key constants are not read anywhere in this class; the request body uses the
-        /// local variable names instead.
+        /// The keys of the scanned receipt code (a JSON object) that fill the store, till, order
+        /// number and amount.
         /// </summary>
         private const string ShopIdKey = "shop_id";
         private const string TillIdKey = "tillID";
@@ -61,7 +62,7 @@ namespace Infrastructure.ViewModels.Pages.Service
             _apiClient = apiClient;
             _storesService = storesService;
             _userService = userService;
-            SubmitCommand = new DelegateCommand(SubmitAsync);
+            SubmitCommand = new DelegateCommand<ZXing.Result>(SubmitAsync);
             // Set through the property so the picker starts on now and the change is raised.
             TransactionDate = DateTime.Now;
             StoresNames = new ObservableCollection<string>();
@@ -175,8 +176,15 @@ namespace Infrastructure.ViewModels.Pages.Service
         /// async void because DelegateCommand takes an Action; an exception thrown here is not
         /// observed by the command.
         /// </summary>
-        private async void SubmitAsync()
+        private async void SubmitAsync(ZXing.Result scan)
         {
+            // A code that is no JSON object leaves the fields empty, and the check below shows the error popup.
+            JObject receipt;
+            try { receipt = JObject.Parse(scan?.Text ?? ""); } catch (Newtonsoft.Json.JsonReaderException) { receipt = new JObject(); }
+            SelectedStoreName = _cashedStores?.FirstOrDefault(cashedStore => cashedStore.Id.ToString() == (string)receipt[ShopIdKey])?.Name ?? SelectedStoreName;
+            TillNumber = (string)receipt[TillIdKey];
+            OrderNumber = (string)receipt[TransactionNumberKey];
+            TransactionValue = (string)receipt[TotalAmountKey];
             // Name match against the cached list; throws if InitializeAsync has not finished
             // filling _cashedStores.
             var store = _cashedStores.FirstOrDefault(cashedStore => cashedStore.Name == SelectedStoreName);
