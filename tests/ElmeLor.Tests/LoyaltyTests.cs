@@ -1,0 +1,193 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Infrastructure.Mappers;
+using Infrastructure.Models.Api.Responses;
+using Xunit;
+
+namespace ElmeLor.Tests
+{
+	public class LoyaltyTests
+	{
+		const string Receipt = "{\"shop_id\":1,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}";
+
+		static string Points(AppSession app) =>
+			Regex.Match(app.Server.GetStringAsync("/api/PreferredPatron/GetMemberRewards?memberId=1001").Result, "\"pointBalance\":(\\d+)").Groups[1].Value;
+
+		// J11
+		[Fact]
+		public void HomeGreetsTheMemberWithPointsAndTheThemeBanners()
+		{
+			using var app = new AppSession();
+			var home = app.SignIn();
+			Assert.Contains("Ann\n1001", home);
+			Assert.Contains("progress 250", home);
+			Assert.Contains("web https://example.com/welcome", app.Do("tap Read more"));
+		}
+
+		// J12
+		[Fact]
+		public void MemberBarcodeShowsTheMemberIdAndPointsOnTheScanTab()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			var scan = app.Do("tap ic_qr_code");
+			Assert.Contains("[Scan]", scan);
+			Assert.Contains("barcode 1001", scan);
+			Assert.StartsWith("250", scan.Split('\n')[1]);
+		}
+
+		// J13
+		[Fact]
+		public void RewardsShowTheBalanceTiersAndRedemptionHistory()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			var rewards = app.Do("tap Rewards");
+			Assert.Contains("250\n", rewards);
+			Assert.Contains("100\nFree Classic Milk Tea\n250\n$5 off any order", rewards);
+			Assert.Contains(DateTime.Today.AddDays(-30).ToString("MMMM yyyy") + "\n100", rewards);
+		}
+
+		// J14
+		[Fact]
+		public void AnOfferOpensInAPopupAndSeenOffersClearTheBadge()
+		{
+			using var app = new AppSession();
+			Assert.Contains("(Offers)\n•", app.SignIn());
+			app.Do("tap Offers");
+			Assert.Contains("barcode OFFER-2", app.Do("tap Free topping"));
+			app.Do("back", "back");
+			Assert.DoesNotContain("(Offers)\n•", app.Screen);
+		}
+
+		// J15
+		[Fact]
+		public void MessagesOpenAndAHiddenOneLeavesTheServerList()
+		{
+			using var app = new AppSession();
+			Assert.Contains("(Messages)\n•", app.SignIn());
+			app.Do("tap Messages");
+			Assert.Contains("web https://example.com/welcome", app.Do("tap Learn more"));
+			Assert.DoesNotContain("Welcome", app.Do("back", "tap Delete"));
+			Assert.DoesNotContain("\"m1\"", app.Server.GetStringAsync("/api/PreferredPatron/GetMemberMessages?memberId=1001").Result);
+			Assert.DoesNotContain("(Messages)\n•", app.Do("back"));
+		}
+
+		// J16
+		[Fact]
+		public void SharedInviteLinkOpensSignUpWithTheReferral()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			var link = Regex.Match(app.Do("tab More", "tap Share"), @"-- share: .*\| (\S+)").Groups[1].Value;
+			app.Do("tap Account settings", "tap Log out", "answer Yes");
+			app.Do("link " + link, "tap Sign up");
+			Assert.Contains("[Referral code: Ann Lee]", app.Screen);
+		}
+
+		// J17
+		[Fact]
+		public void AScannedReceiptCreditsThePoints()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			app.Do("open ClaimPointsPage");
+			Assert.Contains("Data has been updated successfully", app.Do("scan " + Receipt));
+			Assert.Equal("262", Points(app));
+		}
+
+		// J18
+		[Fact]
+		public void TransactionHistoryListsTheMembersPurchases()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			Assert.Contains("- Downtown", app.Do("open TransactionHistoryPage"));
+		}
+
+		// J35
+		[Fact]
+		public void FeedbackIsSentThroughTheMailComposer()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			app.Do("open FeedbackPage", "tap ic_empty_lemon", "type Your message = Great tea", "tap Send");
+			Assert.Contains("-- mail: feedback@example.com", app.Screen);
+			Assert.Contains("Great tea", app.Screen);
+		}
+
+		// J36
+		[Fact]
+		public void MoreLinksOpenTheWebPageOrTheBrowser()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			Assert.Contains("web https://www.example.com/terms", app.Do("tab More", "tap Terms and conditions"));
+			Assert.Contains("-- browser: https://instagram.example.com/elmelor", app.Do("back", "tap ic_instagram_logo"));
+		}
+
+		// J37
+		[Fact]
+		public void AnOptionalUpdateCanBeSkipped()
+		{
+			using var app = new AppSession(seed => seed["version"]["version"] = "1.0.1");
+			app.Do("tap Continue as guest");
+			Assert.Contains("Not now", app.WaitFor("Time to update"));
+			app.Do("tap Not now");
+			Assert.Contains("tabs: [Home]", app.WaitFor("tabs:"));
+		}
+
+		// Rules: a receipt code must name a known store, a till, a transaction and an amount, once.
+		[Theory]
+		[InlineData("not a receipt")]
+		[InlineData("{\"shop_id\":1,\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
+		[InlineData("{\"shop_id\":9,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
+		[InlineData(Receipt)]
+		public void AReceiptCodeThatCannotBeClaimedShowsSomethingWentWrong(string code)
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			if (code == Receipt)
+				app.Do("open ClaimPointsPage", "scan " + code, "tap OK");
+			app.Do("open ClaimPointsPage", "scan " + code);
+			Assert.Contains("Something went wrong", app.Screen);
+			Assert.Equal(code == Receipt ? "262" : "250", Points(app));
+		}
+
+		// Rules: a newer major or minor, a build two ahead or priority 0 forces the update; a forced one cannot be left.
+		[Theory]
+		[InlineData("1.1.0", 1)]
+		[InlineData("1.0.2", 1)]
+		[InlineData("1.0.1", 0)]
+		public void AForcedUpdateCannotBeLeft(string version, int priority)
+		{
+			using var app = new AppSession(seed => { seed["version"]["version"] = version; seed["version"]["priorityType"] = priority; });
+			app.Do("tap Continue as guest");
+			Assert.DoesNotContain("Not now", app.WaitFor("Time to update"));
+			Assert.Contains("Time to update", app.Do("back"));
+		}
+
+		// Rules: the badges count only what was not seen, across restarts.
+		[Theory]
+		[InlineData("Offers")]
+		[InlineData("Messages")]
+		public void SeenItemsStopCountingInTheBadgeAfterARestart(string list)
+		{
+			using var app = new AppSession();
+			Assert.Contains($"({list})\n•", app.SignIn());
+			app.Do("tap " + list, "back");
+			Assert.DoesNotContain($"({list})\n•", app.Restart());
+		}
+
+		// Rules: a reward tier reads its description, else its offer value.
+		[Theory]
+		[InlineData("$5 off any order", "$5 off", "$5 off any order")]
+		[InlineData("", "$5 off", "$5 off")]
+		public void ARewardTierIsDescribedByItsDescriptionElseItsOfferValue(string description, string offerValue, string shown)
+		{
+			var tier = new RewardsTierResponseModel { PointsRequired = 250, Description = description, OfferValue = offerValue }.MapToRewardTierModel();
+			Assert.Equal(("250", shown), (tier.PointsRequired, tier.RewardDescription));
+		}
+	}
+}
