@@ -61,6 +61,15 @@ namespace ElmeLor.Tests
 			Assert.DoesNotContain("(Offers)\n•", app.Screen);
 		}
 
+		// J14, as a guest: the offers ask for an account first.
+		[Fact]
+		public void AGuestIsAskedToSignUpBeforeTheOffers()
+		{
+			using var app = new AppSession();
+			Assert.DoesNotContain("Good", app.Do("tap Continue as guest"));
+			Assert.Contains("Create an account", app.Do("tap Offers"));
+		}
+
 		// J15
 		[Fact]
 		public void MessagesOpenAndAHiddenOneLeavesTheServerList()
