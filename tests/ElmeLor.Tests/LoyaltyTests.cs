@@ -34,7 +34,7 @@ namespace ElmeLor.Tests
 			var scan = app.Do("tap ic_qr_code");
 			Assert.Contains("[Scan]", scan);
 			Assert.Contains("barcode 1001", scan);
-			Assert.StartsWith("250", scan.Split('\n')[1]);
+			Assert.Contains("More\n250\nAnn Lee", scan);
 		}
 
 		// J13
