@@ -128,7 +128,8 @@ namespace DeviceStandIn
 					Act(() =>
 					{
 						var reader = new ScreenReader();
-						Func<Shown, bool> kind = s => verb == "tap" || s.Element is Page || s.Element.Parent is TabViewItem;
+						// What takes the tap wins over a mere label with the same text (a page title saying "Login" above the Login button).
+						Func<Shown, bool> kind = s => (verb == "tap" || s.Element is Page || s.Element.Parent is TabViewItem) && reader.TapOn(s) != null;
 						return reader.TapOn(Find(reader.Items, arg, kind)) ?? throw new InvalidOperationException($"'{arg}' does not take taps.");
 					});
 					break;

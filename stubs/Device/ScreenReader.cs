@@ -64,6 +64,8 @@ namespace DeviceStandIn
 				Add(page, "# " + page.Title);
 			foreach (var item in page.ToolbarItems)
 				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
+			if (NavigationPage.GetTitleView(page) is View titleView)
+				Read(titleView);
 			Read(page);
 		}
 

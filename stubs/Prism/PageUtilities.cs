@@ -104,7 +104,8 @@ namespace Prism.Navigation
         public static Page Build(string name, Queue<string> rest)
         {
             Page page;
-            var viewType = PageRegistry.ViewFor(name);
+            // Xamarin.Forms' NavigationPage is built here, never by the container (which would pick NavigationPage(Page root) and give it an empty root).
+            var viewType = name == nameof(NavigationPage) ? null : PageRegistry.ViewFor(name);
             if (viewType != null)
             {
                 page = (Page)ContainerLocator.Container.Resolve(viewType);

@@ -1,4 +1,4 @@
-// Stand-in for the app's backends: host, shared state seeded from seed.json, wire helpers.
+// Stand-in for the app's backends: host, shared state seeded from seed.json (the seed object handed to Start's editSeed stays the live state; tests read it, e.g. a one-time code), wire helpers.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -199,8 +199,7 @@ namespace Infrastructure.ViewModels.Pages.Auth
             }
             
             // The auth key combines the stored e-mail with the temporary code, and the new
-            // password goes in the request body. blockPage is set so the page is blocked while the
-            // request runs.
+            // password goes in the request body. The loader shows while the request runs.
             await _apiClient.ExecuteRequest(() => _apiClient.SybevanInfrastructureApi.AuthenticateMemberOtp(_email.SetMemberAuthKey(TemporaryPassword),
                                                                                                        new AuthenticateMemberOtpRequestModel(NewPassword)),
                                           handlers =>
