@@ -1,6 +1,8 @@
 // Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity and Platform: shows the Application's pages, modals, focus and back button.
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
+using System.Linq;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -93,12 +95,50 @@ namespace Xamarin.Forms.Platform.Android
 							container.CurrentPage.SendAppearing();
 					};
 				}
+				if (visual is CarouselView carousel)
+					WatchItems(carousel);
 				visual.IsPlatformEnabled = true;
 			}
 			foreach (var child in ((IElementController)element).LogicalChildren)
 				Attach(child);
 			if (element is Page page && page.RealParent is Application)
 				page.Layout(new Rectangle(Point.Zero, Device.Info.ScaledScreenSize));
+		}
+
+		// The carousel renderer: new items start again at the first one; when the current item leaves the list, the one now at
+		// its position is current; Position follows the current item.
+		static void WatchItems(CarouselView carousel)
+		{
+			INotifyCollectionChanged watched = null;
+			List<object> Items() => carousel.ItemsSource?.Cast<object>().ToList() ?? new List<object>();
+			void Show(int position)
+			{
+				var items = Items();
+				if (items.Count > 0)
+					carousel.CurrentItem = items[Math.Clamp(position, 0, items.Count - 1)];
+			}
+			void Changed(object sender, NotifyCollectionChangedEventArgs args)
+			{
+				if (!Items().Contains(carousel.CurrentItem))
+					Show(carousel.Position);
+			}
+			void Watch()
+			{
+				if (watched != null)
+					watched.CollectionChanged -= Changed;
+				watched = carousel.ItemsSource as INotifyCollectionChanged;
+				if (watched != null)
+					watched.CollectionChanged += Changed;
+				Show(0);
+			}
+			carousel.PropertyChanged += (s, e) =>
+			{
+				if (e.PropertyName == nameof(ItemsView.ItemsSource))
+					Watch();
+				else if (e.PropertyName == nameof(CarouselView.CurrentItem) && Items().IndexOf(carousel.CurrentItem) is var index && index >= 0)
+					carousel.Position = index;
+			};
+			Watch();
 		}
 
 		// On screen: the top page, or the current page of a shown container, all the way up.

@@ -114,7 +114,7 @@ namespace DeviceStandIn
 
 		void Run(string verb, string arg)
 		{
-			if ((verb is "tap" or "tab" or "type" or "toggle" or "pick" or "scan") && OnUi(() => _dialogs.Count) > 0)
+			if ((verb is "tap" or "tab" or "type" or "toggle" or "pick" or "scan" or "swipe") && OnUi(() => _dialogs.Count) > 0)
 				throw new InvalidOperationException("A dialog is open: answer it first.");
 			switch (verb)
 			{
@@ -155,6 +155,17 @@ namespace DeviceStandIn
 						return () => { if (!scanner.RaiseScanResult(arg)) throw new InvalidOperationException("The scanner is not scanning."); };
 					});
 					break;
+				case "swipe":
+					// A finger across the carousel on the screen: left brings the next item, right the previous one.
+					Act(() =>
+					{
+						var carousel = new ScreenReader().Items.Select(s => s.Element).OfType<CarouselView>().FirstOrDefault()
+							?? throw new InvalidOperationException("No carousel on the screen.");
+						var items = carousel.ItemsSource.Cast<object>().ToList();
+						var index = items.IndexOf(carousel.CurrentItem) + (arg == "left" ? 1 : arg == "right" ? -1 : throw new FormatException("Expected: swipe left|right"));
+						return index >= 0 && index < items.Count ? () => carousel.CurrentItem = items[index] : throw new InvalidOperationException("Nothing more to swipe to.");
+					});
+					break;
 				case "link":
 					Act(() => () => _activity.PerformNewIntent(new Intent(Intent.ActionView, Android.Net.Uri.Parse(arg))));
 					break;
@@ -169,7 +180,7 @@ namespace DeviceStandIn
 						: null;
 					break;
 				default:
-					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, link, open, location, wait, screen.");
+					throw new InvalidOperationException($"Unknown command '{verb}': tap, type, toggle, pick, tab, back, answer, scan, swipe, link, open, location, wait, screen.");
 			}
 		}
 

@@ -65,6 +65,9 @@ namespace DeviceStandIn
 			foreach (var item in page.ToolbarItems)
 				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
 			Read(page);
+			// The navigation bar's own view last, so the page's buttons come first when a finger looks for a text.
+			if (NavigationPage.GetTitleView(page) is View titleView)
+				Read(titleView);
 		}
 
 		void Read(Element element)
@@ -95,7 +98,9 @@ namespace DeviceStandIn
 					Add(check, check.IsChecked ? "[x]" : "[ ]");
 					return;
 				case RadioButton radio:
-					Add(radio, (radio.IsChecked ? "(o) " : "( ) ") + radio.Content, radio.Content?.ToString());
+					// A view as content (e.g. an icon and a caption) reads as its caption.
+					var caption = radio.Content is Layout<View> layout ? layout.Children.OfType<Label>().FirstOrDefault()?.Text : radio.Content?.ToString();
+					Add(radio, (radio.IsChecked ? "(o) " : "( ) ") + caption, caption);
 					return;
 				case Picker picker:
 					Add(picker, $"[{picker.Title}: {(picker.SelectedIndex >= 0 ? picker.Items[picker.SelectedIndex] : "")}]", picker.Title);
@@ -110,7 +115,9 @@ namespace DeviceStandIn
 					Add(scanner, "[scanner]");
 					return;
 				case Image image:
-					if (image.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(image) != null)
+					// An icon inside a touchable frame (a header's back arrow or toolbar button) is tapped through it.
+					if (image.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(image) != null
+						|| (!string.IsNullOrEmpty(Name(image.Source)) && new[] { image.Parent, image.Parent?.Parent }.Any(e => e != null && TouchEffect.GetCommand(e) != null)))
 						Add(image, $"<{Name(image.Source)}>", Name(image.Source));
 					return;
 				case WebView web:
@@ -130,12 +137,18 @@ namespace DeviceStandIn
 					}
 					return;
 				case CarouselView carousel:
+					Add(carousel, null);
 					if (carousel.CurrentItem != null)
 						Row(Materialize(carousel, carousel.ItemTemplate, carousel.CurrentItem), null);
 					return;
 				case StructuredItemsView items:
 					ReadItems(items);
 					return;
+				case SwipeView swipe when swipe.IsEnabled:
+					// What a swipe reveals, shown beside the row it belongs to.
+					foreach (var item in new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.SelectMany(i => i).OfType<SwipeItem>())
+						Add(item, $"(swipe {item.Text})", item.Text, ((ISwipeItem)item).OnInvoked);
+					break;
 			}
 			foreach (var child in ((IElementController)element).LogicalChildren)
 				Read(child);
@@ -243,6 +256,11 @@ namespace DeviceStandIn
 					case CheckBox check:
 						return () => check.IsChecked = !check.IsChecked;
 					case RadioButton radio:
+						// A view drawn over it in the same grid (a transparent tap area) takes the finger first.
+						var cover = (radio.Parent as Grid)?.Children.SkipWhile(c => c != radio).Skip(1)
+							.FirstOrDefault(c => c.IsVisible && c.GestureRecognizers.OfType<TapGestureRecognizer>().Any());
+						if (cover != null)
+							return () => cover.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(cover);
 						return () => radio.IsChecked = true;
 				}
 				if (element is View view && view.IsEnabled)

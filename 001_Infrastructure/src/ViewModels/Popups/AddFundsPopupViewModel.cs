@@ -273,6 +273,8 @@ namespace Infrastructure.ViewModels.Popups
 
             var pageParameters = new PaymentMethodsPageParameter(cards, giftCards, false, true);
             var navigationParams = new NavigationParameters {{ nameof(PaymentMethodsPageParameter), pageParameters }};
+            // The popup closes first, so the page that opened it reopens it once on return.
+            await NavigationService.GoBackAsync();
             await NavigationService.NavigateAsync(PaymentMethodsPageViewModel.PageName, navigationParams);
 
             // The popup returns false as soon as navigation completes, so the caller does not see
@@ -303,7 +305,7 @@ namespace Infrastructure.ViewModels.Popups
 
             // ExpireDate digits must be MMYY, for example "08/27" gives month "08" and year
             // "2027". Fewer than four digits makes Substring throw.
-            var (token, _) = await _cloverService.GetCardToken(new CardDto
+            var (token, isTokenReceived) = await _cloverService.GetCardToken(new CardDto
             {
                 Brand = SelectedCard.Number.ToCreditCardType().ToFriendlyName(typeof(DescriptionAttribute)),
                 Number = SelectedCard.Number.OnlyNumbers(),
@@ -312,6 +314,13 @@ namespace Infrastructure.ViewModels.Popups
                 Cvv = SelectedCard.Cvv,
                 AddressZip = SelectedCard.ZipCode
             });
+
+            if (!isTokenReceived)
+            {
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(!string.IsNullOrEmpty(token) ? token : Localization["enter_valid_credit_card_data"], null, null);
+                return;
+            }
 
             var requestData = new AddFundsRequestModel
             {

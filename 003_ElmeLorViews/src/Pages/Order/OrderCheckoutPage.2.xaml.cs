@@ -2,6 +2,7 @@ using LCIEntry = Xamarin.Forms.Entry;
 using LCILabel = Xamarin.Forms.Label;
 using LCIPicker = Xamarin.Forms.Picker;
 using LCIStackLayout = Xamarin.Forms.StackLayout;
+using ElmeLor.Views.Cells.Cards;
 using ElmeLor.Views.Pages.Base;
 using Infrastructure.ViewModels.Pages.Order;
 using Xamarin.Forms;
@@ -327,6 +328,11 @@ namespace ElmeLor.Views.Pages.Order
             };
             selectedCardsLayout.SetBinding(BindableLayout.ItemsSourceProperty,
                 nameof(OrderCheckoutPageViewModel.SelectedCards), BindingMode.TwoWay);
+            BindableLayout.SetItemTemplateSelector(selectedCardsLayout, new CardTemplateSelector
+            {
+                CreditCardTemplate = new DataTemplate(typeof(CreditCardCell)),
+                GiftCardTemplate = new DataTemplate(typeof(GiftCardCell))
+            });
             // The chosen cards are listed only while the view model reports a correct payment
             // method. The invalid-method warning above covers the other case.
             selectedCardsLayout.SetBinding(LCIStackLayout.IsVisibleProperty,
