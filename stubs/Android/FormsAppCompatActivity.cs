@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity and Platform: shows the Application's pages, modals, focus and back button.
+// Stand-in for Xamarin.Forms.Platform.Android's FormsAppCompatActivity and Platform: shows the Application's pages, modals, focus, back button and carousel positions.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;

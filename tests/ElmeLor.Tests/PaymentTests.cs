@@ -1,0 +1,63 @@
+using Infrastructure.ViewModels.Pages.CreditCards;
+using Xunit;
+
+namespace ElmeLor.Tests
+{
+	public class PaymentTests
+	{
+		/// <summary>Adds a card from the payment methods page on the screen; returns the page showing it.</summary>
+		internal static string AddCard(AppSession app, string number)
+		{
+			app.Do("tap ic_add_circle", $"type XXXX XXXX XXXX XXXX = {number}", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			return app.WaitFor("*" + number[^4..]);
+		}
+
+		[Fact]
+		public void SavedCardsAreChosenForThePageThatAskedAndDeleted()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			app.Do("tab Gift", "tap thanks.png", "tap Select payment method");
+			AddCard(app, "4111111111111111");
+			AddCard(app, "5555555555554444");
+			Assert.Contains("*1111", app.Do("toggle *1111", "tap Save"));
+			Assert.Contains("(Buy gift card)", app.Screen);
+			app.Do("tap Select payment method", "tap *4444");
+			Assert.Contains("*4444", app.Screen);
+			Assert.DoesNotContain("*1111", app.Screen);
+			app.Do("tab More", "tap Payment method", "tap Delete");
+			Assert.DoesNotContain("*1111", app.Screen);
+			Assert.Contains("*4444", app.Screen);
+		}
+
+		[Fact]
+		public void AddedCardIsTokenisedValidatedAndSavedOnce()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			app.Do("tab More", "tap Payment method");
+			app.Do("tap ic_add_circle", "type XXXX XXXX XXXX XXXX = 4111111111111112", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			Assert.Contains("Your card number is incorrect.", app.Screen);
+			app.Do("answer Ok", "type XXXX XXXX XXXX XXXX = 4111111111111111", "tap Add");
+			Assert.Contains("Exp 12/30", app.WaitFor("*1111"));
+			app.Do("tap ic_add_circle", "type XXXX XXXX XXXX XXXX = 4111111111111111", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			Assert.Contains("This credit card already exists.", app.WaitFor("alert:"));
+		}
+
+		[Theory]
+		[InlineData("4111 1111 1111 1111", "12/30", true)]
+		[InlineData("4111 1111 1111 11", "12/30", false)]
+		[InlineData("4111 1111 1111 1111", "13/25", false)]
+		[InlineData("4111 1111 1111 1111", "12/20", false)]
+		public void CardNeedsFifteenDigitsAndARealMonthNotInAPastYear(string number, string expiry, bool accepted)
+		{
+			var card = new AddCreditCardPageViewModel(null, null, null, null, null, null);
+			card.AddCommand.CanExecute(null);
+			card.CardNumber = number;
+			card.CardExpirationDate = expiry;
+			card.CardCvv = "123";
+			card.ZipCode = "10001";
+			Assert.Equal(accepted, card.AddCommand.CanExecute(null) && !card.IsCardNumberInvalid && !card.IsExpirationDateInvalid);
+		}
+	}
+}
