@@ -24,7 +24,7 @@ namespace DeviceStandIn
 			public Action Tap;
 		}
 
-		// Views made from item templates, kept per items view and item as a list keeps its rows.
+		// Views made from item templates, kept per items view, template and item as a list keeps its rows.
 		static readonly ConditionalWeakTable<Element, Dictionary<object, View>> s_rows = new ConditionalWeakTable<Element, Dictionary<object, View>>();
 
 		public readonly List<Shown> Items = new List<Shown>();
@@ -77,6 +77,10 @@ namespace DeviceStandIn
 					var text = label.FormattedText != null ? string.Concat(label.FormattedText.Spans.Select(s => s.Text)) : label.Text;
 					if (!string.IsNullOrEmpty(text))
 						Add(label, text, text);
+					// A link inside the text: a span that takes taps is found by its own text.
+					foreach (var span in label.FormattedText?.Spans ?? Enumerable.Empty<Span>())
+						if (span.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer link)
+							Add(label, null, span.Text, () => link.SendTapped(label));
 					return;
 				case Button button:
 					Add(button, $"({button.Text}{(button.IsEnabled ? "" : ", disabled")})", button.Text);
@@ -130,8 +134,10 @@ namespace DeviceStandIn
 					}
 					return;
 				case CarouselView carousel:
-					if (carousel.CurrentItem != null)
-						Row(Materialize(carousel, carousel.ItemTemplate, carousel.CurrentItem), null);
+					// The renderer shows the first item until the carousel is swiped.
+					var current = carousel.CurrentItem ?? carousel.ItemsSource?.Cast<object>().FirstOrDefault();
+					if (current != null)
+						Row(Materialize(carousel, carousel.ItemTemplate, current), null);
 					return;
 				case StructuredItemsView items:
 					ReadItems(items);
@@ -209,7 +215,8 @@ namespace DeviceStandIn
 		static View Materialize(ItemsView view, DataTemplate template, object item)
 		{
 			var rows = s_rows.GetOrCreateValue(view);
-			if (rows.TryGetValue(item, out var row))
+			var key = (template, item);
+			if (rows.TryGetValue(key, out var row))
 				return row;
 			if (template is DataTemplateSelector selector)
 				template = selector.SelectTemplate(item, view);
@@ -218,7 +225,7 @@ namespace DeviceStandIn
 			row.BindingContext = item;
 			row.Parent = view;
 			Platform.Attach(row);
-			return rows[item] = row;
+			return rows[key] = row;
 		}
 
 		static string Name(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? source?.ToString();
