@@ -21,10 +21,10 @@ using Xamarin.Forms;
 namespace Infrastructure.ViewModels.Popups
 {
     /// <summary>
-    /// This derives from BaseViewModel, so it returns no result. Each action navigates or acts
-    /// directly from here.
+    /// Returns the store when the user orders pickup from it, null when the popup is closed. Each
+    /// action navigates or acts directly from here.
     /// </summary>
-    public class StoreDetailsPopupViewModel : BaseViewModel
+    public class StoreDetailsPopupViewModel : BasePopupPageViewModel<StoreViewModel, StoreViewModel>
     {
         private readonly ICacheService _cacheService;
         private readonly IUserService _userService;
@@ -91,6 +91,7 @@ namespace Infrastructure.ViewModels.Popups
             // The popup is closed before the menu opens, and the same store is passed on under the
             // same key.
             await NavigationService.GoBackAsync();
+            SetResult(Store);
 
             var param = new NavigationParameters
             {

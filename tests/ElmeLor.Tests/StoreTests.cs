@@ -1,0 +1,69 @@
+using System.Net.Http.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ElmeLor.Tests
+{
+	public class StoreTests
+	{
+		static string OpenStores(AppSession app)
+		{
+			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			return app.WaitFor("Downtown");
+		}
+
+		[Fact]
+		public void StoresAreListedByDistanceSearchedAndAFavouriteIsKept()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			var list = OpenStores(app);
+			Assert.True(list.IndexOf("Uptown") < list.IndexOf("Downtown") && list.IndexOf("Downtown") < list.IndexOf("Closed Test"));
+			Assert.DoesNotContain("Uptown", app.Do("type Find store = main street", "wait 1"));
+			app.Do("tap ic_info");
+			Assert.Contains("Store hours", app.Screen);
+			Assert.Contains("-- dial: 2125550101", app.Do("tap 2125550101"));
+			Assert.Contains("-- map: 40.7128,-74.006 Downtown", app.Do("tap ic_navigation"));
+			app.Do("tap ic_empty_lemon", "tap ic_cross");
+			app.Restart();
+			OpenStores(app);
+			Assert.Contains("Favorites\nDowntown", app.Do("tab Favorites"));
+		}
+
+		[Fact]
+		public void OrderPickupInTheStoreDetailsOpensItsMenu()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			OpenStores(app);
+			app.Do("tap ic_info", "tap Order pickup");
+			Assert.Contains("Pickup store\nUptown", app.WaitFor("Milk Tea"));
+		}
+
+		[Fact]
+		public async Task AStoreLinkOpensThatStoresMenu()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			var body = new JsonObject { ["branch_key"] = "key", ["data"] = new JsonObject { ["$deeplink_path"] = "store=1" } };
+			var answer = await app.Server.PostAsJsonAsync("/v1/url", body);
+			var link = (await answer.Content.ReadFromJsonAsync<JsonObject>())["url"].ToString();
+			app.Restart(link);
+			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			Assert.Contains("Pickup store\nDowntown", app.WaitFor("Milk Tea"));
+		}
+
+		[Fact]
+		public void FindStoresPageSearchesPlacesAndKeepsStoresNearTheChosenOne()
+		{
+			using var app = new AppSession(seed => seed["places"].AsArray().Add(new JsonObject { ["zip"] = "12207", ["city"] = "Albany", ["state"] = "NY", ["lat"] = 42.65, ["lng"] = -73.75 }));
+			app.Do("tap Continue as guest", "location 40.75,-73.99", "open FindStoresPage", "answer Allow", "type Find store = Albany");
+			app.WaitFor("- Albany, NY 12207, USA");
+			Assert.Contains("-- toast: No nearby store", app.Do("tap Albany, NY 12207, USA"));
+			app.Do("type Find store = River Road");
+			app.WaitFor("- 300 River Road, Hoboken, NJ 07030");
+			Assert.Contains("Closed Test", app.Do("tap 300 River Road, Hoboken, NJ 07030"));
+		}
+	}
+}
