@@ -2,6 +2,8 @@ using LCIEntry = Xamarin.Forms.Entry;
 using LCILabel = Xamarin.Forms.Label;
 using LCIPicker = Xamarin.Forms.Picker;
 using LCIStackLayout = Xamarin.Forms.StackLayout;
+using ElmeLor.Views.Cells;
+using ElmeLor.Views.Cells.Cards;
 using ElmeLor.Views.Pages.Base;
 using Infrastructure.ViewModels.Pages.Order;
 using Xamarin.Forms;
@@ -288,6 +290,7 @@ namespace ElmeLor.Views.Pages.Order
             // that collection is replaced or raises change notifications.
             tipsLayout.SetBinding(BindableLayout.ItemsSourceProperty,
                 nameof(OrderCheckoutPageViewModel.Tips), BindingMode.TwoWay);
+            BindableLayout.SetItemTemplateSelector(tipsLayout, new TipTemplateSelector());
             OrderCardTipUser.Children.Add(tipsLayout);
             
             #endregion
@@ -327,6 +330,11 @@ namespace ElmeLor.Views.Pages.Order
             };
             selectedCardsLayout.SetBinding(BindableLayout.ItemsSourceProperty,
                 nameof(OrderCheckoutPageViewModel.SelectedCards), BindingMode.TwoWay);
+            BindableLayout.SetItemTemplateSelector(selectedCardsLayout, new CardTemplateSelector
+            {
+                GiftCardTemplate = new DataTemplate(typeof(GiftCardCell)),
+                CreditCardTemplate = new DataTemplate(typeof(CreditCardCell)),
+            });
             // The chosen cards are listed only while the view model reports a correct payment
             // method. The invalid-method warning above covers the other case.
             selectedCardsLayout.SetBinding(LCIStackLayout.IsVisibleProperty,
