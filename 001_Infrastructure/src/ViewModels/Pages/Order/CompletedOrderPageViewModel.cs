@@ -184,7 +184,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                 StartExecuting(OnInitAsync);
             }
 
-            OrderEmail = AppConfiguration.FeedbackEmail;
+            OrderEmail = AppConfiguration.OrderEmail;
 
             _ordersHistoryService.FetchOrders();
             _memberId = _userService.MemberId;

@@ -468,9 +468,9 @@ namespace Infrastructure.ViewModels.Pages.Order
                 // Toppings are cloned so the stored item does not share topping objects with this
                 // screen.
                 Product.HotToppings = new ObservableCollection<ToppingGroupViewModel>(Product.HotToppings
-                    .Select(item => item.Clone(true)));
+                    .Select(item => item.Clone()));
                 Product.ColdToppings = new ObservableCollection<ToppingGroupViewModel>(Product.ColdToppings
-                    .Select(item => item.Clone(true)));
+                    .Select(item => item.Clone()));
             }
 
             if (_isEdit)
