@@ -1,0 +1,164 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using Infrastructure.Enums;
+using Infrastructure.Models.UI;
+using Infrastructure.Models.UI.Products;
+using Infrastructure.Models.UI.Rewards;
+using Infrastructure.Utils.Extensions;
+using Prism.Ioc;
+using System.Net.Http.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace ElmeLor.Tests
+{
+	public class OrderingTests
+	{
+		/// <summary>From the app's start to the menu of the nearest store (Uptown), as a member or a guest.</summary>
+		static AppSession AtTheMenu(bool guest = false, System.Action<JsonObject> editSeed = null)
+		{
+			var app = new AppSession(editSeed);
+			if (guest)
+				app.Do("tap Continue as guest");
+			else
+				app.SignIn();
+			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			app.WaitFor("Uptown");
+			app.Do("tap Order pickup");
+			app.WaitFor("Milk Tea");
+			return app;
+		}
+
+		static async Task<JsonObject> LastOrder(AppSession app, int memberId)
+		{
+			var answer = await app.Server.PostAsJsonAsync("/api/SybevanOrder/GetMemberHistoryTrans", new { memberID = memberId, currentPage = 1, pageSize = 25 });
+			return (await answer.Content.ReadFromJsonAsync<JsonArray>())[0].AsObject();
+		}
+
+		[Fact]
+		public async Task MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
+		{
+			using var app = AtTheMenu();
+			app.Do("tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
+			Assert.Contains("Boba\n(-)\n3\n(+, disabled)", app.Do("tap +"));
+			app.Do("tap Toppings", "tap +", "tap Add to bag", "tap Pickup store");
+			Assert.Contains("+ Boba  x3", app.Screen);
+			app.Do("tap Checkout", "tap Other", "type 0.00 = 1", "tap Set tip", "tap Select payment method", "tap Use", "tap Save");
+			var total = app.Screen.Split('\n').SkipWhile(line => line != "Total").ElementAt(1);
+			app.Do("tap Submit", "tap Submit");
+			app.WaitFor("Pickup confirmation");
+			var order = await LastOrder(app, 1001);
+			var line = order["articles"][0];
+			Assert.Equal(("32", 2, 3, "50% Ice"), (line["code"].ToString(), (int)line["quantity"], (int)line["toppings"][0]["qty"], line["comments"][0]["description"].ToString()));
+			Assert.Equal(decimal.Parse(total) * 100, (decimal)order["total"]);
+			Assert.Equal(("gift card", decimal.Parse(total)), (order["payments"][0]["cardType"].ToString(), (decimal)order["payments"][0]["amount"]));
+		}
+
+		[Fact]
+		public void AGuestPaysWithATypedCardAndTracksTheOrderAsTheStoreMovesIt()
+		{
+			using var app = AtTheMenu(true, seed => seed["statusStepSeconds"] = 6);
+			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Pickup store", "tap Checkout", "type Name = Sam Guest", "type Phone number = 5550001111", "tap 10%");
+			app.Do("tap Select payment method", "type XXXX XXXX XXXX XXXX = 4111111111111111", "type XX/XX = 1230", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			app.Do("tap Submit", "tap Submit");
+			Assert.Contains("Pending", app.WaitFor("Pickup confirmation"));
+			Assert.Contains("Order number 1", app.WaitFor("Accepted"));
+			Assert.Contains("-- mail: orders@example.com", app.Do("tap orders@example.com"));
+		}
+
+		[Fact]
+		public void AFavouriteProductShowsInTheMenuFavourites()
+		{
+			using var app = AtTheMenu();
+			app.Do("tap Fruit Tea", "tap Mango Tea");
+			Assert.Contains("(image ic_lemon)", app.Do("tap ic_empty_lemon"));
+			Assert.Contains("Favorites\nMango Tea", app.Do("back", "tab Favorites"));
+		}
+
+		[Fact]
+		public void AGuestIsAskedToSignUpInsteadOfKeepingAFavourite()
+		{
+			using var app = AtTheMenu(true);
+			app.Do("tap Fruit Tea", "tap Mango Tea");
+			Assert.Contains("Create an account", app.Do("tap ic_empty_lemon"));
+			Assert.Contains("(image ic_empty_lemon)", app.Do("back"));
+		}
+
+		[Fact]
+		public void OneBuyOneFreePageOpensByNameWithItsBag()
+		{
+			using var app = new AppSession();
+			app.SignIn();
+			Assert.Contains("First group", app.Do("open OneBuyOneFreePage"));
+			Assert.Contains("-- alert: Information | Your bag is empty.", app.Do("tap Pickup store"));
+		}
+
+		[Fact]
+		public void TheBagTakesEditsAndRemovalsAndStopsAtTheMaximumOrderSize()
+		{
+			using var app = AtTheMenu();
+			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Fruit Tea", "tap Mango Tea", "tap Add to bag", "tap Pickup store", "tap Edit", "tap +", "tap Add to bag");
+			Assert.Contains("Waffle\n  $6.00\n  x 2", app.Screen);
+			Assert.DoesNotContain("Waffle", app.Do("tap Remove"));
+			app.Do("tap View menu", "tap Mango Tea");
+			for (var i = 0; i < 9; i++)
+				app.Do("tap +");
+			Assert.Contains("The store has too many orders right now.", app.Do("tap Add to bag"));
+		}
+
+		[Fact]
+		public void CheckoutHoldsBackAnOrderWithoutATipAValidPhoneOrEnoughOnTheGiftCard()
+		{
+			using var app = AtTheMenu(editSeed: seed => seed["cards"][0]["balance"] = 3);
+			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Pickup store", "tap Checkout", "type Phone number = 555");
+			app.Do("tap Select payment method", "tap Use", "tap Save");
+			Assert.Contains("Insufficient balance for this order\n(Select payment method)", app.Screen);
+			app.Do("tap Submit");
+			Assert.Contains("Tip is invalid", app.Screen);
+			Assert.Contains("Please enter a valid phone number", app.Screen);
+			Assert.DoesNotContain("Please confirm", app.Do("type Phone number = 5551234567", "tap 10%", "tap Submit"));
+		}
+
+		[Theory]
+		[InlineData(600, 75, 3)]
+		[InlineData(600, 45, 2)]
+		[InlineData(600, 9, 0)]
+		public void PickupSlotsRunEveryHalfHourFromTheReadyTimeToTheLastSlot(int prepSeconds, int minutesToLastSlot, int slots)
+		{
+			Assert.Equal(slots, prepSeconds.GetTimeRangeList(DateTime.Now.AddMinutes(minutesToLastSlot), false, 30).Count());
+		}
+
+		[Theory]
+		[InlineData(PromoDiscountTypeEnum.Percentage, 10, 0, 20, 18)]
+		[InlineData(PromoDiscountTypeEnum.Percentage, 50, 4, 20, 16)]
+		[InlineData(PromoDiscountTypeEnum.Value, 5, 0, 3, 0)]
+		public void APromoTakesItsDiscountUpToItsCapAndNeverBelowZero(PromoDiscountTypeEnum type, int value, int cap, int price, int after)
+		{
+			var promo = new PromoViewModel { DiscountType = type, DiscountValue = value, MaxPromotionAmount = cap };
+			Assert.Equal(after, promo.GetPriceWithPromoDiscount(price));
+		}
+
+		[Theory]
+		[InlineData(100, 0, 1.00)]
+		[InlineData(0, 2, 6.00)]
+		public void ARewardTakesItsDiscountOffEachItemButNotOffTheToppings(int percent, int dollars, decimal subtotal)
+		{
+			var item = new BagItemViewModel(new ProductViewModel { Price = 4.5m, Quantity = 2, ToppingsSubtotal = 1 });
+			item.AddReward(new RewardViewModel { PercentDiscount = percent, DollarDiscount = dollars, PointsRequired = 100 });
+			item.SetIsRewarAvailable(true);
+			item.ApplyRewardState();
+			Assert.Equal((subtotal, 200m, "free"), (item.Subtotal, item.PointsRequired, item.DiscountText));
+		}
+
+		/// <summary>The UI models resolve their translations from the app's container: here every interface is a blank whose translations are their keys.</summary>
+		public class Blank : DispatchProxy
+		{
+			protected override object Invoke(MethodInfo method, object[] args) =>
+				method.Name == "Resolve" ? Create((Type)args[0], typeof(Blank)) : args?.FirstOrDefault();
+		}
+
+		static OrderingTests() => ContainerLocator.SetContainerExtension(() => DispatchProxy.Create<IContainerExtension, Blank>());
+	}
+}
