@@ -41,7 +41,8 @@ namespace ElmeLor.Tests
 		public async Task MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
 		{
 			using var app = AtTheMenu();
-			app.Do("tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
+			Assert.Contains("10% off orders over $10\n(Got it)", app.Do("tap 10% off orders over $10"));
+			app.Do("tap Got it", "tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
 			Assert.Contains("Boba\n(-)\n3\n(+, disabled)", app.Do("tap +"));
 			app.Do("tap Toppings", "tap +", "tap Add to bag", "tap Pickup store");
 			Assert.Contains("+ Boba  x3", app.Screen);
@@ -102,7 +103,8 @@ namespace ElmeLor.Tests
 			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Fruit Tea", "tap Mango Tea", "tap Add to bag", "tap Pickup store", "tap Edit", "tap +", "tap Add to bag");
 			Assert.Contains("Waffle\n  $6.00\n  x 2", app.Screen);
 			Assert.DoesNotContain("Waffle", app.Do("tap Remove"));
-			app.Do("tap View menu", "tap Mango Tea");
+			Assert.DoesNotContain("Add to bag", app.Do("tap View menu", "tap Seasonal Tea"));
+			app.Do("tap Mango Tea");
 			for (var i = 0; i < 9; i++)
 				app.Do("tap +");
 			Assert.Contains("The store has too many orders right now.", app.Do("tap Add to bag"));
@@ -119,6 +121,17 @@ namespace ElmeLor.Tests
 			Assert.Contains("Tip is invalid", app.Screen);
 			Assert.Contains("Please enter a valid phone number", app.Screen);
 			Assert.DoesNotContain("Please confirm", app.Do("type Phone number = 5551234567", "tap 10%", "tap Submit"));
+		}
+
+		[Fact]
+		public async Task ARewardInTheBagMakesTheItemFreeAndReachesTheServer()
+		{
+			using var app = AtTheMenu(editSeed: seed => seed["promos"] = new JsonArray());
+			app.Do("tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap Pickup store");
+			Assert.Contains("Checkout - $0.00", app.Do("tap Use 100"));
+			app.Do("tap Checkout", "tap 10%", "tap Select payment method", "tap Use", "tap Save", "tap Submit", "tap Submit");
+			app.WaitFor("Pickup confirmation");
+			Assert.Equal("REWARD-100", (await LastOrder(app, 1001))["articles"][0]["discounts"][0]["keyId"].ToString());
 		}
 
 		[Theory]
