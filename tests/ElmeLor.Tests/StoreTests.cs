@@ -63,7 +63,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("-- toast: No nearby store", app.Do("tap Albany, NY 12207, USA"));
 			app.Do("type Find store = River Road");
 			app.WaitFor("- 300 River Road, Hoboken, NJ 07030");
-			Assert.Contains("Closed Test", app.Do("tap 300 River Road, Hoboken, NJ 07030"));
+			Assert.Contains("Closed Test", app.Do("tap 300 River Road, Hoboken, NJ 07030", "tap ic_info", "tap ic_cross"));
 		}
 	}
 }

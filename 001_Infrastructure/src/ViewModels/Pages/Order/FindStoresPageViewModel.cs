@@ -494,12 +494,7 @@ namespace Infrastructure.ViewModels.Pages.Order
             // not in this list. FirstOrDefault yields null when no ShopId matches the given id.
             var store = _nearbyStores.FirstOrDefault(store => store.ShopId.ToString().Equals(storeId));
 
-            var navigationParams = new NavigationParameters
-            {
-                {"StoreViewModel", StoreMapper.MapToStoreViewModel(store)}
-            };
-
-            await NavigationService.NavigateAsync(StoreDetailsPopupViewModel.PageName, navigationParams);
+            await NavigationService.NavigateAsync<StoreViewModel, StoreViewModel>(StoreDetailsPopupViewModel.PageName, StoreMapper.MapToStoreViewModel(store));
         }
 
         private void ShowNearbyStoreExecute()
@@ -539,12 +534,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 
         private async Task PopupInfoExecute(StoreViewModel store)
         {
-            var navigationParams = new NavigationParameters
-            {
-                {"StoreViewModel", store}
-            };
-
-            await NavigationService.NavigateAsync(StoreDetailsPopupViewModel.PageName, navigationParams);
+            await NavigationService.NavigateAsync<StoreViewModel, StoreViewModel>(StoreDetailsPopupViewModel.PageName, store);
         }
 
         #endregion
