@@ -24,7 +24,7 @@ namespace DeviceStandIn
 			public Action Tap;
 		}
 
-		// Views made from item templates, kept per items view and item as a list keeps its rows.
+		// Views made from item templates, kept per items view, template and item as a list keeps its rows.
 		static readonly ConditionalWeakTable<Element, Dictionary<object, View>> s_rows = new ConditionalWeakTable<Element, Dictionary<object, View>>();
 
 		public readonly List<Shown> Items = new List<Shown>();
@@ -156,8 +156,10 @@ namespace DeviceStandIn
 					return;
 				case CarouselView carousel:
 					Add(carousel, null);
-					if (carousel.CurrentItem != null)
-						Row(Materialize(carousel, carousel.ItemTemplate, carousel.CurrentItem), null);
+					// The renderer shows the first item until the carousel is swiped.
+					var current = carousel.CurrentItem ?? carousel.ItemsSource?.Cast<object>().FirstOrDefault();
+					if (current != null)
+						Row(Materialize(carousel, carousel.ItemTemplate, current), null);
 					return;
 				case StructuredItemsView items:
 					ReadItems(items);
@@ -236,7 +238,8 @@ namespace DeviceStandIn
 		static View Materialize(ItemsView view, DataTemplate template, object item)
 		{
 			var rows = s_rows.GetOrCreateValue(view);
-			if (rows.TryGetValue(item, out var row))
+			var key = (template, item);
+			if (rows.TryGetValue(key, out var row))
 				return row;
 			if (template is DataTemplateSelector selector)
 				template = selector.SelectTemplate(item, view);
@@ -245,7 +248,7 @@ namespace DeviceStandIn
 			row.BindingContext = item;
 			row.Parent = view;
 			Platform.Attach(row);
-			return rows[item] = row;
+			return rows[key] = row;
 		}
 
 		static string Name(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? source?.ToString();

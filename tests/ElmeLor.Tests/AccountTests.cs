@@ -37,17 +37,6 @@ namespace ElmeLor.Tests
 		}
 
 		[Theory]
-		[InlineData("555-123-4567", false)]
-		[InlineData("555123456", false)]
-		[InlineData("5551234567", true)]
-		[InlineData("demo@example.com", true)]
-		public void SignInTakesAnEmailOrExactlyTenDigits(string login, bool valid)
-		{
-			var page = new LoginPageViewModel(null, I18N.Current, null, null) { Login = login, Password = "Passw0rd!" };
-			Assert.Equal(valid, new LoginPageViewModelValidator().Validate(page).IsValid);
-		}
-
-		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
 		public async Task NewMemberRegistersWithOrWithoutAnInviteLinksReferral(bool invited)
@@ -66,19 +55,6 @@ namespace ElmeLor.Tests
 			Assert.Equal(invited ? "ANN1001" : "", Member(app, 1003)["data"]["referralCode"].ToString());
 		}
 
-		[Theory]
-		[InlineData("fay@example.com", "fey@example.com", "5550005555", "mismatch")]
-		[InlineData("fay@example.com", "fay@example.com", "555000555", "short")]
-		[InlineData("fay@example.com", "fay@example.com", "5550005555", null)]
-		public void RegistrationAlertsAMismatchedEmailOrAShortPhone(string email, string confirm, string phone, string alert)
-		{
-			var page = new RegistrationPageViewModel(null, I18N.Current, null, new UrlService(null, null), null)
-			{ FirstName = "Fay", LastName = "Ray", Email = email, ConfirmEmail = confirm, Password = "Secret123!", PhoneNumber = phone };
-			var result = new RegistrationPageViewModelValidator("mismatch", "short").Validate(page);
-			Assert.Equal(alert, result.Errors.FirstOrDefault(e => e.ErrorMessage != "Empty")?.ErrorMessage);
-			Assert.Equal(alert == null, result.IsValid);
-		}
-
 		[Fact]
 		public void ForgottenPasswordIsResetWithTheOneTimeCode()
 		{
@@ -91,16 +67,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("tabs: [Home]", app.Screen);
 		}
 
-		[Theory]
-		[InlineData("", "NewPass123!", "TemporaryPassword")]
-		[InlineData("123456", "NewPass124!", "ConfirmPassword")]
-		[InlineData("123456", "NewPass123!", null)]
-		public void PasswordResetNeedsTheCodeAndTheSamePasswordTwice(string code, string confirm, string wrong)
-		{
-			var page = new RestorePasswordPageViewModel(null, null, I18N.Current, null) { TemporaryPassword = code, NewPassword = "NewPass123!", ConfirmPassword = confirm };
-			Assert.Equal(wrong, new RestorePasswordPageViewModelValidator("mismatch").Validate(page).Errors.SingleOrDefault()?.PropertyName);
-		}
-
 		[Fact]
 		public void MemberEditsTheProfileAndTheZipFillsTheCity()
 		{
@@ -111,16 +77,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("Account settings", app.Do("tap Save"));
 			var member = Member(app, 1001)["data"];
 			Assert.Equal("Annie 07030 Hoboken", $"{member["firstName"]} {member["zipCode"]} {member["city"]}");
-		}
-
-		[Theory]
-		[InlineData("1234", false)]
-		[InlineData("", false)]
-		[InlineData("07030", true)]
-		public void ProfileZipNeedsFiveDigits(string zip, bool valid)
-		{
-			var page = new AccountSettingsPageViewModel(null, I18N.Current, null, null, null, null) { ZipCode = zip };
-			Assert.Equal(valid, !new AccountSettingsPageViewModelValidator().Validate(page).Errors.Any(e => e.PropertyName == "ZipCode"));
 		}
 
 		[Fact]
@@ -194,6 +150,56 @@ namespace ElmeLor.Tests
 			// The store list is fetched when the app starts.
 			app.Restart();
 			Assert.Contains("CI Store", app.Do("tab Order", "answer Allow"));
+		}
+
+		[Collection(InProcess.Name)]
+		public class Rules
+		{
+			public Rules() => InProcess.UseBlankContainer();
+
+			[Theory]
+			[InlineData("555-123-4567", false)]
+			[InlineData("555123456", false)]
+			[InlineData("5551234567", true)]
+			[InlineData("demo@example.com", true)]
+			public void SignInTakesAnEmailOrExactlyTenDigits(string login, bool valid)
+			{
+				var page = new LoginPageViewModel(null, I18N.Current, null, null) { Login = login, Password = "Passw0rd!" };
+				Assert.Equal(valid, new LoginPageViewModelValidator().Validate(page).IsValid);
+			}
+
+			[Theory]
+			[InlineData("fay@example.com", "fey@example.com", "5550005555", "mismatch")]
+			[InlineData("fay@example.com", "fay@example.com", "555000555", "short")]
+			[InlineData("fay@example.com", "fay@example.com", "5550005555", null)]
+			public void RegistrationAlertsAMismatchedEmailOrAShortPhone(string email, string confirm, string phone, string alert)
+			{
+				var page = new RegistrationPageViewModel(null, I18N.Current, null, new UrlService(null, null), null)
+				{ FirstName = "Fay", LastName = "Ray", Email = email, ConfirmEmail = confirm, Password = "Secret123!", PhoneNumber = phone };
+				var result = new RegistrationPageViewModelValidator("mismatch", "short").Validate(page);
+				Assert.Equal(alert, result.Errors.FirstOrDefault(e => e.ErrorMessage != "Empty")?.ErrorMessage);
+				Assert.Equal(alert == null, result.IsValid);
+			}
+
+			[Theory]
+			[InlineData("", "NewPass123!", "TemporaryPassword")]
+			[InlineData("123456", "NewPass124!", "ConfirmPassword")]
+			[InlineData("123456", "NewPass123!", null)]
+			public void PasswordResetNeedsTheCodeAndTheSamePasswordTwice(string code, string confirm, string wrong)
+			{
+				var page = new RestorePasswordPageViewModel(null, null, I18N.Current, null) { TemporaryPassword = code, NewPassword = "NewPass123!", ConfirmPassword = confirm };
+				Assert.Equal(wrong, new RestorePasswordPageViewModelValidator("mismatch").Validate(page).Errors.SingleOrDefault()?.PropertyName);
+			}
+
+			[Theory]
+			[InlineData("1234", false)]
+			[InlineData("", false)]
+			[InlineData("07030", true)]
+			public void ProfileZipNeedsFiveDigits(string zip, bool valid)
+			{
+				var page = new AccountSettingsPageViewModel(null, I18N.Current, null, null, null, null) { ZipCode = zip };
+				Assert.Equal(valid, !new AccountSettingsPageViewModelValidator().Validate(page).Errors.Any(e => e.PropertyName == "ZipCode"));
+			}
 		}
 	}
 }

@@ -189,14 +189,20 @@ namespace ElmeLor.Tests
 			Assert.DoesNotContain($"({list})\n•", app.Restart());
 		}
 
-		// Rules: a reward tier reads its description, else its offer value.
-		[Theory]
-		[InlineData("$5 off any order", "$5 off", "$5 off any order")]
-		[InlineData("", "$5 off", "$5 off")]
-		public void ARewardTierIsDescribedByItsDescriptionElseItsOfferValue(string description, string offerValue, string shown)
+		[Collection(InProcess.Name)]
+		public class Rules
 		{
-			var tier = new RewardsTierResponseModel { PointsRequired = 250, Description = description, OfferValue = offerValue }.MapToRewardTierModel();
-			Assert.Equal(("250", shown), (tier.PointsRequired, tier.RewardDescription));
+			public Rules() => InProcess.UseBlankContainer();
+
+			// Rules: a reward tier reads its description, else its offer value.
+			[Theory]
+			[InlineData("$5 off any order", "$5 off", "$5 off any order")]
+			[InlineData("", "$5 off", "$5 off")]
+			public void ARewardTierIsDescribedByItsDescriptionElseItsOfferValue(string description, string offerValue, string shown)
+			{
+				var tier = new RewardsTierResponseModel { PointsRequired = 250, Description = description, OfferValue = offerValue }.MapToRewardTierModel();
+				Assert.Equal(("250", shown), (tier.PointsRequired, tier.RewardDescription));
+			}
 		}
 	}
 }

@@ -56,20 +56,26 @@ namespace ElmeLor.Tests
 			Assert.Contains("This credit card already exists.", app.WaitFor("alert:"));
 		}
 
-		[Theory]
-		[InlineData("4111 1111 1111 1111", "12/30", true)]
-		[InlineData("4111 1111 1111 11", "12/30", false)]
-		[InlineData("4111 1111 1111 1111", "13/25", false)]
-		[InlineData("4111 1111 1111 1111", "12/20", false)]
-		public void CardNeedsFifteenDigitsAndARealMonthNotInAPastYear(string number, string expiry, bool accepted)
+		[Collection(InProcess.Name)]
+		public class Rules
 		{
-			var card = new AddCreditCardPageViewModel(null, null, null, null, null, null);
-			card.AddCommand.CanExecute(null);
-			card.CardNumber = number;
-			card.CardExpirationDate = expiry;
-			card.CardCvv = "123";
-			card.ZipCode = "10001";
-			Assert.Equal(accepted, card.AddCommand.CanExecute(null) && !card.IsCardNumberInvalid && !card.IsExpirationDateInvalid);
+			public Rules() => InProcess.UseBlankContainer();
+
+			[Theory]
+			[InlineData("4111 1111 1111 1111", "12/30", true)]
+			[InlineData("4111 1111 1111 11", "12/30", false)]
+			[InlineData("4111 1111 1111 1111", "13/25", false)]
+			[InlineData("4111 1111 1111 1111", "12/20", false)]
+			public void CardNeedsFifteenDigitsAndARealMonthNotInAPastYear(string number, string expiry, bool accepted)
+			{
+				var card = new AddCreditCardPageViewModel(null, null, null, null, null, null);
+				card.AddCommand.CanExecute(null);
+				card.CardNumber = number;
+				card.CardExpirationDate = expiry;
+				card.CardCvv = "123";
+				card.ZipCode = "10001";
+				Assert.Equal(accepted, card.AddCommand.CanExecute(null) && !card.IsCardNumberInvalid && !card.IsExpirationDateInvalid);
+			}
 		}
 	}
 }

@@ -2,6 +2,7 @@ using LCIEntry = Xamarin.Forms.Entry;
 using LCILabel = Xamarin.Forms.Label;
 using LCIPicker = Xamarin.Forms.Picker;
 using LCIStackLayout = Xamarin.Forms.StackLayout;
+using ElmeLor.Views.Cells;
 using ElmeLor.Views.Cells.Cards;
 using ElmeLor.Views.Pages.Base;
 using Infrastructure.ViewModels.Pages.Order;
@@ -289,6 +290,7 @@ namespace ElmeLor.Views.Pages.Order
             // that collection is replaced or raises change notifications.
             tipsLayout.SetBinding(BindableLayout.ItemsSourceProperty,
                 nameof(OrderCheckoutPageViewModel.Tips), BindingMode.TwoWay);
+            BindableLayout.SetItemTemplateSelector(tipsLayout, new TipTemplateSelector());
             OrderCardTipUser.Children.Add(tipsLayout);
             
             #endregion
