@@ -5,7 +5,6 @@ namespace Plugin.FirebasePushNotification
 {
     public interface IFirebasePushNotification
     {
-        string[] SubscribedTopics { get; }
         void Subscribe(string topic);
         void UnsubscribeAll();
     }
@@ -17,8 +16,6 @@ namespace Plugin.FirebasePushNotification
         private class TopicSet : IFirebasePushNotification
         {
             private readonly HashSet<string> _topics = new HashSet<string>();
-
-            public string[] SubscribedTopics { get { lock (_topics) { return new List<string>(_topics).ToArray(); } } }
 
             public void Subscribe(string topic) { lock (_topics) { _topics.Add(topic); } }
 

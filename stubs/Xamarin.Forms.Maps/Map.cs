@@ -1,4 +1,4 @@
-// Stand-in for Xamarin.Forms.Maps' Map: holds pins and settings; MoveToRegion sets VisibleRegion as the platform map would once moved.
+// Stand-in for Xamarin.Forms.Maps' Map: holds pins and settings; there is no map to move.
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
@@ -11,8 +11,6 @@ namespace Xamarin.Forms.Maps
 
         public static readonly BindableProperty HasZoomEnabledProperty =
             BindableProperty.Create(nameof(HasZoomEnabled), typeof(bool), typeof(Map), true);
-
-        MapSpan _visibleRegion;
 
         public Map()
         {
@@ -37,16 +35,8 @@ namespace Xamarin.Forms.Maps
 
         public IList<Pin> Pins { get; } = new ObservableCollection<Pin>();
 
-        /// <summary>The region the map shows: the last one moved to.</summary>
-        public MapSpan VisibleRegion
-        {
-            get => _visibleRegion;
-            private set { _visibleRegion = value; OnPropertyChanged(); }
-        }
-
         public void MoveToRegion(MapSpan mapSpan)
         {
-            VisibleRegion = mapSpan;
         }
     }
 
