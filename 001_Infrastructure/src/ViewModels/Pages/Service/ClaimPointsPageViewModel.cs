@@ -162,8 +162,8 @@ namespace Infrastructure.ViewModels.Pages.Service
         public override async Task InitializeAsync(INavigationParameters parameters)
         {
             await base.InitializeAsync(parameters);
-            // Zero coordinates and the two false flags are passed as given; only retailers in the
-            // claim-points filter are listed.
+            // Zero coordinates and a zero distance list every store; the two false flags are passed
+            // as given.
             _cashedStores = await _storesService.GetStoresAsync(0d, 0d, 0, false, false);
             StoresNames = new ObservableCollection<string>(_cashedStores.Select(store => store.Name));
             // The localized prompt sits at index 0 and matches no store name, so leaving it
