@@ -1,9 +1,9 @@
 // Stand-in for Acr.UserDialogs: alerts and prompts go to Xamarin.Forms' own page dialogs; toasts and loading to "Device.Shown".
 using System;
-using System.Collections;
 using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace Acr.UserDialogs
@@ -76,46 +76,22 @@ namespace Acr.UserDialogs
     internal class FormsUserDialogs : IUserDialogs
     {
         public Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null)
-            => OnPage(page => page.DisplayAlert(title, message, okText ?? AlertConfig.DefaultOkText).ContinueWith(_ => true), true);
+            => DevicePage.Ask(page => page.DisplayAlert(title, message, okText ?? AlertConfig.DefaultOkText).ContinueWith(_ => true), true);
 
         public Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null)
-            => OnPage(page => page.DisplayAlert(title, message, okText ?? ConfirmConfig.DefaultOkText, cancelText ?? ConfirmConfig.DefaultCancelText), false);
+            => DevicePage.Ask(page => page.DisplayAlert(title, message, okText ?? ConfirmConfig.DefaultOkText, cancelText ?? ConfirmConfig.DefaultCancelText), false);
 
         public Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
-            => OnPage(page => page.DisplayActionSheet(title, cancel, destructive, buttons), cancel);
+            => DevicePage.Ask(page => page.DisplayActionSheet(title, cancel, destructive, buttons), cancel);
 
-        public void ShowLoading(string title = null, MaskType? maskType = null) => Shown("loading: on");
+        public void ShowLoading(string title = null, MaskType? maskType = null) => DevicePage.Shown("loading: on");
 
-        public void HideLoading() => Shown("loading: off");
+        public void HideLoading() => DevicePage.Shown("loading: off");
 
         public IDisposable Toast(ToastConfig cfg)
         {
-            Shown("toast: " + cfg.Message);
+            DevicePage.Shown("toast: " + cfg.Message);
             return new NoOp();
-        }
-
-        private static void Shown(string text)
-            => MessagingCenter.Send<object, string>(Application.Current ?? new object(), "Device.Shown", text);
-
-        // The question is asked on the UI thread, on the top popup, else the top modal page, else the main page.
-        private static Task<T> OnPage<T>(Func<Page, Task<T>> ask, T noPage)
-            => Device.InvokeOnMainThreadAsync(() =>
-            {
-                var page = CurrentPage();
-                return page == null ? Task.FromResult(noPage) : ask(page);
-            });
-
-        private static Page CurrentPage()
-        {
-            var instance = Type.GetType("Rg.Plugins.Popup.Services.PopupNavigation, Rg.Plugins.Popup")?.GetProperty("Instance");
-            var popups = instance?.PropertyType.GetProperty("PopupStack")?.GetValue(instance.GetValue(null)) as IEnumerable;
-            var popup = popups?.OfType<Page>().LastOrDefault();
-            if (popup != null)
-            {
-                return popup;
-            }
-            var main = Application.Current?.MainPage;
-            return main?.Navigation.ModalStack.LastOrDefault() ?? main;
         }
 
         private class NoOp : IDisposable { public void Dispose() { } }

@@ -72,7 +72,7 @@ namespace Xamarin.Essentials
     }
 
     // What the phone shows or asks: one-way things on "Device.Shown", questions through the current page's own dialogs.
-    internal static class DevicePage
+    public static class DevicePage
     {
         public static void Shown(string text)
             => MessagingCenter.Send<object, string>(Application.Current ?? new object(), "Device.Shown", text);
