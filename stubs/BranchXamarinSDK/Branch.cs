@@ -89,12 +89,14 @@ namespace BranchXamarinSDK
         {
             // Like the SDK, the answer comes back on the thread that asked (the UI thread when it has a context).
             var context = SynchronizationContext.Current;
+            // The request is under way before this returns, as the SDK's is once it has the link.
+            var request = Http.GetStringAsync(link);
             Task.Run(async () =>
             {
                 Action answer;
                 try
                 {
-                    var data = JObject.Parse(await Http.GetStringAsync(link));
+                    var data = JObject.Parse(await request);
                     var buo = new BranchUniversalObject();
                     var blp = new BranchLinkProperties();
                     foreach (var field in data.Properties())
