@@ -1,4 +1,4 @@
-// Counts the HttpClient requests in flight, from the runtime's "HttpHandlerDiagnosticListener" events.
+// Device stand-in: Counts the HttpClient requests in flight, from the runtime's "HttpHandlerDiagnosticListener" events.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;

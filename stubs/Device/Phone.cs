@@ -1,4 +1,4 @@
-// The phone for tests and the console: starts the app's MainActivity on its own UI thread, runs commands as a finger would, waits until the app is idle.
+// Device stand-in: The phone for tests and the console: starts the app's MainActivity on its own UI thread, runs commands as a finger would, waits until the app is idle.
 using System;
 using System.Collections.Generic;
 using Stopwatch = System.Diagnostics.Stopwatch;

@@ -1,4 +1,4 @@
-// Reads the screen as a phone user sees it: the top popup, else the top modal, else the main page; visible elements only.
+// Device stand-in: Reads the screen as a phone user sees it: the top popup, else the top modal, else the main page; visible elements only.
 using System;
 using System.Collections;
 using System.Collections.Generic;
