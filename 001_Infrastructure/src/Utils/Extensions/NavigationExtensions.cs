@@ -1,24 +1,23 @@
 using System.Threading.Tasks;
+using Infrastructure.ViewModels.Pages.Base;
 using Prism.Navigation;
 
 namespace Infrastructure.Utils.Extensions
 {
     /// <summary>
     /// The argument goes under its type's name ("String", "Boolean", "StoreViewModel"...), and a
-    /// popup answers through the TaskCompletionSource under "TaskCompletionSource", as
+    /// popup answers through the TaskCompletionSource under its TaskCompletionSourceKey, as
     /// BasePopupPageViewModel reads them.
     /// </summary>
     public static class NavigationExtensions
     {
-        private const string TaskCompletionSourceKey = "TaskCompletionSource";
-
         public static async Task<TResult> NavigateAsync<TParam, TResult>(this INavigationService navigationService, string name, TParam parameter, bool? useModalNavigation = null)
         {
             var taskCompletionSource = new TaskCompletionSource<TResult>();
             var parameters = new NavigationParameters
             {
                 { typeof(TParam).Name, parameter },
-                { TaskCompletionSourceKey, taskCompletionSource }
+                { BasePopupPageViewModel.TaskCompletionSourceKey, taskCompletionSource }
             };
 
             var result = await navigationService.NavigateAsync(name, parameters, useModalNavigation);
