@@ -23,12 +23,6 @@ namespace Infrastructure.Enums
 
         PrintPromoVoucher = 9,
 
-        PrintText = 10,
-
-        DiscountToTheArticle = DiscountToPromotedItems,
-
-        FreeArticle = SellTheChipestItems,
-
-        FreeArticleFlex = OfferTheCheapestItems
+        PrintText = 10
     }
 }

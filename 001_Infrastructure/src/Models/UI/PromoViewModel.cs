@@ -397,9 +397,9 @@ public class PromoViewModel : TappableViewModel
 
         switch (ActionType)
         {
-            case PromoActionEnum.DiscountToTheArticle:
-            case PromoActionEnum.FreeArticle:
-            case PromoActionEnum.FreeArticleFlex:
+            case PromoActionEnum.DiscountToPromotedItems:
+            case PromoActionEnum.SellTheChipestItems:
+            case PromoActionEnum.OfferTheCheapestItems:
                 // The template gets one argument, so it should use only {0}; a higher placeholder
                 // index makes string.Format throw.
                 discountString = string.Format(Localization["promo_off_item"], GetDiscountTypeString());
