@@ -18,16 +18,11 @@ namespace Infrastructure.Utils.Extensions
 
         /// <summary>
         /// Pickup slots ("h:mm tt") every stepMinutes from now plus the preparation seconds up to
-        /// end; roundUp moves the first slot to a whole step, e.g. 10:07 to 10:30.
+        /// end; roundUp is unused (every caller passes false).
         /// </summary>
         public static IEnumerable<string> GetTimeRangeList(this int seconds, DateTime end, bool roundUp, int stepMinutes)
         {
             var slot = DateTime.Now.AddSeconds(seconds);
-            if (roundUp)
-            {
-                slot = slot.Date.AddMinutes(Math.Ceiling(slot.TimeOfDay.TotalMinutes / stepMinutes) * stepMinutes);
-            }
-
             var slots = new List<string>();
             for (; slot <= end; slot = slot.AddMinutes(stepMinutes))
             {
