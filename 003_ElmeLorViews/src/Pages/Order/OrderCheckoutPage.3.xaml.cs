@@ -58,13 +58,15 @@ namespace ElmeLor.Views.Pages.Order
         }
 
         /// <summary>
-        /// The tip entry has no Text binding: a number typed here only clears the tip error; tips
-        /// are set by choosing a tip cell.
+        /// The tip entry has no Text binding: a number typed here becomes the view model's TipValue.
         /// </summary>
         private void EntryTipUserTextChanged(object sender, TextChangedEventArgs e)
         {
-            if (CheckoutViewModel != null && decimal.TryParse(e.NewTextValue, out _))
+            if (CheckoutViewModel != null && decimal.TryParse(e.NewTextValue, out var tip))
+            {
                 CheckoutViewModel.IsTipInvalid = false;
+                CheckoutViewModel.TipValue = tip;
+            }
         }
 
         private void EntryCustomerNameUnfocused(object sender, FocusEventArgs e) =>
