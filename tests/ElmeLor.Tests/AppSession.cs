@@ -25,6 +25,7 @@ namespace ElmeLor.Tests
 		{
 			_server = ServerStandIn.Start("http://127.0.0.1:0", editSeed);
 			ServerUrl = _server.Urls.First();
+			Server = new HttpClient { BaseAddress = new Uri(ServerUrl) };
 			DataFolder = Directory.CreateTempSubdirectory("elmelor-test-").FullName;
 			Launch(link);
 		}
@@ -36,7 +37,7 @@ namespace ElmeLor.Tests
 
 		public string Screen { get; private set; }
 
-		public HttpClient Server => new HttpClient { BaseAddress = new Uri(ServerUrl) };
+		public HttpClient Server { get; }
 
 		/// <summary>Starts the app, opened with an app link if one is given.</summary>
 		public string Launch(string link = null)
@@ -135,6 +136,7 @@ namespace ElmeLor.Tests
 		public void Dispose()
 		{
 			Quit();
+			Server.Dispose();
 			_server.StopAsync().GetAwaiter().GetResult();
 			try
 			{
