@@ -14,7 +14,7 @@ namespace ElmeLor.Tests
 {
 	public class AccountTests
 	{
-		static JsonNode Member(AppSession app, int id) => JsonNode.Parse(app.Server.GetStringAsync($"/api/PreferredPatron/GetMember?memberId={id}").Result);
+		static JsonNode Member(AppSession app, int id) => app.Patron("GetMember", id);
 
 		[Fact]
 		public void GuestSignsInFromTheGuestPopupAndComesBackToTheTabsAsAMember()

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -38,6 +39,14 @@ namespace ElmeLor.Tests
 		public string Screen { get; private set; }
 
 		public HttpClient Server { get; }
+
+		/// <summary>A member's orders as the server holds them, newest first, read through its own API.</summary>
+		public JsonArray Orders(int memberId) =>
+			Server.PostAsJsonAsync("/api/SybevanOrder/GetMemberHistoryTrans", new { memberID = memberId, currentPage = 1, pageSize = 50 }).Result
+				.Content.ReadFromJsonAsync<JsonArray>().Result;
+
+		/// <summary>The server's answer to an App API member call (GetMember, GetMembersCards, ...).</summary>
+		public JsonNode Patron(string op, int memberId) => JsonNode.Parse(Server.GetStringAsync($"/api/PreferredPatron/{op}?memberId={memberId}").Result);
 
 		/// <summary>Starts the app, opened with an app link if one is given.</summary>
 		public string Launch(string link = null)

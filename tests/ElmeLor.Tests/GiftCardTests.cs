@@ -7,8 +7,7 @@ namespace ElmeLor.Tests
 	public class GiftCardTests
 	{
 		// The member's gift cards as the server holds them.
-		static string Cards(AppSession app, int memberId = 1001) =>
-			app.Server.GetStringAsync($"/api/PreferredPatron/GetMembersCards?memberId={memberId}").Result;
+		static string Cards(AppSession app, int memberId = 1001) => app.Patron("GetMembersCards", memberId).ToJsonString();
 
 		static AppSession OnMyCards()
 		{

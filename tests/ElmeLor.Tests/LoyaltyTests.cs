@@ -11,8 +11,7 @@ namespace ElmeLor.Tests
 	{
 		const string Receipt = "{\"shop_id\":1,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}";
 
-		static string Points(AppSession app) =>
-			Regex.Match(app.Server.GetStringAsync("/api/PreferredPatron/GetMemberRewards?memberId=1001").Result, "\"pointBalance\":(\\d+)").Groups[1].Value;
+		static string Points(AppSession app) => app.Patron("GetMemberRewards", 1001)["pointBalance"].ToString();
 
 		// J11
 		[Fact]
@@ -79,7 +78,7 @@ namespace ElmeLor.Tests
 			app.Do("tap Messages");
 			Assert.Contains("web https://example.com/welcome", app.Do("tap Learn more"));
 			Assert.DoesNotContain("Welcome", app.Do("back", "tap Delete"));
-			Assert.DoesNotContain("\"m1\"", app.Server.GetStringAsync("/api/PreferredPatron/GetMemberMessages?memberId=1001").Result);
+			Assert.DoesNotContain("\"m1\"", app.Patron("GetMemberMessages", 1001).ToJsonString());
 			Assert.DoesNotContain("(Messages)\n•", app.Do("back"));
 		}
 

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
 using Xunit;
 
@@ -15,9 +14,7 @@ namespace ElmeLor.Tests
 		}
 
 		// The demo member's order as the server holds it, read through its own API.
-		static JsonNode ServerOrder(AppSession app, string number) =>
-			app.Server.PostAsJsonAsync("/api/SybevanOrder/GetMemberHistoryTrans", new { memberID = 1001, currentPage = 1, pageSize = 50 }).Result
-				.Content.ReadFromJsonAsync<JsonArray>().Result.FirstOrDefault(o => o["transactionNumber"].ToString() == number);
+		static JsonNode ServerOrder(AppSession app, string number) => app.Orders(1001).FirstOrDefault(o => o["transactionNumber"].ToString() == number);
 
 		[Fact]
 		public void HistoryLoadsItsNextPageOnScrollAndOpensAnOrdersDetails()

@@ -7,9 +7,7 @@ using Infrastructure.Models.UI.Products;
 using Infrastructure.Models.UI.Rewards;
 using Infrastructure.Utils.Extensions;
 using Prism.Ioc;
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ElmeLor.Tests
@@ -31,14 +29,10 @@ namespace ElmeLor.Tests
 			return app;
 		}
 
-		static async Task<JsonObject> LastOrder(AppSession app, int memberId)
-		{
-			var answer = await app.Server.PostAsJsonAsync("/api/SybevanOrder/GetMemberHistoryTrans", new { memberID = memberId, currentPage = 1, pageSize = 25 });
-			return (await answer.Content.ReadFromJsonAsync<JsonArray>())[0].AsObject();
-		}
+		static JsonObject LastOrder(AppSession app, int memberId) => app.Orders(memberId)[0].AsObject();
 
 		[Fact]
-		public async Task MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
+		public void MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
 		{
 			using var app = AtTheMenu();
 			Assert.Contains("10% off orders over $10\n(Got it)", app.Do("tap 10% off orders over $10"));
@@ -50,7 +44,7 @@ namespace ElmeLor.Tests
 			var total = app.Screen.Split('\n').SkipWhile(line => line != "Total").ElementAt(1);
 			app.Do("tap Submit", "tap Submit");
 			app.WaitFor("Pickup confirmation");
-			var order = await LastOrder(app, 1001);
+			var order = LastOrder(app, 1001);
 			var line = order["articles"][0];
 			Assert.Equal(("32", 2, 3, "50% Ice"), (line["code"].ToString(), (int)line["quantity"], (int)line["toppings"][0]["qty"], line["comments"][0]["description"].ToString()));
 			Assert.Equal(decimal.Parse(total) * 100, (decimal)order["total"]);
@@ -124,14 +118,14 @@ namespace ElmeLor.Tests
 		}
 
 		[Fact]
-		public async Task ARewardInTheBagMakesTheItemFreeAndReachesTheServer()
+		public void ARewardInTheBagMakesTheItemFreeAndReachesTheServer()
 		{
 			using var app = AtTheMenu(editSeed: seed => seed["promos"] = new JsonArray());
 			app.Do("tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap Pickup store");
 			Assert.Contains("Checkout - $0.00", app.Do("tap Use 100"));
 			app.Do("tap Checkout", "tap 10%", "tap Select payment method", "tap Use", "tap Save", "tap Submit", "tap Submit");
 			app.WaitFor("Pickup confirmation");
-			Assert.Equal("REWARD-100", (await LastOrder(app, 1001))["articles"][0]["discounts"][0]["keyId"].ToString());
+			Assert.Equal("REWARD-100", LastOrder(app, 1001)["articles"][0]["discounts"][0]["keyId"].ToString());
 		}
 
 		[Collection(InProcess.Name)]
