@@ -1,8 +1,6 @@
 using System.IO;
 using System.Linq;
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using I18NPortable;
 using Infrastructure.Services.Url;
 using Infrastructure.Validation;
@@ -39,14 +37,11 @@ namespace ElmeLor.Tests
 		[Theory]
 		[InlineData(true)]
 		[InlineData(false)]
-		public async Task NewMemberRegistersWithOrWithoutAnInviteLinksReferral(bool invited)
+		public void NewMemberRegistersWithOrWithoutAnInviteLinksReferral(bool invited)
 		{
 			using var app = new AppSession();
 			if (invited)
-			{
-				var link = await app.Server.PostAsJsonAsync("/v1/url", new { branch_key = "key", data = new { referral = "ANN1001", referralName = "Ann Lee" } });
-				app.Do($"link {JsonNode.Parse(await link.Content.ReadAsStringAsync())["url"]}");
-			}
+				app.Do("link " + app.Link(new { referral = "ANN1001", referralName = "Ann Lee" }));
 			app.Do("tap Sign up", "type First name = Fay", "type Last name = Ray", "type Email = fay@example.com", "type Re-enter email = fay@example.com",
 				"type Password = Secret123!", "type Phone number = 5550005555", "toggle I have read");
 			Assert.Contains(invited ? "[Referral code: Ann Lee]" : "[Referral code: ]", app.Screen);

@@ -48,6 +48,10 @@ namespace ElmeLor.Tests
 		/// <summary>The server's answer to an App API member call (GetMember, GetMembersCards, ...).</summary>
 		public JsonNode Patron(string op, int memberId) => JsonNode.Parse(Server.GetStringAsync($"/api/PreferredPatron/{op}?memberId={memberId}").Result);
 
+		/// <summary>Mints an app link (Branch) that opens with the data.</summary>
+		public string Link(object data) =>
+			Server.PostAsJsonAsync("/v1/url", new { branch_key = "key", data }).Result.Content.ReadFromJsonAsync<JsonObject>().Result["url"].ToString();
+
 		/// <summary>Starts the app, opened with an app link if one is given.</summary>
 		public string Launch(string link = null)
 		{

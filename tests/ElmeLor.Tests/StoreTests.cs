@@ -1,6 +1,4 @@
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ElmeLor.Tests
@@ -42,14 +40,11 @@ namespace ElmeLor.Tests
 		}
 
 		[Fact]
-		public async Task AStoreLinkOpensThatStoresMenu()
+		public void AStoreLinkOpensThatStoresMenu()
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			var body = new JsonObject { ["branch_key"] = "key", ["data"] = new JsonObject { ["$deeplink_path"] = "store=1" } };
-			var answer = await app.Server.PostAsJsonAsync("/v1/url", body);
-			var link = (await answer.Content.ReadFromJsonAsync<JsonObject>())["url"].ToString();
-			app.Restart(link);
+			app.Restart(app.Link(new JsonObject { ["$deeplink_path"] = "store=1" }));
 			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
 			Assert.Contains("Pickup store\nDowntown", app.WaitFor("Milk Tea"));
 		}
