@@ -111,6 +111,18 @@ namespace ElmeLor.Tests
 			return WaitFor("tabs: [Home]");
 		}
 
+		/// <summary>Fills in the add-card form on the screen and taps Add; returns the screen after it.</summary>
+		public string EnterCard(string number, string expiry = "12/30") =>
+			Do($"type XXXX XXXX XXXX XXXX = {number}", $"type XX/XX = {expiry}", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+
+		/// <summary>Adds a card from the payment methods page on the screen; returns the page showing it.</summary>
+		public string AddCard(string number)
+		{
+			Do("tap ic_add_circle");
+			EnterCard(number);
+			return WaitFor("*" + number[^4..]);
+		}
+
 		public string Errors
 		{
 			get { lock (_errors) return _errors.ToString(); }

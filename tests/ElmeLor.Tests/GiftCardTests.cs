@@ -46,7 +46,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab Gift", "tap thanks.png", "tap Select payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			app.Do("tap Save", "pick $ = 20", "tap Buy gift card", "answer Yes");
 			Assert.Contains("Gift card has been purchased successfully", app.WaitFor("alert:"));
 			app.Do("answer OK", "tap bday.png", "tap Gift card", "type Recipient name = Bob", "type Recipient email = bob@", "tap Buy gift card");
@@ -62,7 +62,7 @@ namespace ElmeLor.Tests
 		{
 			using var app = OnMyCards();
 			app.Do("tap Add funds", "tap Select payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			Assert.Contains("*1111", app.Do("tap Save"));
 			Assert.Contains("$90.00", app.Do("pick Amount = $100.00"));
 			app.Do("tap Add funds", "answer Yes");
@@ -116,7 +116,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab More", "tap Payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			// Time passes: the saved card has expired since.
 			var saved = Directory.GetFiles(app.DataFolder, "*.json", SearchOption.AllDirectories).Single(f => File.ReadAllText(f).Contains("CreditCardsKey"));
 			File.WriteAllText(saved, File.ReadAllText(saved).Replace("12/30", "12/20"));

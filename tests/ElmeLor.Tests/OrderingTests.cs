@@ -56,7 +56,8 @@ namespace ElmeLor.Tests
 		{
 			using var app = AtTheMenu(true, seed => seed["statusStepSeconds"] = 6);
 			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Pickup store", "tap Checkout", "type Name = Sam Guest", "type Phone number = 5550001111", "tap 10%");
-			app.Do("tap Select payment method", "type XXXX XXXX XXXX XXXX = 4111111111111111", "type XX/XX = 1230", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			app.Do("tap Select payment method");
+			app.EnterCard("4111111111111111", "1230");
 			app.Do("tap Submit", "tap Submit");
 			Assert.Contains("Pending", app.WaitFor("Pickup confirmation"));
 			Assert.Contains("Order number 1", app.WaitFor("Accepted"));

@@ -5,21 +5,14 @@ namespace ElmeLor.Tests
 {
 	public class PaymentTests
 	{
-		/// <summary>Adds a card from the payment methods page on the screen; returns the page showing it.</summary>
-		internal static string AddCard(AppSession app, string number)
-		{
-			app.Do("tap ic_add_circle", $"type XXXX XXXX XXXX XXXX = {number}", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
-			return app.WaitFor("*" + number[^4..]);
-		}
-
 		[Fact]
 		public void SavedCardsAreChosenForThePageThatAskedAndDeleted()
 		{
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab Gift", "tap thanks.png", "tap Select payment method");
-			AddCard(app, "4111111111111111");
-			AddCard(app, "5555555555554444");
+			app.AddCard("4111111111111111");
+			app.AddCard("5555555555554444");
 			Assert.Contains("*1111", app.Do("toggle *1111", "tap Save"));
 			Assert.Contains("(Buy gift card)", app.Screen);
 			app.Do("tap Select payment method", "tap *4444");
@@ -48,11 +41,12 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab More", "tap Payment method");
-			app.Do("tap ic_add_circle", "type XXXX XXXX XXXX XXXX = 4111111111111112", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
-			Assert.Contains("Your card number is incorrect.", app.Screen);
+			app.Do("tap ic_add_circle");
+			Assert.Contains("Your card number is incorrect.", app.EnterCard("4111111111111112"));
 			app.Do("answer Ok", "type XXXX XXXX XXXX XXXX = 4111111111111111", "tap Add");
 			Assert.Contains("Exp 12/30", app.WaitFor("*1111"));
-			app.Do("tap ic_add_circle", "type XXXX XXXX XXXX XXXX = 4111111111111111", "type XX/XX = 12/30", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+			app.Do("tap ic_add_circle");
+			app.EnterCard("4111111111111111");
 			Assert.Contains("This credit card already exists.", app.WaitFor("alert:"));
 		}
 
