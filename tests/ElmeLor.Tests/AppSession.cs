@@ -111,6 +111,28 @@ namespace ElmeLor.Tests
 			return WaitFor("tabs: [Home]");
 		}
 
+		/// <summary>Opens the Order tab with the phone in Midtown; returns the store list.</summary>
+		public string OpenStores()
+		{
+			Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			return WaitFor("Downtown");
+		}
+
+		/// <summary>From the app's start to the menu of the nearest store (Uptown), as a member or a guest.</summary>
+		public static AppSession AtTheMenu(bool guest = false, Action<JsonObject> editSeed = null)
+		{
+			var app = new AppSession(editSeed);
+			if (guest)
+				app.Do("tap Continue as guest");
+			else
+				app.SignIn();
+			app.OpenStores();
+			app.WaitFor("Uptown");
+			app.Do("tap Order pickup");
+			app.WaitFor("Milk Tea");
+			return app;
+		}
+
 		/// <summary>Fills in the add-card form on the screen and taps Add; returns the screen after it.</summary>
 		public string EnterCard(string number, string expiry = "12/30") =>
 			Do($"type XXXX XXXX XXXX XXXX = {number}", $"type XX/XX = {expiry}", "type XXXX = 123", "type XXXXX = 10001", "tap Add");

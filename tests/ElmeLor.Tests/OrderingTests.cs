@@ -14,27 +14,12 @@ namespace ElmeLor.Tests
 {
 	public class OrderingTests
 	{
-		/// <summary>From the app's start to the menu of the nearest store (Uptown), as a member or a guest.</summary>
-		static AppSession AtTheMenu(bool guest = false, System.Action<JsonObject> editSeed = null)
-		{
-			var app = new AppSession(editSeed);
-			if (guest)
-				app.Do("tap Continue as guest");
-			else
-				app.SignIn();
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
-			app.WaitFor("Uptown");
-			app.Do("tap Order pickup");
-			app.WaitFor("Milk Tea");
-			return app;
-		}
-
 		static JsonObject LastOrder(AppSession app, int memberId) => app.Orders(memberId)[0].AsObject();
 
 		[Fact]
 		public void MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
 		{
-			using var app = AtTheMenu();
+			using var app = AppSession.AtTheMenu();
 			Assert.Contains("10% off orders over $10\n(Got it)", app.Do("tap 10% off orders over $10"));
 			app.Do("tap Got it", "tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
 			Assert.Contains("Boba\n(-)\n3\n(+, disabled)", app.Do("tap +"));
@@ -54,7 +39,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void AGuestPaysWithATypedCardAndTracksTheOrderAsTheStoreMovesIt()
 		{
-			using var app = AtTheMenu(true, seed => seed["statusStepSeconds"] = 6);
+			using var app = AppSession.AtTheMenu(true, seed => seed["statusStepSeconds"] = 6);
 			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Pickup store", "tap Checkout", "type Name = Sam Guest", "type Phone number = 5550001111", "tap 10%");
 			app.Do("tap Select payment method");
 			app.EnterCard("4111111111111111", "1230");
@@ -67,7 +52,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void AFavouriteProductShowsInTheMenuFavourites()
 		{
-			using var app = AtTheMenu();
+			using var app = AppSession.AtTheMenu();
 			app.Do("tap Fruit Tea", "tap Mango Tea");
 			Assert.Contains("(image ic_lemon)", app.Do("tap ic_empty_lemon"));
 			Assert.Contains("Favorites\nMango Tea", app.Do("back", "tab Favorites"));
@@ -76,7 +61,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void AGuestIsAskedToSignUpInsteadOfKeepingAFavourite()
 		{
-			using var app = AtTheMenu(true);
+			using var app = AppSession.AtTheMenu(true);
 			app.Do("tap Fruit Tea", "tap Mango Tea");
 			Assert.Contains("Create an account", app.Do("tap ic_empty_lemon"));
 			Assert.Contains("(image ic_empty_lemon)", app.Do("back"));
@@ -94,7 +79,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void TheBagTakesEditsAndRemovalsAndStopsAtTheMaximumOrderSize()
 		{
-			using var app = AtTheMenu();
+			using var app = AppSession.AtTheMenu();
 			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Fruit Tea", "tap Mango Tea", "tap Add to bag", "tap Pickup store", "tap Edit", "tap +", "tap Add to bag");
 			Assert.Contains("Waffle\n  $6.00\n  x 2", app.Screen);
 			Assert.DoesNotContain("Waffle", app.Do("tap Remove"));
@@ -108,7 +93,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void CheckoutHoldsBackAnOrderWithoutATipAValidPhoneOrEnoughOnTheGiftCard()
 		{
-			using var app = AtTheMenu(editSeed: seed => seed["cards"][0]["balance"] = 3);
+			using var app = AppSession.AtTheMenu(editSeed: seed => seed["cards"][0]["balance"] = 3);
 			app.Do("tap Snacks", "tap Waffle", "tap Add to bag", "tap Pickup store", "tap Checkout", "type Phone number = 555");
 			app.Do("tap Select payment method", "tap Use", "tap Save");
 			Assert.Contains("Insufficient balance for this order\n(Select payment method)", app.Screen);
@@ -121,7 +106,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void ARewardInTheBagMakesTheItemFreeAndReachesTheServer()
 		{
-			using var app = AtTheMenu(editSeed: seed => seed["promos"] = new JsonArray());
+			using var app = AppSession.AtTheMenu(editSeed: seed => seed["promos"] = new JsonArray());
 			app.Do("tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap Pickup store");
 			Assert.Contains("Checkout - $0.00", app.Do("tap Use 100"));
 			app.Do("tap Checkout", "tap 10%", "tap Select payment method", "tap Use", "tap Save", "tap Submit", "tap Submit");

@@ -26,9 +26,8 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void GiftCardWithABalanceIsChosenAtCheckout()
 		{
-			using var app = new AppSession();
-			app.SignIn();
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow", "tap Order pickup", "tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap ic_bag", "tap Checkout");
+			using var app = AppSession.AtTheMenu();
+			app.Do("tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap ic_bag", "tap Checkout");
 			app.Do("tap Select payment method");
 			Assert.DoesNotContain("6000000000000003", app.Screen);
 			Assert.Contains("6000000000000001\n$50.00", app.Do("tap Use", "tap Save"));

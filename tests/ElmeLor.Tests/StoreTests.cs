@@ -5,18 +5,12 @@ namespace ElmeLor.Tests
 {
 	public class StoreTests
 	{
-		static string OpenStores(AppSession app)
-		{
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
-			return app.WaitFor("Downtown");
-		}
-
 		[Fact]
 		public void StoresAreListedByDistanceSearchedAndAFavouriteIsKept()
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			var list = OpenStores(app);
+			var list = app.OpenStores();
 			Assert.True(list.IndexOf("Uptown") < list.IndexOf("Downtown") && list.IndexOf("Downtown") < list.IndexOf("Closed Test"));
 			Assert.DoesNotContain("Uptown", app.Do("type Find store = main street", "wait 1"));
 			app.Do("tap ic_info");
@@ -25,7 +19,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("-- map: 40.7128,-74.006 Downtown", app.Do("tap ic_navigation"));
 			app.Do("tap ic_empty_lemon", "tap ic_cross");
 			app.Restart();
-			OpenStores(app);
+			app.OpenStores();
 			Assert.Contains("Favorites\nDowntown", app.Do("tab Favorites"));
 		}
 
@@ -34,7 +28,7 @@ namespace ElmeLor.Tests
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			OpenStores(app);
+			app.OpenStores();
 			app.Do("tap ic_info", "tap Order pickup");
 			Assert.Contains("Pickup store\nUptown", app.WaitFor("Milk Tea"));
 		}
@@ -45,7 +39,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Restart(app.Link(new JsonObject { ["$deeplink_path"] = "store=1" }));
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			app.OpenStores();
 			Assert.Contains("Pickup store\nDowntown", app.WaitFor("Milk Tea"));
 		}
 
