@@ -94,14 +94,17 @@ namespace ElmeLor.Tests
 			Assert.Contains("[Referral code: Ann Lee]", app.Screen);
 		}
 
-		// J17
+		// J17; a receipt is claimed once: a second scan of it goes wrong and credits nothing.
 		[Fact]
-		public void AScannedReceiptCreditsThePoints()
+		public void AScannedReceiptCreditsThePointsOnce()
 		{
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("open ClaimPointsPage");
 			Assert.Contains("Data has been updated successfully", app.Do("scan " + Receipt));
+			Assert.Equal("262", Points(app));
+			app.Do("tap OK", "open ClaimPointsPage", "scan " + Receipt);
+			Assert.Contains("Something went wrong", app.Screen);
 			Assert.Equal("262", Points(app));
 		}
 
@@ -146,21 +149,18 @@ namespace ElmeLor.Tests
 			Assert.Contains("tabs: [Home]", app.WaitFor("tabs:"));
 		}
 
-		// Rules: a receipt code must name a known store, a till, a transaction and an amount, once.
+		// Rules: a receipt code must name a known store, a till, a transaction and an amount.
 		[Theory]
 		[InlineData("not a receipt")]
 		[InlineData("{\"shop_id\":1,\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
 		[InlineData("{\"shop_id\":9,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
-		[InlineData(Receipt)]
 		public void AReceiptCodeThatCannotBeClaimedShowsSomethingWentWrong(string code)
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			if (code == Receipt)
-				app.Do("open ClaimPointsPage", "scan " + code, "tap OK");
 			app.Do("open ClaimPointsPage", "scan " + code);
 			Assert.Contains("Something went wrong", app.Screen);
-			Assert.Equal(code == Receipt ? "262" : "250", Points(app));
+			Assert.Equal("250", Points(app));
 		}
 
 		// Rules: a newer major or minor, a build two ahead or priority 0 forces the update; a forced one cannot be left.
