@@ -276,7 +276,7 @@ namespace Server
                     double.TryParse(F("longitude"), NumberStyles.Float, CultureInfo.InvariantCulture, out var lon);
                     int.TryParse(F("mile"), out var mile);
                     var all = (lat == 0 && lon == 0) || mile <= 0; // background fetch and claim-points want every store
-                    var stores = st.Arr("stores").Select(Clean).OfType<JsonObject>().ToList();
+                    var stores = st.Arr("stores").Select(n => n.DeepClone()).OfType<JsonObject>().ToList();
                     foreach (var s in stores) s["distance"] = Math.Round(Miles(lat, lon, (double)s["latitude"].Dec(), (double)s["longitude"].Dec()), 2);
                     return AsmxOk(new JsonArray(stores.Where(s => all || (double)s["distance"].Dec() <= mile).OrderBy(s => s["distance"].Dec()).ToArray<JsonNode>()));
                 }

@@ -24,7 +24,7 @@ namespace Server
                 if (index < 0) return Results.NotFound();
                 lock (st.Gate)
                 {
-                    var v = (JsonObject)Clean(st.S["version"]);
+                    var v = (JsonObject)st.S["version"].DeepClone();
                     v["operationSystem"] = index;
                     return Json(c, v);
                 }

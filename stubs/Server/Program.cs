@@ -139,25 +139,25 @@ namespace Server
         public static bool Bool(this JsonNode n) => n.Str()?.ToLowerInvariant() is "true" or "1";
         public static string Money(decimal d) => d.ToString("0.00", CI);
 
-        /// <summary>Deep copy without the server-only "_" keys.</summary>
-        public static JsonNode Clean(JsonNode n) => n switch
+        /// <summary>Deep copy without the server-only "_" keys; every reply goes through it when written (Text).</summary>
+        static JsonNode Clean(JsonNode n) => n switch
         {
             JsonObject o => new JsonObject(o.Where(p => !p.Key.StartsWith("_")).Select(p => KeyValuePair.Create(p.Key, Clean(p.Value)))),
             JsonArray a => new JsonArray(a.Select(Clean).ToArray()),
             _ => n?.DeepClone()
         };
 
-        public static JsonArray List(IEnumerable<JsonNode> items) => new JsonArray(items.Select(Clean).ToArray());
+        public static JsonArray List(IEnumerable<JsonNode> items) => new JsonArray(items.Select(n => n?.DeepClone()).ToArray());
 
         public static JsonObject Ok(JsonNode data = null)
         {
             var o = new JsonObject { ["success"] = true, ["count"] = data is JsonArray a ? a.Count : data == null ? 0 : 1, ["code"] = 0, ["msg"] = "" };
-            if (data != null) o["data"] = Clean(data);
+            if (data != null) o["data"] = data.DeepClone();
             return o;
         }
 
         public static JsonObject Fail(string msg) => new JsonObject { ["success"] = false, ["count"] = 0, ["code"] = 1, ["msg"] = msg };
-        public static JsonObject AsmxOk(JsonNode data) => new JsonObject { ["code"] = 0, ["message"] = "", ["data"] = Clean(data) };
+        public static JsonObject AsmxOk(JsonNode data) => new JsonObject { ["code"] = 0, ["message"] = "", ["data"] = data?.DeepClone() };
         public static JsonObject AsmxFail(string msg) => new JsonObject { ["code"] = 1, ["message"] = msg };
 
         static string Text(HttpContext c, JsonNode n) => (Clean(n)?.ToJsonString(Opts) ?? "null").Replace("{base}", BaseUrl(c));
