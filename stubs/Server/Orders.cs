@@ -93,9 +93,7 @@ namespace Server
                     if (isGift && !IsEmail(email)) return Fail("A valid recipient email is required");
                     if (Charge(st, b["cloverChargeModel"], amount) is string error) return Fail(error);
                     var card = NewCard(st, amount, item["imageUrl"].Str());
-                    var to = isGift ? st.MemberByLogin(email) : m;
-                    if (to != null) card["_owner"] = to["memberId"].Int();
-                    else card["_pendingEmail"] = email;
+                    GiveCard(card, isGift ? st.MemberByLogin(email) : m, email);
                     return Ok();
                 }
                 case "addfunds":
@@ -213,7 +211,7 @@ namespace Server
                 payments.Add(new JsonObject { ["cardNumber"] = card["cardNumber"].Str(), ["amount"] = amount, ["cardType"] = "gift card" });
             }
             if (remaining > 0) payments.Add(new JsonObject { ["cardNumber"] = new string('*', pan.Length - 4) + pan[^4..], ["amount"] = remaining, ["cardType"] = "credit card" });
-            var earned = m == null ? 0 : (int)Math.Floor(total) * st.Cfg("pointsPerDollar", 1);
+            var earned = m == null ? 0 : PointsFor(st, total);
             if (m != null)
             {
                 Points(m, earned - points);
@@ -233,6 +231,8 @@ namespace Server
             Console.WriteLine($"[server stand-in] order {number} placed at {shop["description"].Str()} for {Money(total)}");
             return Ok(number);
         }
+
+        static int PointsFor(State st, decimal total) => (int)Math.Floor(total) * st.Cfg("pointsPerDollar", 1);
 
         static void AddTxn(State st, int memberId, string location, decimal total, int earned) =>
             st.Arr("txns").Add(new JsonObject
@@ -263,9 +263,8 @@ namespace Server
             return 3958.8 * 2 * Math.Asin(Math.Sqrt(h));
         }
 
-        static JsonNode OrderService(State st, string op, Dictionary<string, string> f)
+        static JsonNode OrderService(State st, string op, Func<string, string> F)
         {
-            string F(string name) => f.TryGetValue(name, out var v) ? v : "";
             long.TryParse(F("shopID"), out var shopId);
             var shop = st.Store(shopId);
             switch (op)
@@ -327,9 +326,8 @@ namespace Server
             return null;
         }
 
-        static JsonNode PatronService(State st, string op, Dictionary<string, string> f)
+        static JsonNode PatronService(State st, string op, Func<string, string> F)
         {
-            string F(string name) => f.TryGetValue(name, out var v) ? v : "";
             switch (op)
             {
                 case "getrewardinformation":
@@ -360,7 +358,7 @@ namespace Server
                     if (m == null || shop == null || F("tillId").Trim() == "" || F("transactionNumber").Trim() == "") return AsmxFail("Missing member, store, till or transaction");
                     if (!decimal.TryParse(F("totalAmount").Trim('$', ' '), NumberStyles.Float, CultureInfo.InvariantCulture, out var total) || total <= 0) return AsmxFail("Invalid amount");
                     if (!st.Claims.Add(claim)) return AsmxFail("This receipt was already claimed");
-                    var earned = (int)Math.Floor(total) * st.Cfg("pointsPerDollar", 1);
+                    var earned = PointsFor(st, total);
                     Points(m, earned);
                     AddTxn(st, id, shop["description"].Str(), total, earned);
                     return AsmxOk(0);

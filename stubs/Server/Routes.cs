@@ -23,11 +23,13 @@ namespace Server
                     var op = c.Request.RouteValues["op"]?.ToString()?.Trim() ?? "";
                     lock (st.Gate) return body == null ? Json(c, Fail("The request body is not valid JSON"), 400) : Reply(c, handler(c, op.ToLowerInvariant(), body));
                 });
-            void FormRoute(string pattern, Func<string, Dictionary<string, string>, JsonNode> handler) =>
+            // The handler reads the form through one lookup: a field's value, or "" if it is missing.
+            void FormRoute(string pattern, Func<string, Func<string, string>, JsonNode> handler) =>
                 app.MapPost(pattern, async (HttpContext c, string op) =>
                 {
                     var form = await Form(c);
-                    lock (st.Gate) return handler(op.Trim().ToLowerInvariant(), form) is JsonNode r ? Asmx(c, r) : Results.NotFound();
+                    string F(string name) => form.TryGetValue(name, out var v) ? v : "";
+                    lock (st.Gate) return handler(op.Trim().ToLowerInvariant(), F) is JsonNode r ? Asmx(c, r) : Results.NotFound();
                 });
 
             app.MapGet("/", () => Results.Text("OK"));
@@ -64,6 +66,13 @@ namespace Server
         {
             m["pointBalance"] = m["pointBalance"].Int() + delta;
             if (delta > 0) m["lifetimePoints"] = m["lifetimePoints"].Int() + delta;
+        }
+
+        /// <summary>The card goes to the member, or is held for the e-mail (claimed when that e-mail signs up).</summary>
+        static void GiveCard(JsonObject card, JsonObject to, string email)
+        {
+            if (to != null) card["_owner"] = to["memberId"].Int();
+            else card["_pendingEmail"] = email;
         }
 
         static JsonObject Owned(State st, string number, int memberId) => st.Card(number) is JsonObject k && k["_owner"]?.Int() == memberId ? k : null;
@@ -159,8 +168,7 @@ namespace Server
                     var to = st.MemberByLogin(email);
                     if (to == m) return Fail("You cannot send a gift card to yourself");
                     card.Remove("_owner");
-                    if (to != null) card["_owner"] = to["memberId"].Int();
-                    else card["_pendingEmail"] = email; // claimed when that e-mail signs up
+                    GiveCard(card, to, email);
                     return Ok();
                 }
                 case "removemembergiftcard":
