@@ -314,7 +314,6 @@ namespace Server
                     if (st.Member(o["_memberId"].Int()) is JsonObject m) Points(m, o["_points"].Int() - o["_earned"].Int());
                     o["status"] = 4;
                     o.Remove("_placed");
-                    o["_reason"] = F("reason");
                     return AsmxOk("ok");
                 }
                 case "getmemberhistorytrans":

@@ -135,7 +135,7 @@ namespace Server
                 ["exp_month"] = card["exp_month"].Str(), ["exp_year"] = card["exp_year"].Str(), ["first6"] = pan[..6], ["last4"] = pan[^4..],
                 ["brand"] = card["brand"].Str() ?? "", ["address_zip"] = card["address_zip"].Str() ?? ""
             };
-            st.Tokens[id] = new JsonObject { ["pan"] = pan, ["card"] = info.DeepClone() };
+            st.Tokens[id] = new JsonObject();
             return Json(c, new JsonObject { ["id"] = id, ["object"] = "token", ["card"] = info });
         }
     }

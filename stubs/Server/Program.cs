@@ -75,7 +75,7 @@ namespace Server
                 // Seven days from today; today's close must parse as HH:mm and be late enough to order.
                 var days = new JsonArray();
                 for (var d = 0; d < 7; d++)
-                    days.Add(new JsonObject { ["date"] = DateTime.Today.AddDays(d).ToString("yyyy-MM-ddTHH:mm:ss"), ["open"] = store["_open"]?.Str() ?? "00:00", ["close"] = store["_close"]?.Str() ?? "23:59" });
+                    days.Add(new JsonObject { ["date"] = DateTime.Today.AddDays(d).ToString("yyyy-MM-ddTHH:mm:ss"), ["open"] = "00:00", ["close"] = "23:59" });
                 store["dayList"] = days;
             }
             foreach (var g in S["menu"]["group_list"].AsArray())
