@@ -92,7 +92,8 @@ namespace ElmeLor.Tests
 			app.SignIn();
 			app.Do("tab More", "tap Account settings", "tap Notification preferences", "toggle Email opt-in", "toggle Text message opt-in", "back");
 			Assert.Contains("Email opt-in\n[off]\nReceive promotional offers by email.\nText message opt-in\n[on]", app.Do("tap Notification preferences"));
-			Assert.Equal("false true", $"{Member(app, 1001)["data"]["subscribeEmail"]} {Member(app, 1001)["data"]["subscribeSMS"]}");
+			var member = Member(app, 1001)["data"];
+			Assert.Equal("false true", $"{member["subscribeEmail"]} {member["subscribeSMS"]}");
 		}
 
 		[Fact]

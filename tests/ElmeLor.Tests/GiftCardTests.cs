@@ -124,8 +124,9 @@ namespace ElmeLor.Tests
 			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
 			app.Do("answer Ok", "tab Scan", "tap Scan & pay", "tap Add funds", "tap Add funds", "answer Yes");
 			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
-			Assert.Equal(2, Cards(app).Split("cardNumber").Length - 1);
-			Assert.Contains("\"balance\":50", Cards(app));
+			var cards = Cards(app);
+			Assert.Equal(2, cards.Split("cardNumber").Length - 1);
+			Assert.Contains("\"balance\":50", cards);
 		}
 	}
 }
