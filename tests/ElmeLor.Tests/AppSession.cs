@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Net.Http.Json;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -25,6 +26,7 @@ namespace ElmeLor.Tests
 		{
 			_server = ServerStandIn.Start("http://127.0.0.1:0", editSeed);
 			ServerUrl = _server.Urls.First();
+			Server = new HttpClient { BaseAddress = new Uri(ServerUrl) };
 			DataFolder = Directory.CreateTempSubdirectory("elmelor-test-").FullName;
 			Launch(link);
 		}
@@ -36,7 +38,19 @@ namespace ElmeLor.Tests
 
 		public string Screen { get; private set; }
 
-		public HttpClient Server => new HttpClient { BaseAddress = new Uri(ServerUrl) };
+		public HttpClient Server { get; }
+
+		/// <summary>A member's orders as the server holds them, newest first, read through its own API.</summary>
+		public JsonArray Orders(int memberId) =>
+			Server.PostAsJsonAsync("/api/SybevanOrder/GetMemberHistoryTrans", new { memberID = memberId, currentPage = 1, pageSize = 50 }).Result
+				.Content.ReadFromJsonAsync<JsonArray>().Result;
+
+		/// <summary>The server's answer to an App API member call (GetMember, GetMembersCards, ...).</summary>
+		public JsonNode Patron(string op, int memberId) => JsonNode.Parse(Server.GetStringAsync($"/api/PreferredPatron/{op}?memberId={memberId}").Result);
+
+		/// <summary>Mints an app link (Branch) that opens with the data.</summary>
+		public string Link(object data) =>
+			Server.PostAsJsonAsync("/v1/url", new { branch_key = "key", data }).Result.Content.ReadFromJsonAsync<JsonObject>().Result["url"].ToString();
 
 		/// <summary>Starts the app, opened with an app link if one is given.</summary>
 		public string Launch(string link = null)
@@ -97,6 +111,40 @@ namespace ElmeLor.Tests
 			return WaitFor("tabs: [Home]");
 		}
 
+		/// <summary>Opens the Order tab with the phone in Midtown; returns the store list.</summary>
+		public string OpenStores()
+		{
+			Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			return WaitFor("Downtown");
+		}
+
+		/// <summary>From the app's start to the menu of the nearest store (Uptown), as a member or a guest.</summary>
+		public static AppSession AtTheMenu(bool guest = false, Action<JsonObject> editSeed = null)
+		{
+			var app = new AppSession(editSeed);
+			if (guest)
+				app.Do("tap Continue as guest");
+			else
+				app.SignIn();
+			app.OpenStores();
+			app.WaitFor("Uptown");
+			app.Do("tap Order pickup");
+			app.WaitFor("Milk Tea");
+			return app;
+		}
+
+		/// <summary>Fills in the add-card form on the screen and taps Add; returns the screen after it.</summary>
+		public string EnterCard(string number, string expiry = "12/30") =>
+			Do($"type XXXX XXXX XXXX XXXX = {number}", $"type XX/XX = {expiry}", "type XXXX = 123", "type XXXXX = 10001", "tap Add");
+
+		/// <summary>Adds a card from the payment methods page on the screen; returns the page showing it.</summary>
+		public string AddCard(string number)
+		{
+			Do("tap ic_add_circle");
+			EnterCard(number);
+			return WaitFor("*" + number[^4..]);
+		}
+
 		public string Errors
 		{
 			get { lock (_errors) return _errors.ToString(); }
@@ -135,6 +183,7 @@ namespace ElmeLor.Tests
 		public void Dispose()
 		{
 			Quit();
+			Server.Dispose();
 			_server.StopAsync().GetAwaiter().GetResult();
 			try
 			{

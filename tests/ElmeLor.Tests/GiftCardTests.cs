@@ -7,8 +7,7 @@ namespace ElmeLor.Tests
 	public class GiftCardTests
 	{
 		// The member's gift cards as the server holds them.
-		static string Cards(AppSession app, int memberId = 1001) =>
-			app.Server.GetStringAsync($"/api/PreferredPatron/GetMembersCards?memberId={memberId}").Result;
+		static string Cards(AppSession app, int memberId = 1001) => app.Patron("GetMembersCards", memberId).ToJsonString();
 
 		static AppSession OnMyCards()
 		{
@@ -47,7 +46,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab Gift", "tap thanks.png", "tap Select payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			app.Do("tap Save", "pick $ = 20", "tap Buy gift card", "answer Yes");
 			Assert.Contains("Gift card has been purchased successfully", app.WaitFor("alert:"));
 			app.Do("answer OK", "tap bday.png", "tap Gift card", "type Recipient name = Bob", "type Recipient email = bob@", "tap Buy gift card");
@@ -63,7 +62,7 @@ namespace ElmeLor.Tests
 		{
 			using var app = OnMyCards();
 			app.Do("tap Add funds", "tap Select payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			Assert.Contains("*1111", app.Do("tap Save"));
 			Assert.Contains("$90.00", app.Do("pick Amount = $100.00"));
 			app.Do("tap Add funds", "answer Yes");
@@ -117,7 +116,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("tab More", "tap Payment method");
-			PaymentTests.AddCard(app, "4111111111111111");
+			app.AddCard("4111111111111111");
 			// Time passes: the saved card has expired since.
 			var saved = Directory.GetFiles(app.DataFolder, "*.json", SearchOption.AllDirectories).Single(f => File.ReadAllText(f).Contains("CreditCardsKey"));
 			File.WriteAllText(saved, File.ReadAllText(saved).Replace("12/30", "12/20"));
@@ -125,8 +124,9 @@ namespace ElmeLor.Tests
 			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
 			app.Do("answer Ok", "tab Scan", "tap Scan & pay", "tap Add funds", "tap Add funds", "answer Yes");
 			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
-			Assert.Equal(2, Cards(app).Split("cardNumber").Length - 1);
-			Assert.Contains("\"balance\":50", Cards(app));
+			var cards = Cards(app);
+			Assert.Equal(2, cards.Split("cardNumber").Length - 1);
+			Assert.Contains("\"balance\":50", cards);
 		}
 	}
 }

@@ -11,8 +11,7 @@ namespace ElmeLor.Tests
 	{
 		const string Receipt = "{\"shop_id\":1,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}";
 
-		static string Points(AppSession app) =>
-			Regex.Match(app.Server.GetStringAsync("/api/PreferredPatron/GetMemberRewards?memberId=1001").Result, "\"pointBalance\":(\\d+)").Groups[1].Value;
+		static string Points(AppSession app) => app.Patron("GetMemberRewards", 1001)["pointBalance"].ToString();
 
 		// J11
 		[Fact]
@@ -79,7 +78,7 @@ namespace ElmeLor.Tests
 			app.Do("tap Messages");
 			Assert.Contains("web https://example.com/welcome", app.Do("tap Learn more"));
 			Assert.DoesNotContain("Welcome", app.Do("back", "tap Delete"));
-			Assert.DoesNotContain("\"m1\"", app.Server.GetStringAsync("/api/PreferredPatron/GetMemberMessages?memberId=1001").Result);
+			Assert.DoesNotContain("\"m1\"", app.Patron("GetMemberMessages", 1001).ToJsonString());
 			Assert.DoesNotContain("(Messages)\n•", app.Do("back"));
 		}
 
@@ -95,14 +94,17 @@ namespace ElmeLor.Tests
 			Assert.Contains("[Referral code: Ann Lee]", app.Screen);
 		}
 
-		// J17
+		// J17; a receipt is claimed once: a second scan of it goes wrong and credits nothing.
 		[Fact]
-		public void AScannedReceiptCreditsThePoints()
+		public void AScannedReceiptCreditsThePointsOnce()
 		{
 			using var app = new AppSession();
 			app.SignIn();
 			app.Do("open ClaimPointsPage");
 			Assert.Contains("Data has been updated successfully", app.Do("scan " + Receipt));
+			Assert.Equal("262", Points(app));
+			app.Do("tap OK", "open ClaimPointsPage", "scan " + Receipt);
+			Assert.Contains("Something went wrong", app.Screen);
 			Assert.Equal("262", Points(app));
 		}
 
@@ -147,21 +149,18 @@ namespace ElmeLor.Tests
 			Assert.Contains("tabs: [Home]", app.WaitFor("tabs:"));
 		}
 
-		// Rules: a receipt code must name a known store, a till, a transaction and an amount, once.
+		// Rules: a receipt code must name a known store, a till, a transaction and an amount.
 		[Theory]
 		[InlineData("not a receipt")]
 		[InlineData("{\"shop_id\":1,\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
 		[InlineData("{\"shop_id\":9,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
-		[InlineData(Receipt)]
 		public void AReceiptCodeThatCannotBeClaimedShowsSomethingWentWrong(string code)
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			if (code == Receipt)
-				app.Do("open ClaimPointsPage", "scan " + code, "tap OK");
 			app.Do("open ClaimPointsPage", "scan " + code);
 			Assert.Contains("Something went wrong", app.Screen);
-			Assert.Equal(code == Receipt ? "262" : "250", Points(app));
+			Assert.Equal("250", Points(app));
 		}
 
 		// Rules: a newer major or minor, a build two ahead or priority 0 forces the update; a forced one cannot be left.

@@ -1,24 +1,16 @@
-using System.Net.Http.Json;
 using System.Text.Json.Nodes;
-using System.Threading.Tasks;
 using Xunit;
 
 namespace ElmeLor.Tests
 {
 	public class StoreTests
 	{
-		static string OpenStores(AppSession app)
-		{
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
-			return app.WaitFor("Downtown");
-		}
-
 		[Fact]
 		public void StoresAreListedByDistanceSearchedAndAFavouriteIsKept()
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			var list = OpenStores(app);
+			var list = app.OpenStores();
 			Assert.True(list.IndexOf("Uptown") < list.IndexOf("Downtown") && list.IndexOf("Downtown") < list.IndexOf("Closed Test"));
 			Assert.DoesNotContain("Uptown", app.Do("type Find store = main street", "wait 1"));
 			app.Do("tap ic_info");
@@ -27,7 +19,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("-- map: 40.7128,-74.006 Downtown", app.Do("tap ic_navigation"));
 			app.Do("tap ic_empty_lemon", "tap ic_cross");
 			app.Restart();
-			OpenStores(app);
+			app.OpenStores();
 			Assert.Contains("Favorites\nDowntown", app.Do("tab Favorites"));
 		}
 
@@ -36,21 +28,18 @@ namespace ElmeLor.Tests
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			OpenStores(app);
+			app.OpenStores();
 			app.Do("tap ic_info", "tap Order pickup");
 			Assert.Contains("Pickup store\nUptown", app.WaitFor("Milk Tea"));
 		}
 
 		[Fact]
-		public async Task AStoreLinkOpensThatStoresMenu()
+		public void AStoreLinkOpensThatStoresMenu()
 		{
 			using var app = new AppSession();
 			app.SignIn();
-			var body = new JsonObject { ["branch_key"] = "key", ["data"] = new JsonObject { ["$deeplink_path"] = "store=1" } };
-			var answer = await app.Server.PostAsJsonAsync("/v1/url", body);
-			var link = (await answer.Content.ReadFromJsonAsync<JsonObject>())["url"].ToString();
-			app.Restart(link);
-			app.Do("location 40.75,-73.99", "tab Order", "answer Allow");
+			app.Restart(app.Link(new JsonObject { ["$deeplink_path"] = "store=1" }));
+			app.OpenStores();
 			Assert.Contains("Pickup store\nDowntown", app.WaitFor("Milk Tea"));
 		}
 
