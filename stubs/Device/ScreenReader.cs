@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Windows.Input;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
@@ -120,7 +119,7 @@ namespace DeviceStandIn
 					return;
 				case Image image:
 					// An icon inside a touchable frame (a header's back arrow or toolbar button) is tapped through it.
-					if (image.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(image) != null
+					if (image.GestureRecognizers.Count > 0
 						|| (!string.IsNullOrEmpty(Name(image.Source)) && new[] { image.Parent, image.Parent?.Parent }.Any(e => e != null && TouchEffect.GetCommand(e) != null)))
 						Add(image, $"<{Name(image.Source)}>", Name(image.Source));
 					return;
@@ -285,10 +284,6 @@ namespace DeviceStandIn
 					var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 					if (tap != null)
 						return () => tap.SendTapped(view);
-					ICommand command = TouchEffect.GetCommand(view);
-					var parameter = TouchEffect.GetCommandParameter(view);
-					if (command != null)
-						return () => { if (command.CanExecute(parameter)) command.Execute(parameter); };
 				}
 				var row = Items.FirstOrDefault(i => i.Element == element && i.Tap != null);
 				if (row != null)
