@@ -55,14 +55,9 @@ namespace DeviceStandIn
 						Add(child, null, child.Title, () => tabs.CurrentPage = child);
 					ReadPage(tabs.CurrentPage);
 					return;
-				case FlyoutPage flyout:
-					ReadPage(flyout.IsPresented ? flyout.Flyout : flyout.Detail);
-					return;
 			}
 			if (!string.IsNullOrEmpty(page.Title))
 				Add(page, "# " + page.Title);
-			foreach (var item in page.ToolbarItems)
-				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
 			Read(page);
 			// The navigation bar's own view last, so the page's buttons come first when a finger looks for a text.
 			if (NavigationPage.GetTitleView(page) is View titleView)
@@ -140,19 +135,6 @@ namespace DeviceStandIn
 					foreach (var item in swipe.LeftItems.Concat(swipe.RightItems).OfType<SwipeItem>())
 						Add(item, $"(swipe {item.Text})", item.Text, ((IMenuItemController)item).Activate);
 					return;
-				case ListView list:
-					var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-					for (var i = 0; i < cells.Count; i++)
-					{
-						var cell = cells[i];
-						var index = i;
-						Platform.Attach(cell);
-						if (cell is ViewCell viewCell)
-							Row(viewCell.View, () => list.NotifyRowTapped(index, cell));
-						else if (cell is TextCell textCell)
-							Add(textCell, "- " + textCell.Text, textCell.Text, () => list.NotifyRowTapped(index, cell));
-					}
-					return;
 				case CarouselView carousel:
 					Add(carousel, null);
 					// The renderer shows the first item until the carousel is swiped.
@@ -202,23 +184,8 @@ namespace DeviceStandIn
 				Add(view, text, text);
 		}
 
-		static Action Select(ItemsView view, object item)
-		{
-			if (!(view is SelectableItemsView selectable))
-				return null;
-			return selectable.SelectionMode switch
-			{
-				SelectionMode.Single => () => selectable.SelectedItem = item,
-				SelectionMode.Multiple => () =>
-				{
-					var selected = selectable.SelectedItems.ToList();
-					if (!selected.Remove(item))
-						selected.Add(item);
-					selectable.UpdateSelectedItems(selected);
-				},
-				_ => null,
-			};
-		}
+		static Action Select(ItemsView view, object item) =>
+			view is SelectableItemsView selectable && selectable.SelectionMode == SelectionMode.Single ? () => selectable.SelectedItem = item : null;
 
 		// A row: its own lines indented, a tap on it (when nothing inside takes the tap) selects it.
 		void Row(View row, Action select)
@@ -243,7 +210,7 @@ namespace DeviceStandIn
 			if (template is DataTemplateSelector selector)
 				template = selector.SelectTemplate(item, view);
 			var content = template?.CreateContent();
-			row = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+			row = content as View ?? new Label { Text = item?.ToString() };
 			row.BindingContext = item;
 			row.Parent = view;
 			Platform.Attach(row);
