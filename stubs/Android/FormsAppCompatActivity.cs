@@ -62,6 +62,8 @@ namespace Xamarin.Forms.Platform.Android
 			_activity = activity;
 			_application = application;
 			application.DescendantAdded += (s, e) => Attach(e.Element);
+			// Pages shown outside the Application's tree but parented to it (popups) are attached when they appear.
+			application.PageAppearing += (s, page) => Attach(page);
 			application.PropertyChanged += (s, e) =>
 			{
 				if (e.PropertyName == nameof(Application.MainPage))
@@ -75,7 +77,6 @@ namespace Xamarin.Forms.Platform.Android
 
 		Page TopPage => _modals.Count > 0 ? _modals[_modals.Count - 1] : _page;
 
-		// The device attaches pages shown outside the Application's tree (popups) the same way.
 		internal static void Attach(Element element)
 		{
 			if (element is VisualElement visual && !visual.IsPlatformEnabled)

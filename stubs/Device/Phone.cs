@@ -13,7 +13,6 @@ using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
-using Xamarin.Forms.Platform.Android;
 using ZXing.Net.Mobile.Forms;
 using Shown = DeviceStandIn.ScreenReader.Shown;
 
@@ -241,12 +240,6 @@ namespace DeviceStandIn
 			var watch = Stopwatch.StartNew();
 			while (watch.Elapsed < IdleTimeout)
 			{
-				OnUi(() =>
-				{
-					foreach (var popup in PopupNavigation.Instance.PopupStack)
-						Platform.Attach(popup);
-					return true;
-				});
 				if (_looper.IsIdleFor(QuietMilliseconds) && HttpWatch.IsIdleFor(QuietMilliseconds))
 					return;
 				Thread.Sleep(10);
