@@ -136,7 +136,7 @@ namespace DeviceStandIn
 					Type(arg);
 					break;
 				case "toggle":
-					Act(() => Toggle(new ScreenReader().Items, arg));
+					Act(() => Toggle(new ScreenReader(), arg));
 					break;
 				case "pick":
 					Act(() => Pick(arg));
@@ -298,8 +298,9 @@ namespace DeviceStandIn
 		}
 
 		// The switch, check box or radio button saying TEXT, else the one nearest to the text (beside it in its layout first).
-		static Action Toggle(List<Shown> items, string text)
+		static Action Toggle(ScreenReader reader, string text)
 		{
+			var items = reader.Items;
 			static bool IsToggle(Element e) => e is Switch || e is CheckBox || e is RadioButton;
 			var near = Find(items, text, s => true);
 			var at = items.IndexOf(near);
@@ -307,7 +308,7 @@ namespace DeviceStandIn
 				.OrderBy(i => i.Element.Parent != near.Element.Parent).ThenBy(i => Math.Abs(items.IndexOf(i) - at)).ThenBy(i => items.IndexOf(i) < at).FirstOrDefault();
 			if (toggle == null || !((View)toggle.Element).IsEnabled)
 				throw new InvalidOperationException($"No switch to toggle near '{text}'.");
-			return new ScreenReader().TapOn(toggle);
+			return reader.TapOn(toggle);
 		}
 
 		static Action Pick(string arg)
