@@ -104,20 +104,16 @@ namespace Prism.Navigation
         public static Page Build(string name, Queue<string> rest)
         {
             Page page;
-            // Xamarin.Forms' NavigationPage is built here, never by the container (which would pick NavigationPage(Page root) and give it an empty root).
-            var viewType = name == nameof(NavigationPage) ? null : PageRegistry.ViewFor(name);
-            if (viewType != null)
+            if (name == nameof(NavigationPage))
             {
-                page = (Page)ContainerLocator.Container.Resolve(viewType);
-            }
-            else if (name == nameof(NavigationPage))
-            {
+                // Xamarin.Forms' NavigationPage is built here, never by the container (which would pick NavigationPage(Page root) and give it an empty root).
                 // "NavigationPage/X": X is the root of a new Xamarin.Forms NavigationPage.
                 page = rest.Count > 0 && rest.Peek() != ".." ? new NavigationPage(Build(rest.Dequeue(), rest)) : new NavigationPage();
             }
             else
             {
-                throw new KeyNotFoundException($"No page is registered for navigation as '{name}'");
+                var viewType = PageRegistry.ViewFor(name) ?? throw new KeyNotFoundException($"No page is registered for navigation as '{name}'");
+                page = (Page)ContainerLocator.Container.Resolve(viewType);
             }
 
             Prepare(page);
