@@ -17,8 +17,6 @@ namespace Xamarin.Forms
 	{
 		public static Context Context { get; private set; }
 
-		public static bool IsInitialized { get; private set; }
-
 		public static void Init(Context activity, Bundle bundle)
 		{
 			var looper = Looper.MainLooper ?? throw new InvalidOperationException("Forms.Init runs on the main Looper.");
@@ -28,7 +26,6 @@ namespace Xamarin.Forms
 			Device.SetIdiom(TargetIdiom.Phone);
 			Ticker.SetDefault(new Platform.Android.LooperTicker(looper));
 			DependencyService.Register<ISystemResourcesProvider, Platform.Android.SystemResourcesProvider>();
-			IsInitialized = true;
 		}
 	}
 }

@@ -25,10 +25,6 @@ namespace Prism.Ioc
         IContainerRegistry RegisterSingleton(Type from, Type to);
 
         IContainerRegistry RegisterSingleton(Type type, Func<object> factoryMethod);
-
-        IContainerRegistry Register(Type from, Type to);
-
-        bool IsRegistered(Type type);
     }
 
     public interface IContainerExtension : IContainerProvider, IContainerRegistry
@@ -49,8 +45,6 @@ namespace Prism.Ioc
             _factory = factory;
             _current = null;
         }
-
-        public static void ResetContainer() => SetContainerExtension(null);
     }
 
     public static class ContainerProviderExtensions
@@ -125,13 +119,5 @@ namespace Prism.Ioc
             _container.RegisterFactory(type, _ => factoryMethod(), new ContainerControlledLifetimeManager());
             return this;
         }
-
-        public IContainerRegistry Register(Type from, Type to)
-        {
-            _container.RegisterType(from, to);
-            return this;
-        }
-
-        public bool IsRegistered(Type type) => _container.IsRegistered(type);
     }
 }

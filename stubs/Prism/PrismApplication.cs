@@ -25,8 +25,6 @@ namespace Prism
             OnInitialized();
         }
 
-        protected IContainerProvider Container => ContainerLocator.Container;
-
         protected INavigationService NavigationService { get; set; }
 
         protected abstract void RegisterTypes(IContainerRegistry containerRegistry);
