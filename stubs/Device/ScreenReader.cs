@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -31,8 +30,7 @@ namespace DeviceStandIn
 
 		public ScreenReader()
 		{
-			var main = Application.Current?.MainPage;
-			var page = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? main?.Navigation.ModalStack.LastOrDefault() ?? main;
+			var page = Xamarin.Essentials.DevicePage.Current;
 			if (page != null)
 				ReadPage(page);
 		}

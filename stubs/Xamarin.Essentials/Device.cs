@@ -1,8 +1,8 @@
 // Stand-in for Xamarin.Essentials MainThread, Connectivity and Geolocation: the UI thread of Xamarin.Forms, always online, the location the device set.
 using System;
-using System.Collections;
 using System.Linq;
 using System.Threading.Tasks;
+using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;
 
 namespace Xamarin.Essentials
@@ -77,25 +77,22 @@ namespace Xamarin.Essentials
         public static void Shown(string text)
             => MessagingCenter.Send<object, string>(Application.Current ?? new object(), "Device.Shown", text);
 
-        // Asked on the UI thread, on the top popup, else the top modal page, else the main page.
+        // Asked on the UI thread, on the current page.
         public static Task<T> Ask<T>(Func<Page, Task<T>> ask, T noPage)
             => Device.InvokeOnMainThreadAsync(() =>
             {
-                var page = Current();
+                var page = Current;
                 return page == null ? Task.FromResult(noPage) : ask(page);
             });
 
-        private static Page Current()
+        // The page on screen: the top popup, else the top modal page, else the main page.
+        public static Page Current
         {
-            var instance = Type.GetType("Rg.Plugins.Popup.Services.PopupNavigation, Rg.Plugins.Popup")?.GetProperty("Instance");
-            var popups = instance?.PropertyType.GetProperty("PopupStack")?.GetValue(instance.GetValue(null)) as IEnumerable;
-            var popup = popups?.OfType<Page>().LastOrDefault();
-            if (popup != null)
+            get
             {
-                return popup;
+                var main = Application.Current?.MainPage;
+                return PopupNavigation.Instance.PopupStack.LastOrDefault() ?? main?.Navigation.ModalStack.LastOrDefault() ?? main;
             }
-            var main = Application.Current?.MainPage;
-            return main?.Navigation.ModalStack.LastOrDefault() ?? main;
         }
     }
 }
