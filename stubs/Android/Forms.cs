@@ -137,13 +137,7 @@ namespace Xamarin.Forms.Platform.Android
 	// The application's store lives in the app data folder (DEVICE_APPDATA).
 	sealed class IsolatedStorage : IIsolatedStorageFile
 	{
-		static string PathOf(string path)
-		{
-			var root = Environment.GetEnvironmentVariable("DEVICE_APPDATA");
-			if (string.IsNullOrEmpty(root))
-				root = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElmeLor");
-			return System.IO.Path.Combine(root, "IsolatedStorage", path);
-		}
+		static string PathOf(string path) => System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "IsolatedStorage", path);
 
 		public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(PathOf(path)));
 		public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(PathOf(path)));

@@ -4,6 +4,7 @@ using System.IO;
 using System.Security.Cryptography;
 using System.Text;
 using Newtonsoft.Json;
+using Xamarin.Essentials;
 
 namespace MonkeyCache
 {
@@ -104,12 +105,7 @@ namespace MonkeyCache.FileStore
             {
                 throw new InvalidOperationException("Barrel.ApplicationId must be set before the barrel is used.");
             }
-            var appData = Environment.GetEnvironmentVariable("DEVICE_APPDATA");
-            if (string.IsNullOrEmpty(appData))
-            {
-                appData = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElmeLor");
-            }
-            return Path.Combine(appData, ApplicationId);
+            return Path.Combine(FileSystem.AppDataDirectory, ApplicationId);
         }
 
         private static string FileOf(string key)
