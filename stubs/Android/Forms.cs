@@ -17,8 +17,6 @@ namespace Xamarin.Forms
 	{
 		public static Context Context { get; private set; }
 
-		public static bool IsInitialized { get; private set; }
-
 		public static void Init(Context activity, Bundle bundle)
 		{
 			var looper = Looper.MainLooper ?? throw new InvalidOperationException("Forms.Init runs on the main Looper.");
@@ -28,7 +26,6 @@ namespace Xamarin.Forms
 			Device.SetIdiom(TargetIdiom.Phone);
 			Ticker.SetDefault(new Platform.Android.LooperTicker(looper));
 			DependencyService.Register<ISystemResourcesProvider, Platform.Android.SystemResourcesProvider>();
-			IsInitialized = true;
 		}
 	}
 }
@@ -140,13 +137,7 @@ namespace Xamarin.Forms.Platform.Android
 	// The application's store lives in the app data folder (DEVICE_APPDATA).
 	sealed class IsolatedStorage : IIsolatedStorageFile
 	{
-		static string PathOf(string path)
-		{
-			var root = Environment.GetEnvironmentVariable("DEVICE_APPDATA");
-			if (string.IsNullOrEmpty(root))
-				root = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ElmeLor");
-			return System.IO.Path.Combine(root, "IsolatedStorage", path);
-		}
+		static string PathOf(string path) => System.IO.Path.Combine(Xamarin.Essentials.FileSystem.AppDataDirectory, "IsolatedStorage", path);
 
 		public Task CreateDirectoryAsync(string path) => Task.FromResult(Directory.CreateDirectory(PathOf(path)));
 		public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(PathOf(path)));

@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using System.Windows.Input;
-using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
@@ -32,8 +30,7 @@ namespace DeviceStandIn
 
 		public ScreenReader()
 		{
-			var main = Application.Current?.MainPage;
-			var page = PopupNavigation.Instance.PopupStack.LastOrDefault() ?? main?.Navigation.ModalStack.LastOrDefault() ?? main;
+			var page = Xamarin.Essentials.DevicePage.Current;
 			if (page != null)
 				ReadPage(page);
 		}
@@ -56,14 +53,9 @@ namespace DeviceStandIn
 						Add(child, null, child.Title, () => tabs.CurrentPage = child);
 					ReadPage(tabs.CurrentPage);
 					return;
-				case FlyoutPage flyout:
-					ReadPage(flyout.IsPresented ? flyout.Flyout : flyout.Detail);
-					return;
 			}
 			if (!string.IsNullOrEmpty(page.Title))
 				Add(page, "# " + page.Title);
-			foreach (var item in page.ToolbarItems)
-				Add(item, $"(toolbar {item.Text})", item.Text, ((IMenuItemController)item).Activate);
 			Read(page);
 			// The navigation bar's own view last, so the page's buttons come first when a finger looks for a text.
 			if (NavigationPage.GetTitleView(page) is View titleView)
@@ -120,7 +112,7 @@ namespace DeviceStandIn
 					return;
 				case Image image:
 					// An icon inside a touchable frame (a header's back arrow or toolbar button) is tapped through it.
-					if (image.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(image) != null
+					if (image.GestureRecognizers.Count > 0
 						|| (!string.IsNullOrEmpty(Name(image.Source)) && new[] { image.Parent, image.Parent?.Parent }.Any(e => e != null && TouchEffect.GetCommand(e) != null)))
 						Add(image, $"<{Name(image.Source)}>", Name(image.Source));
 					return;
@@ -140,19 +132,6 @@ namespace DeviceStandIn
 					Read(swipe.Content);
 					foreach (var item in swipe.LeftItems.Concat(swipe.RightItems).OfType<SwipeItem>())
 						Add(item, $"(swipe {item.Text})", item.Text, ((IMenuItemController)item).Activate);
-					return;
-				case ListView list:
-					var cells = ((ITemplatedItemsView<Cell>)list).TemplatedItems;
-					for (var i = 0; i < cells.Count; i++)
-					{
-						var cell = cells[i];
-						var index = i;
-						Platform.Attach(cell);
-						if (cell is ViewCell viewCell)
-							Row(viewCell.View, () => list.NotifyRowTapped(index, cell));
-						else if (cell is TextCell textCell)
-							Add(textCell, "- " + textCell.Text, textCell.Text, () => list.NotifyRowTapped(index, cell));
-					}
 					return;
 				case CarouselView carousel:
 					Add(carousel, null);
@@ -203,23 +182,8 @@ namespace DeviceStandIn
 				Add(view, text, text);
 		}
 
-		static Action Select(ItemsView view, object item)
-		{
-			if (!(view is SelectableItemsView selectable))
-				return null;
-			return selectable.SelectionMode switch
-			{
-				SelectionMode.Single => () => selectable.SelectedItem = item,
-				SelectionMode.Multiple => () =>
-				{
-					var selected = selectable.SelectedItems.ToList();
-					if (!selected.Remove(item))
-						selected.Add(item);
-					selectable.UpdateSelectedItems(selected);
-				},
-				_ => null,
-			};
-		}
+		static Action Select(ItemsView view, object item) =>
+			view is SelectableItemsView selectable && selectable.SelectionMode == SelectionMode.Single ? () => selectable.SelectedItem = item : null;
 
 		// A row: its own lines indented, a tap on it (when nothing inside takes the tap) selects it.
 		void Row(View row, Action select)
@@ -244,7 +208,7 @@ namespace DeviceStandIn
 			if (template is DataTemplateSelector selector)
 				template = selector.SelectTemplate(item, view);
 			var content = template?.CreateContent();
-			row = content as View ?? (content as ViewCell)?.View ?? new Label { Text = item?.ToString() };
+			row = content as View ?? new Label { Text = item?.ToString() };
 			row.BindingContext = item;
 			row.Parent = view;
 			Platform.Attach(row);
@@ -285,10 +249,6 @@ namespace DeviceStandIn
 					var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 					if (tap != null)
 						return () => tap.SendTapped(view);
-					ICommand command = TouchEffect.GetCommand(view);
-					var parameter = TouchEffect.GetCommandParameter(view);
-					if (command != null)
-						return () => { if (command.CanExecute(parameter)) command.Execute(parameter); };
 				}
 				var row = Items.FirstOrDefault(i => i.Element == element && i.Tap != null);
 				if (row != null)
