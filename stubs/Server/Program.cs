@@ -38,7 +38,8 @@ namespace Server
         public static WebApplication Start(string url, Action<JsonObject> editSeed = null)
         {
             var dir = Path.GetDirectoryName(typeof(ServerStandIn).Assembly.Location);
-            var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = dir });
+            // No watching of configuration files: a test run starts many servers in one process.
+            var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions { ContentRootPath = dir, Args = new[] { "--hostBuilder:reloadConfigOnChange=false" } });
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.UseUrls(url);
             var app = builder.Build();

@@ -184,7 +184,7 @@ namespace ElmeLor.Tests
 		{
 			Quit();
 			Server.Dispose();
-			_server.StopAsync().GetAwaiter().GetResult();
+			_server.DisposeAsync().AsTask().GetAwaiter().GetResult();
 			try
 			{
 				Directory.Delete(DataFolder, true);

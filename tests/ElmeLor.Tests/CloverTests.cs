@@ -19,7 +19,7 @@ namespace ElmeLor.Tests
 			CloverApiService.PublicEncryptionKeysUrl = CloverApiService.TokenUrl = CloverApiService.ApiUrl = server.Urls.First();
 			var token = new CloverApiService(false, null, "standin-clover-api-key")
 				.GetCardToken(new CardDto { Number = number, ExpMonth = "08", ExpYear = "2030", Cvv = "123", Brand = "VISA", AddressZip = "10001" }).Result;
-			server.StopAsync().Wait();
+			server.DisposeAsync().AsTask().Wait();
 
 			Assert.Equal(issued, token.Item2);
 			Assert.StartsWith(answer, token.Item1);
