@@ -40,7 +40,7 @@ namespace ElmeLor.Views.Pages.Order
                 var commentsLayout = new StackLayout();
                 commentsLayout.SetBinding(BindableLayout.ItemsSourceProperty, nameof(CommentsGroupViewModel.Comments), BindingMode.OneWay);
                 commentsLayout.Spacing = 8;
-                BindableLayout.SetItemTemplate(commentsLayout, CreateCommentTemplate());
+                BindableLayout.SetItemTemplate(commentsLayout, MyTemplate);
                 groupLayout.Children.Add(commentsLayout);
 
                 return groupLayout;

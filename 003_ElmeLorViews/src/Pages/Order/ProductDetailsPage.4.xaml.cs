@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElmeLor.Views.Pages.Order
 {
-    [XamlFilePath("Views\\Pages\\Order\\ProductDetailsPage.xaml")]
     public partial class ProductDetailsPage : global::ElmeLor.Views.Pages.Base.BaseContentPage
     {
         /// <summary>

@@ -67,7 +67,7 @@ namespace ElmeLor.Views.Pages.Order
             header.Children.Add(arrowImage);
 
             expander.Header = header;
-            expander.ContentTemplate = new DataTemplate(LoadToppingGroupContent);
+            expander.ContentTemplate = new DataTemplate(CreateToppingGroupContent);
 
             return expander;
         }

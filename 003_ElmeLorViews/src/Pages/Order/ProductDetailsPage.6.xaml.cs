@@ -1,11 +1,6 @@
 using ElmeLor.Views.Pages.Base;
 using I18NPortable;
-using Infrastructure.Interfaces.Services;
 using Infrastructure.Models.UI.Products;
-using Infrastructure.Services.Analytics;
-using Infrastructure.Services.Build;
-using Infrastructure.Services.Exceptions;
-using Infrastructure.Services.Settings;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
@@ -13,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ElmeLor.Views.Pages.Order
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductDetailsPage : BaseContentPage
     {
         // Content of a topping group: its toppings stacked vertically.
@@ -35,7 +29,7 @@ namespace ElmeLor.Views.Pages.Order
                 new Binding(nameof(ToppingGroupViewModel.Toppings), BindingMode.OneWay));
 
             // BindableLayout builds a fresh view per topping from this factory.
-            BindableLayout.SetItemTemplate(toppingsLayout, new DataTemplate(CreateToppingContent));
+            BindableLayout.SetItemTemplate(toppingsLayout, CreateToppingTemplate());
 
             return toppingsLayout;
         }
