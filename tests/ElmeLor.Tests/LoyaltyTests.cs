@@ -94,7 +94,8 @@ namespace ElmeLor.Tests
 			Assert.Contains("[Referral code: Ann Lee]", app.Screen);
 		}
 
-		// J17; a receipt is claimed once: a second scan of it goes wrong and credits nothing.
+		// J17; a receipt is claimed once: a second scan of it goes wrong and credits nothing,
+		// and an unknown store on the same page is not taken from the scan before.
 		[Fact]
 		public void AScannedReceiptCreditsThePointsOnce()
 		{
@@ -104,6 +105,9 @@ namespace ElmeLor.Tests
 			Assert.Contains("Data has been updated successfully", app.Do("scan " + Receipt));
 			Assert.Equal("262", Points(app));
 			app.Do("tap OK", "open ClaimPointsPage", "scan " + Receipt);
+			Assert.Contains("Something went wrong", app.Screen);
+			Assert.DoesNotContain("Something went wrong", app.Do("tap OK"));
+			app.Do("scan " + Receipt.Replace("\"shop_id\":1", "\"shop_id\":9").Replace("5001", "T9"));
 			Assert.Contains("Something went wrong", app.Screen);
 			Assert.Equal("262", Points(app));
 		}
@@ -149,11 +153,10 @@ namespace ElmeLor.Tests
 			Assert.Contains("tabs: [Home]", app.WaitFor("tabs:"));
 		}
 
-		// Rules: a receipt code must name a known store, a till, a transaction and an amount.
+		// Rules: a receipt code must be a JSON object with a till, a transaction and an amount (an unknown store: J17).
 		[Theory]
 		[InlineData("not a receipt")]
 		[InlineData("{\"shop_id\":1,\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
-		[InlineData("{\"shop_id\":9,\"tillID\":\"2\",\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
 		public void AReceiptCodeThatCannotBeClaimedShowsSomethingWentWrong(string code)
 		{
 			using var app = new AppSession();

@@ -181,7 +181,7 @@ namespace Infrastructure.ViewModels.Pages.Service
             // A code that is no JSON object leaves the fields empty, and the check below shows the error popup.
             JObject receipt;
             try { receipt = JObject.Parse(scan?.Text ?? ""); } catch (Newtonsoft.Json.JsonReaderException) { receipt = new JObject(); }
-            SelectedStoreName = _cashedStores?.FirstOrDefault(cashedStore => cashedStore.Id.ToString() == (string)receipt[ShopIdKey])?.Name ?? SelectedStoreName;
+            SelectedStoreName = _cashedStores?.FirstOrDefault(cashedStore => cashedStore.Id.ToString() == (string)receipt[ShopIdKey])?.Name;
             TillNumber = (string)receipt[TillIdKey];
             OrderNumber = (string)receipt[TransactionNumberKey];
             TransactionValue = (string)receipt[TotalAmountKey];
