@@ -104,8 +104,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
             LemonadeLayoutState = LayoutState.Loading;
             _isShownZipCodePopup = false;
             
-            // Every subscription here is created once per instance; Destroy removes these but not
-            // OnUserLoggedIn.
+            // Every subscription here is created once per instance; Destroy removes them all.
             _userService.OnRewardPointsChanged += UserServiceOnOnRewardPointsChanged;
             _userService.OnUserInfoChanged += UserServiceOnOnUserInfoChanged;
             _userService.OnUserLoggedIn += UserServiceOnUserLoggedIn;
@@ -321,6 +320,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
         {
             _userService.OnRewardPointsChanged -= UserServiceOnOnRewardPointsChanged;
             _userService.OnUserInfoChanged -= UserServiceOnOnUserInfoChanged;
+            _userService.OnUserLoggedIn -= UserServiceOnUserLoggedIn;
             _offersService.OnNewOffersChanged -= OffersServiceOnOnNewOffersChanged;
             _messagesService.OnNewMessagesChanged -= MessagesServiceOnOnNewMessagesChanged;
 
@@ -538,6 +538,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
             {
                 IsGuest = userService.IsGuest;
                 UserName = userService.FirstName;
+                UserId = userService.MemberId.ToString();
 
                 if (string.IsNullOrEmpty(userService.ZipCode) && !_updateService.IsNeedUpdate && userService.IsAuthorised())
                 {
