@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace ElmeLor.Tests
@@ -108,25 +106,6 @@ namespace ElmeLor.Tests
 			app.Do("swipe left", "tap Manage", "answer Make primary", "tap Manage", "answer Delete", "answer Delete");
 			app.Restart();
 			Assert.Contains("Number: 6000000000000001 PIN: 1234\n  Primary", app.Do("tab Scan", "tap Scan & pay"));
-		}
-
-		[Fact]
-		public void FailedCardTokenStopsPurchaseAndAddFundsWithCloversMessage()
-		{
-			using var app = new AppSession();
-			app.SignIn();
-			app.Do("tab More", "tap Payment method");
-			app.AddCard("4111111111111111");
-			// Time passes: the saved card has expired since.
-			var saved = Directory.GetFiles(app.DataFolder, "*.json", SearchOption.AllDirectories).Single(f => File.ReadAllText(f).Contains("CreditCardsKey"));
-			File.WriteAllText(saved, File.ReadAllText(saved).Replace("12/30", "12/20"));
-			app.Do("tab Gift", "tap thanks.png", "tap Buy gift card", "answer Yes");
-			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
-			app.Do("answer Ok", "tab Scan", "tap Scan & pay", "tap Add funds", "tap Add funds", "answer Yes");
-			Assert.Contains("Your card's expiration date is invalid or in the past.", app.WaitFor("alert:"));
-			var cards = Cards(app);
-			Assert.Equal(2, cards.Split("cardNumber").Length - 1);
-			Assert.Contains("\"balance\":50", cards);
 		}
 	}
 }

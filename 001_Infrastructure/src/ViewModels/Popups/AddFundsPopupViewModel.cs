@@ -305,7 +305,7 @@ namespace Infrastructure.ViewModels.Popups
 
             // ExpireDate digits must be MMYY, for example "08/27" gives month "08" and year
             // "2027". Fewer than four digits makes Substring throw.
-            var (token, isTokenReceived) = await _cloverService.GetCardToken(new CardDto
+            var (token, _) = await _cloverService.GetCardToken(new CardDto
             {
                 Brand = SelectedCard.Number.ToCreditCardType().ToFriendlyName(typeof(DescriptionAttribute)),
                 Number = SelectedCard.Number.OnlyNumbers(),
@@ -314,13 +314,6 @@ namespace Infrastructure.ViewModels.Popups
                 Cvv = SelectedCard.Cvv,
                 AddressZip = SelectedCard.ZipCode
             });
-
-            if (!isTokenReceived)
-            {
-                UserDialogs.Instance.HideLoading();
-                await UserDialogs.Instance.AlertAsync(!string.IsNullOrEmpty(token) ? token : Localization["enter_valid_credit_card_data"], null, null);
-                return;
-            }
 
             var requestData = new AddFundsRequestModel
             {

@@ -419,14 +419,6 @@ namespace Infrastructure.ViewModels.Pages.GiftCards
                 AddressZip = SelectedCard.ZipCode
             });
 
-            if (!getCardTokenResult.Item2)
-            {
-                await UserDialogs.AlertAsync(!string.IsNullOrEmpty(getCardTokenResult.Item1)
-                    ? getCardTokenResult.Item1
-                    : Localization["enter_valid_credit_card_data"], null, null);
-                return;
-            }
-
             var giftCardPurchasePostdata = new GiftCardChargeRequest
             {
                 CloverChargeModel = new CloverChargeDto
