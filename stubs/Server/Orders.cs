@@ -316,11 +316,6 @@ namespace Server
                     o.Remove("_placed");
                     return AsmxOk("ok");
                 }
-                case "getmemberhistorytrans":
-                    int.TryParse(F("memberID"), out var member);
-                    int.TryParse(F("currentPage"), out var page);
-                    int.TryParse(F("pageSize"), out var size);
-                    return AsmxOk(History(st, member, page, size));
             }
             return null;
         }
@@ -338,15 +333,6 @@ namespace Server
                     var tiers = st.Arr("tiers").Where(t => keys.Contains(t["key"].Str()) && !string.IsNullOrEmpty(t["productId"].Str())).ToList();
                     return AsmxOk(new JsonArray((data?["item_list"] as JsonArray ?? new JsonArray()).SelectMany(item =>
                         tiers.Where(t => t["productId"].Str() == item.Str()).Select(t => (JsonNode)new JsonObject { ["article_id"] = item.Int(), ["key_id"] = t["key"].Str(), ["is_reward"] = 1 })).ToArray()));
-                }
-                case "paybycard":
-                {
-                    var card = st.Card(F("cardNumber"));
-                    decimal.TryParse(F("amount"), NumberStyles.Float, CultureInfo.InvariantCulture, out var amount);
-                    if (card == null || st.Store(long.TryParse(F("shopId"), out var s) ? s : -1) == null) return AsmxFail("Unknown card or shop");
-                    if (amount <= 0 || card["balance"].Dec() - card["balanceOnHold"].Dec() < amount) return AsmxFail("Insufficient balance");
-                    card["balance"] = card["balance"].Dec() - amount;
-                    return AsmxOk(new JsonObject { ["balance"] = card["balance"].Dec() });
                 }
                 case "reuploadpoints":
                 {
