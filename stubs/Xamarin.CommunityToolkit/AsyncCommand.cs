@@ -9,20 +9,13 @@ namespace Xamarin.CommunityToolkit.ObjectModel
     public abstract class BaseAsyncCommand<TExecute> : ICommand
     {
         private readonly Func<TExecute, Task> _execute;
-        private readonly Func<object, bool> _canExecute;
-        private readonly Action<Exception> _onException;
-        private readonly bool _continueOnCapturedContext;
         private readonly bool _allowsMultipleExecutions;
         private readonly SynchronizationContext _context = SynchronizationContext.Current;
         private int _executionCount;
 
-        protected BaseAsyncCommand(Func<TExecute, Task> execute, Func<object, bool> canExecute, Action<Exception> onException,
-            bool continueOnCapturedContext, bool allowsMultipleExecutions)
+        protected BaseAsyncCommand(Func<TExecute, Task> execute, bool allowsMultipleExecutions)
         {
             _execute = execute ?? throw new ArgumentNullException(nameof(execute));
-            _canExecute = canExecute;
-            _onException = onException;
-            _continueOnCapturedContext = continueOnCapturedContext;
             _allowsMultipleExecutions = allowsMultipleExecutions;
         }
 
@@ -30,8 +23,7 @@ namespace Xamarin.CommunityToolkit.ObjectModel
 
         public bool IsExecuting => Volatile.Read(ref _executionCount) > 0;
 
-        public bool CanExecute(object parameter) =>
-            (_allowsMultipleExecutions || !IsExecuting) && (_canExecute?.Invoke(parameter) ?? true);
+        public bool CanExecute(object parameter) => _allowsMultipleExecutions || !IsExecuting;
 
         public void Execute(object parameter) => FireAndForget(RunAsync(ConvertParameter(parameter)));
 
@@ -62,7 +54,7 @@ namespace Xamarin.CommunityToolkit.ObjectModel
                 var task = _execute(parameter);
                 if (task != null)
                 {
-                    await task.ConfigureAwait(_continueOnCapturedContext);
+                    await task.ConfigureAwait(false);
                 }
             }
             finally
@@ -74,25 +66,14 @@ namespace Xamarin.CommunityToolkit.ObjectModel
             }
         }
 
-        // As in the toolkit: without onException a failure escapes the async void and reaches the thread's context.
-        private async void FireAndForget(Task task)
-        {
-            try
-            {
-                await task.ConfigureAwait(_continueOnCapturedContext);
-            }
-            catch (Exception ex) when (_onException != null)
-            {
-                _onException(ex);
-            }
-        }
+        // A failure escapes the async void and reaches the thread's context.
+        private async void FireAndForget(Task task) => await task.ConfigureAwait(false);
     }
 
     public class AsyncCommand : BaseAsyncCommand<object>
     {
-        public AsyncCommand(Func<Task> execute, Func<object, bool> canExecute = null, Action<Exception> onException = null,
-            bool continueOnCapturedContext = false, bool allowsMultipleExecutions = true)
-            : base(_ => execute(), canExecute, onException, continueOnCapturedContext, allowsMultipleExecutions)
+        public AsyncCommand(Func<Task> execute, bool allowsMultipleExecutions = true)
+            : base(_ => execute(), allowsMultipleExecutions)
         {
         }
 
@@ -103,9 +84,8 @@ namespace Xamarin.CommunityToolkit.ObjectModel
 
     public class AsyncCommand<T> : BaseAsyncCommand<T>
     {
-        public AsyncCommand(Func<T, Task> execute, Func<object, bool> canExecute = null, Action<Exception> onException = null,
-            bool continueOnCapturedContext = false, bool allowsMultipleExecutions = true)
-            : base(execute, canExecute, onException, continueOnCapturedContext, allowsMultipleExecutions)
+        public AsyncCommand(Func<T, Task> execute, bool allowsMultipleExecutions = true)
+            : base(execute, allowsMultipleExecutions)
         {
         }
 
