@@ -52,8 +52,8 @@ namespace Prism.Mvvm
     public static class ViewModelLocator
     {
         /// <summary>
-        /// True: the view gets the view model registered for it, else `{ViewClass}ViewModel` from the
-        /// Infrastructure assembly, built by the container with the view's own INavigationService.
+        /// True: the view gets the view model registered for it, built by the container with the
+        /// view's own INavigationService.
         /// </summary>
         public static readonly BindableProperty AutowireViewModelProperty = BindableProperty.CreateAttached(
             "AutowireViewModel", typeof(bool?), typeof(ViewModelLocator), null,

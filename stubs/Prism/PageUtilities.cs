@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Prism.AppModel;
@@ -16,7 +15,6 @@ namespace Prism.Navigation
     internal static class PageRegistry
     {
         private static readonly Dictionary<string, (Type View, Type ViewModel)> Pages = new Dictionary<string, (Type View, Type ViewModel)>();
-        private static Dictionary<string, Type> _infrastructureTypes;
 
         public static void Clear() => Pages.Clear();
 
@@ -27,44 +25,8 @@ namespace Prism.Navigation
         public static bool IsRegisteredAs(string name, Page page) =>
             page != null && (Pages.TryGetValue(name, out var entry) ? entry.View == page.GetType() : page.GetType().Name == name);
 
-        // The registered view model, else `{ViewClass}ViewModel` by short name in the Infrastructure assembly.
-        public static Type ViewModelFor(Type view)
-        {
-            var registered = Pages.Values.FirstOrDefault(e => e.View == view && e.ViewModel != null).ViewModel;
-            if (registered != null)
-            {
-                return registered;
-            }
-
-            if (_infrastructureTypes == null)
-            {
-                var types = new Dictionary<string, Type>();
-                try
-                {
-                    Type[] loaded;
-                    try
-                    {
-                        loaded = Assembly.Load("Infrastructure").GetTypes();
-                    }
-                    catch (ReflectionTypeLoadException ex)
-                    {
-                        loaded = ex.Types;
-                    }
-
-                    foreach (var type in loaded.Where(t => t != null && t.IsClass && !t.IsAbstract))
-                    {
-                        types.TryAdd(type.Name, type);
-                    }
-                }
-                catch (System.IO.FileNotFoundException)
-                {
-                }
-
-                _infrastructureTypes = types;
-            }
-
-            return _infrastructureTypes.TryGetValue(view.Name + "ViewModel", out var found) ? found : null;
-        }
+        // The view model registered with the view (the app registers every page and popup with its own).
+        public static Type ViewModelFor(Type view) => Pages.Values.FirstOrDefault(e => e.View == view && e.ViewModel != null).ViewModel;
     }
 
     internal static class PageUtilities
