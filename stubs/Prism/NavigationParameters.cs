@@ -16,10 +16,6 @@ namespace Prism.Navigation
 
     public interface INavigationParameters : IEnumerable<KeyValuePair<string, object>>
     {
-        int Count { get; }
-
-        IEnumerable<string> Keys { get; }
-
         object this[string key] { get; }
 
         void Add(string key, object value);
@@ -36,10 +32,6 @@ namespace Prism.Navigation
         private readonly List<KeyValuePair<string, object>> _entries = new List<KeyValuePair<string, object>>();
 
         internal NavigationMode Mode { get; set; } = NavigationMode.New;
-
-        public int Count => _entries.Count;
-
-        public IEnumerable<string> Keys => _entries.Select(e => e.Key);
 
         public object this[string key] => _entries.FirstOrDefault(e => e.Key == key).Value;
 

@@ -73,19 +73,10 @@ namespace Prism.Navigation
 
                 if (name == "..")
                 {
-                    // "../X" replaces the current page (one per "..") with X in its NavigationPage.
-                    var back = 1;
-                    while (segments.Count > 0 && segments.Peek() == "..")
-                    {
-                        segments.Dequeue();
-                        back++;
-                    }
-
+                    // "../X" replaces the current page with X in its NavigationPage.
                     var navigationPage = current?.Parent as NavigationPage
                         ?? throw new InvalidOperationException($"'{uri}': '..' needs a page inside a NavigationPage");
-                    var stack = navigationPage.Navigation.NavigationStack.ToList();
-                    var index = stack.IndexOf(current);
-                    removed.AddRange(stack.Skip(Math.Max(0, index - back + 1)).Take(Math.Min(back, index + 1)));
+                    removed.Add(current);
 
                     page = PageUtilities.Build(segments.Dequeue(), segments);
                     await PageUtilities.InitializeAsync(page, parameters);
