@@ -14,16 +14,15 @@ namespace I18NPortable
         Dictionary<string, string> Read(Stream stream);
     }
 
+    // The app only checks that a language has been loaded.
     public class PortableLanguage
     {
-        public string Locale { get; set; }
-        public string DisplayName { get; set; }
     }
 
     public interface II18N : INotifyPropertyChanged
     {
         string this[string key] { get; }
-        string Locale { get; set; }
+        string Locale { get; }
         PortableLanguage Language { get; }
         II18N AddLocaleReader(ILocaleReader reader, string extension);
         II18N SetNotFoundSymbol(string symbol);
@@ -46,9 +45,9 @@ namespace I18NPortable
         private string _fallbackLocale;
         private string _resourcesFolder = "Locales";
         private Action<string> _logger = _ => { };
-        private string _locale;
 
-        public event PropertyChangedEventHandler PropertyChanged;
+        // The locale is chosen once, by Init, and never changes, so there is nothing to tell subscribers.
+        public event PropertyChangedEventHandler PropertyChanged { add { } remove { } }
 
         public string this[string key]
         {
@@ -65,20 +64,7 @@ namespace I18NPortable
 
         public PortableLanguage Language { get; private set; }
 
-        public string Locale
-        {
-            get => _locale;
-            set
-            {
-                if (value == null || value == _locale || !_locales.ContainsKey(value))
-                {
-                    return;
-                }
-                Load(value);
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Locale)));
-                PropertyChanged?.Invoke(this, new PropertyChangedEventArgs("Item[]"));
-            }
-        }
+        public string Locale { get; private set; }
 
         public II18N AddLocaleReader(ILocaleReader reader, string extension)
         {
@@ -148,8 +134,8 @@ namespace I18NPortable
             {
                 _translations = reader.Read(stream) ?? new Dictionary<string, string>();
             }
-            _locale = locale;
-            Language = new PortableLanguage { Locale = locale, DisplayName = locale };
+            Locale = locale;
+            Language = new PortableLanguage();
             _logger($"[I18N] locale {locale} loaded with {_translations.Count} keys");
         }
     }
