@@ -205,21 +205,6 @@ namespace DeviceStandIn
 			return string.Join("\n", lines.Where(l => l.Length > 0));
 		}
 
-		// Reads the screen until it shows the text; throws TimeoutException with the last screen.
-		public string WaitFor(string text, TimeSpan? timeout = null)
-		{
-			var watch = Stopwatch.StartNew();
-			while (true)
-			{
-				var screen = Screen();
-				if (screen.Contains(text, StringComparison.OrdinalIgnoreCase))
-					return screen;
-				if (watch.Elapsed > (timeout ?? IdleTimeout))
-					throw new TimeoutException($"'{text}' did not show up:\n{screen}");
-				Thread.Sleep(100);
-			}
-		}
-
 		T OnUi<T>(Func<T> func, bool background = true)
 		{
 			var task = _looper.Run(func, background);
