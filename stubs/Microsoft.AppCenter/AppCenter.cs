@@ -5,11 +5,9 @@ namespace Microsoft.AppCenter
 {
     public static class AppCenter
     {
-        public static string UserId { get; private set; }
-
         public static void Start(string appSecret, params Type[] services) { }
 
-        public static void SetUserId(string userId) => UserId = userId;
+        public static void SetUserId(string userId) { }
     }
 }
 
