@@ -1,6 +1,4 @@
-// Stand-in for Plugin.FirebasePushNotification: Subscribe/UnsubscribeAll keep the set of subscribed topics.
-using System.Collections.Generic;
-
+// Stand-in for Plugin.FirebasePushNotification: there is no push service, so subscribing to a topic and dropping every topic do nothing.
 namespace Plugin.FirebasePushNotification
 {
     public interface IFirebasePushNotification
@@ -11,15 +9,13 @@ namespace Plugin.FirebasePushNotification
 
     public static class CrossFirebasePushNotification
     {
-        public static IFirebasePushNotification Current { get; } = new TopicSet();
+        public static IFirebasePushNotification Current { get; } = new NoPushService();
 
-        private class TopicSet : IFirebasePushNotification
+        private class NoPushService : IFirebasePushNotification
         {
-            private readonly HashSet<string> _topics = new HashSet<string>();
+            public void Subscribe(string topic) { }
 
-            public void Subscribe(string topic) { lock (_topics) { _topics.Add(topic); } }
-
-            public void UnsubscribeAll() { lock (_topics) { _topics.Clear(); } }
+            public void UnsubscribeAll() { }
         }
     }
 }
