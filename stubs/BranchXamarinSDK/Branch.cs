@@ -31,10 +31,9 @@ namespace BranchXamarinSDK
         public Dictionary<string, string> controlParams = new Dictionary<string, string>();
     }
 
+    // The app's handler takes the error and reads nothing from it.
     public class BranchError
     {
-        public BranchError(string message) { ErrorMessage = message; }
-        public string ErrorMessage { get; }
     }
 
     public interface IBranchBUOSessionInterface
@@ -114,9 +113,9 @@ namespace BranchXamarinSDK
                     }
                     answer = () => callback.InitSessionComplete(buo, blp);
                 }
-                catch (Exception e)
+                catch (Exception)
                 {
-                    answer = () => callback.SessionRequestError(new BranchError(e.Message));
+                    answer = () => callback.SessionRequestError(new BranchError());
                 }
                 if (context != null)
                 {
