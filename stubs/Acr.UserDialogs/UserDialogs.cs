@@ -8,8 +8,6 @@ using Xamarin.Forms;
 
 namespace Acr.UserDialogs
 {
-    public enum MaskType { None, Clear, Black, Gradient }
-
     public enum ToastPosition { Top, Bottom }
 
     public interface IUserDialogs
@@ -17,7 +15,7 @@ namespace Acr.UserDialogs
         Task AlertAsync(string message, string title = null, string okText = null, CancellationToken? cancelToken = null);
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null, CancellationToken? cancelToken = null);
         Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons);
-        void ShowLoading(string title = null, MaskType? maskType = null);
+        void ShowLoading();
         void HideLoading();
         IDisposable Toast(ToastConfig cfg);
     }
@@ -84,7 +82,7 @@ namespace Acr.UserDialogs
         public Task<string> ActionSheetAsync(string title, string cancel, string destructive, CancellationToken? cancelToken = null, params string[] buttons)
             => DevicePage.Ask(page => page.DisplayActionSheet(title, cancel, destructive, buttons), cancel);
 
-        public void ShowLoading(string title = null, MaskType? maskType = null) => DevicePage.Shown("loading: on");
+        public void ShowLoading() => DevicePage.Shown("loading: on");
 
         public void HideLoading() => DevicePage.Shown("loading: off");
 
