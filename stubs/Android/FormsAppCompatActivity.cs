@@ -220,7 +220,7 @@ namespace Xamarin.Forms.Platform.Android
 			return Task.FromResult(modal);
 		}
 
-		static InvalidOperationException NotGlobal() => new InvalidOperationException("PushAsync is not supported globally on Android, please use a NavigationPage.");
+		static InvalidOperationException NotGlobal() => new InvalidOperationException("Pages are stacked only inside a NavigationPage here; the window itself has no page stack.");
 		public void InsertPageBefore(Page page, Page before) => throw NotGlobal();
 		public Task<Page> PopAsync() => throw NotGlobal();
 		public Task<Page> PopAsync(bool animated) => throw NotGlobal();

@@ -42,7 +42,7 @@ namespace Rg.Plugins.Popup.Services
             {
                 if (_stack.Contains(page))
                 {
-                    throw new InvalidOperationException("The page has been pushed already. Pop or remove the page before to push it again");
+                    throw new InvalidOperationException("This popup is on the popup stack already; take it off before showing it again.");
                 }
 
                 // Parented to the application so resources and Application.Current lookups resolve.
@@ -56,7 +56,7 @@ namespace Rg.Plugins.Popup.Services
             {
                 if (_stack.Count == 0)
                 {
-                    throw new IndexOutOfRangeException("No Page in PopupStack");
+                    throw new IndexOutOfRangeException("There is no popup open to close.");
                 }
 
                 var page = _stack[_stack.Count - 1];
