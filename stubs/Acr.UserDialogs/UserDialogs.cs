@@ -35,40 +35,41 @@ namespace Acr.UserDialogs
         public ToastPosition Position { get; set; } = ToastPosition.Bottom;
     }
 
-    public class AlertConfig { public static string DefaultOkText { get; set; } = "Ok"; }
+    // The app fills these in from its translations when it starts; only the two OK texts are left to the stand-in.
+    public class AlertConfig { public static string DefaultOkText { get; set; } = "OK"; }
 
     public class ConfirmConfig
     {
-        public static string DefaultYes { get; set; } = "Yes";
-        public static string DefaultNo { get; set; } = "No";
-        public static string DefaultOkText { get; set; } = "Ok";
-        public static string DefaultCancelText { get; set; } = "Cancel";
+        public static string DefaultYes { get; set; }
+        public static string DefaultNo { get; set; }
+        public static string DefaultOkText { get; set; } = "OK";
+        public static string DefaultCancelText { get; set; }
     }
 
     public class ActionSheetConfig
     {
-        public static string DefaultCancelText { get; set; } = "Cancel";
-        public static string DefaultDestructiveText { get; set; } = "Remove";
+        public static string DefaultCancelText { get; set; }
+        public static string DefaultDestructiveText { get; set; }
     }
 
     public class ProgressDialogConfig
     {
-        public static string DefaultTitle { get; set; } = "Loading";
-        public static string DefaultCancelText { get; set; } = "Cancel";
+        public static string DefaultTitle { get; set; }
+        public static string DefaultCancelText { get; set; }
     }
 
-    public class DatePromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+    public class DatePromptConfig { public static string DefaultCancelText { get; set; } }
 
-    public class TimePromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+    public class TimePromptConfig { public static string DefaultCancelText { get; set; } }
 
-    public class PromptConfig { public static string DefaultCancelText { get; set; } = "Cancel"; }
+    public class PromptConfig { public static string DefaultCancelText { get; set; } }
 
     public class LoginConfig
     {
-        public static string DefaultCancelText { get; set; } = "Cancel";
-        public static string DefaultTitle { get; set; } = "Login";
-        public static string DefaultLoginPlaceholder { get; set; } = "User Name";
-        public static string DefaultPasswordPlaceholder { get; set; } = "Password";
+        public static string DefaultCancelText { get; set; }
+        public static string DefaultTitle { get; set; }
+        public static string DefaultLoginPlaceholder { get; set; }
+        public static string DefaultPasswordPlaceholder { get; set; }
     }
 
     internal class FormsUserDialogs : IUserDialogs
