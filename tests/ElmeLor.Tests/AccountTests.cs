@@ -134,13 +134,9 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void TheTwentyFirstTapOnTheVersionTurnsDeveloperModeOn()
 		{
-			using var app = new AppSession(seed =>
-			{
-				var store = seed["stores"][0].DeepClone();
-				(store["shop_id"], store["description"]) = (99, "CI Store");
-				seed["stores"].AsArray().Add(store);
-			});
+			using var app = new AppSession();
 			app.SignIn();
+			Assert.DoesNotContain("CI Store", app.Do("tab Order", "answer Allow"));
 			app.Do("tab More");
 			for (var i = 0; i < 21; i++)
 				app.Do("tap Version");

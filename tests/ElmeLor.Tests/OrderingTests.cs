@@ -106,7 +106,7 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void ARewardInTheBagMakesTheItemFreeAndReachesTheServer()
 		{
-			using var app = AppSession.AtTheMenu(editSeed: seed => seed["promos"] = new JsonArray());
+			using var app = AppSession.AtTheMenu();
 			app.Do("tap Milk Tea", "tap Classic Milk Tea", "tap Add to bag", "tap Pickup store");
 			Assert.Contains("Checkout - $0.00", app.Do("tap Use 100"));
 			app.Do("tap Checkout", "tap 10%", "tap Select payment method", "tap Use", "tap Save", "tap Submit", "tap Submit");
