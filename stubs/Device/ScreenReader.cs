@@ -171,11 +171,15 @@ namespace DeviceStandIn
 			ReadExtra(view, view.Footer, view.FooterTemplate);
 		}
 
-		// A header, footer, group header or empty view: a view, a template for an object, or a string.
+		// A header, footer, group header or empty view: a view (the renderer makes it a logical child: it binds to the list's context), a template for an object, or a string.
 		void ReadExtra(ItemsView view, object content, DataTemplate template)
 		{
 			if (content is View shown)
+			{
+				if (shown.Parent != view)
+					view.AddLogicalChild(shown);
 				Read(shown);
+			}
 			else if (content != null && template != null)
 				Read(Materialize(view, template, content));
 			else if (content is string text)
