@@ -107,7 +107,7 @@ namespace Xamarin.Forms.Platform.Android
 		}
 
 		// The carousel renderer: new items start again at the first one; when the current item leaves the list, the one now at
-		// its position is current; Position follows the current item.
+		// its position is current, and none when the list is empty; Position follows the current item.
 		static void WatchItems(CarouselView carousel)
 		{
 			INotifyCollectionChanged watched = null;
@@ -115,8 +115,7 @@ namespace Xamarin.Forms.Platform.Android
 			void Show(int position)
 			{
 				var items = Items();
-				if (items.Count > 0)
-					carousel.CurrentItem = items[Math.Clamp(position, 0, items.Count - 1)];
+				carousel.CurrentItem = items.Count > 0 ? items[Math.Clamp(position, 0, items.Count - 1)] : null;
 			}
 			void Changed(object sender, NotifyCollectionChangedEventArgs args)
 			{

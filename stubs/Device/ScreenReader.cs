@@ -135,10 +135,12 @@ namespace DeviceStandIn
 					return;
 				case CarouselView carousel:
 					Add(carousel, null);
-					// The renderer shows the first item until the carousel is swiped.
+					// The renderer shows the first item until the carousel is swiped, its empty view when it has no items.
 					var current = carousel.CurrentItem ?? carousel.ItemsSource?.Cast<object>().FirstOrDefault();
 					if (current != null)
 						Row(Materialize(carousel, carousel.ItemTemplate, current), null);
+					else
+						ReadExtra(carousel, carousel.EmptyView, carousel.EmptyViewTemplate);
 					return;
 				case StructuredItemsView items:
 					ReadItems(items);
