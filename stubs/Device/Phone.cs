@@ -159,7 +159,7 @@ namespace DeviceStandIn
 					// The finger scrolls the lists on the screen to their end: each list that loads more is told it reached its threshold.
 					Act(() =>
 					{
-						var lists = new ScreenReader().Items.Select(s => s.Element).OfType<ItemsView>().Where(v => v.RemainingItemsThreshold >= 0).ToList();
+						var lists = new ScreenReader().Items.Select(s => s.Element).OfType<ItemsView>().Where(v => v.RemainingItemsThreshold >= 0 && ScreenReader.Enabled(v)).ToList();
 						return lists.Count > 0 ? () => lists.ForEach(v => v.SendRemainingItemsThresholdReached()) : throw new InvalidOperationException("No list on the screen loads more.");
 					});
 					break;
@@ -167,7 +167,7 @@ namespace DeviceStandIn
 					// A finger across the carousel on the screen: left brings the next item, right the previous one.
 					Act(() =>
 					{
-						var carousel = new ScreenReader().Items.Select(s => s.Element).OfType<CarouselView>().FirstOrDefault()
+						var carousel = new ScreenReader().Items.Select(s => s.Element).OfType<CarouselView>().FirstOrDefault(ScreenReader.Enabled)
 							?? throw new InvalidOperationException("No carousel on the screen.");
 						var items = carousel.ItemsSource.Cast<object>().ToList();
 						var index = items.IndexOf(carousel.CurrentItem) + (arg == "left" ? 1 : arg == "right" ? -1 : throw new FormatException("Expected: swipe left|right"));
@@ -269,7 +269,7 @@ namespace DeviceStandIn
 					label = item.Text;
 			}
 			var found = (View)Find(named, name, s => true).Element;
-			return found.IsEnabled ? found : throw new InvalidOperationException($"'{name}' is disabled.");
+			return ScreenReader.Enabled(found) ? found : throw new InvalidOperationException($"'{name}' is disabled.");
 		}
 
 		static (string, string) Pair(string arg)
@@ -306,7 +306,7 @@ namespace DeviceStandIn
 			var at = items.IndexOf(near);
 			var toggle = IsToggle(near.Element) ? near : items.Where(i => IsToggle(i.Element) && i.Line != null)
 				.OrderBy(i => i.Element.Parent != near.Element.Parent).ThenBy(i => Math.Abs(items.IndexOf(i) - at)).ThenBy(i => items.IndexOf(i) < at).FirstOrDefault();
-			if (toggle == null || !((View)toggle.Element).IsEnabled)
+			if (toggle == null || !ScreenReader.Enabled(toggle.Element))
 				throw new InvalidOperationException($"No switch to toggle near '{text}'.");
 			return reader.TapOn(toggle);
 		}

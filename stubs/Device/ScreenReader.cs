@@ -226,6 +226,8 @@ namespace DeviceStandIn
 		// What a finger on this element runs: the element's own action, else that of the nearest ancestor that takes taps.
 		public Action TapOn(Shown shown)
 		{
+			if (!Enabled(shown.Element))
+				return null;
 			if (shown.Tap != null)
 				return shown.Tap;
 			for (var element = shown.Element; element != null && !(element is Page); element = element.Parent)
@@ -262,5 +264,8 @@ namespace DeviceStandIn
 			}
 			return null;
 		}
+
+		// A finger reaches an element only when it and every layout around it are enabled (a disabled layout takes its children's touches).
+		public static bool Enabled(Element element) => element == null || (!(element is VisualElement visual) || visual.IsEnabled) && Enabled(element.Parent);
 	}
 }
