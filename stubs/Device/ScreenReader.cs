@@ -135,10 +135,12 @@ namespace DeviceStandIn
 					return;
 				case CarouselView carousel:
 					Add(carousel, null);
-					// The renderer shows the first item until the carousel is swiped.
+					// The renderer shows the first item until the carousel is swiped, its empty view when it has no items.
 					var current = carousel.CurrentItem ?? carousel.ItemsSource?.Cast<object>().FirstOrDefault();
 					if (current != null)
 						Row(Materialize(carousel, carousel.ItemTemplate, current), null);
+					else
+						ReadExtra(carousel, carousel.EmptyView, carousel.EmptyViewTemplate);
 					return;
 				case StructuredItemsView items:
 					ReadItems(items);
@@ -171,11 +173,15 @@ namespace DeviceStandIn
 			ReadExtra(view, view.Footer, view.FooterTemplate);
 		}
 
-		// A header, footer, group header or empty view: a view, a template for an object, or a string.
+		// A header, footer, group header or empty view: a view (the renderer makes it a logical child: it binds to the list's context), a template for an object, or a string.
 		void ReadExtra(ItemsView view, object content, DataTemplate template)
 		{
 			if (content is View shown)
+			{
+				if (shown.Parent != view)
+					view.AddLogicalChild(shown);
 				Read(shown);
+			}
 			else if (content != null && template != null)
 				Read(Materialize(view, template, content));
 			else if (content is string text)
@@ -220,6 +226,8 @@ namespace DeviceStandIn
 		// What a finger on this element runs: the element's own action, else that of the nearest ancestor that takes taps.
 		public Action TapOn(Shown shown)
 		{
+			if (!Enabled(shown.Element))
+				return null;
 			if (shown.Tap != null)
 				return shown.Tap;
 			for (var element = shown.Element; element != null && !(element is Page); element = element.Parent)
@@ -256,5 +264,8 @@ namespace DeviceStandIn
 			}
 			return null;
 		}
+
+		// A finger reaches an element only when it and every layout around it are enabled (a disabled layout takes its children's touches).
+		public static bool Enabled(Element element) => element == null || (!(element is VisualElement visual) || visual.IsEnabled) && Enabled(element.Parent);
 	}
 }
