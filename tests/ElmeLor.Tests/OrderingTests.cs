@@ -14,7 +14,8 @@ namespace ElmeLor.Tests
 {
 	public class OrderingTests
 	{
-		static JsonObject LastOrder(AppSession app, int memberId) => app.Orders(memberId)[0].AsObject();
+		/// <summary>A member's newest order: the server numbers orders in sequence, whatever the hour they are placed at.</summary>
+		static JsonObject NewestOrder(AppSession app, int memberId) => app.Orders(memberId).MaxBy(o => int.Parse(o["transactionNumber"].ToString())).AsObject();
 
 		[Fact]
 		public void MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
@@ -29,7 +30,7 @@ namespace ElmeLor.Tests
 			var total = app.Screen.Split('\n').SkipWhile(line => line != "Total").ElementAt(1);
 			app.Do("tap Submit", "tap Submit");
 			app.WaitFor("Pickup confirmation");
-			var order = LastOrder(app, 1001);
+			var order = NewestOrder(app, 1001);
 			var line = order["articles"][0];
 			Assert.Equal(("32", 2, 3, "50% Ice"), (line["code"].ToString(), (int)line["quantity"], (int)line["toppings"][0]["qty"], line["comments"][0]["description"].ToString()));
 			Assert.Equal(decimal.Parse(total) * 100, (decimal)order["total"]);
@@ -111,7 +112,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("Checkout - $0.00", app.Do("tap Use 100"));
 			app.Do("tap Checkout", "tap 10%", "tap Select payment method", "tap Use", "tap Save", "tap Submit", "tap Submit");
 			app.WaitFor("Pickup confirmation");
-			Assert.Equal("REWARD-100", LastOrder(app, 1001)["articles"][0]["discounts"][0]["keyId"].ToString());
+			Assert.Equal("REWARD-100", NewestOrder(app, 1001)["articles"][0]["discounts"][0]["keyId"].ToString());
 		}
 
 		[Collection(InProcess.Name)]
