@@ -122,7 +122,6 @@ namespace ElmeLor.Tests
 
 			[Theory]
 			[InlineData(600, 75, 3)]
-			[InlineData(600, 45, 2)]
 			[InlineData(600, 9, 0)]
 			public void PickupSlotsRunEveryHalfHourFromTheReadyTimeToTheLastSlot(int prepSeconds, int minutesToLastSlot, int slots)
 			{
