@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Json;
+using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
@@ -21,6 +22,16 @@ namespace ElmeLor.Tests
 		readonly WebApplication _server;
 		readonly StringBuilder _errors = new StringBuilder();
 		Process _device;
+
+		/// <summary>Before any test, sets this process's time zone (TZ), which the server stand-in it hosts and every phone
+		/// it starts share, to the whole-hour zone where it is now 14:xx: the seed dates orders today at noon and stores
+		/// close at 23:59, so the tests see the same afternoon at whatever hour they run.</summary>
+		[ModuleInitializer]
+		internal static void SetTheClockToTheAfternoon()
+		{
+			Environment.SetEnvironmentVariable("TZ", "Etc/GMT" + (DateTime.UtcNow.Hour - 14).ToString("+0;-0"));
+			TimeZoneInfo.ClearCachedData();
+		}
 
 		public AppSession(Action<JsonObject> editSeed = null, string link = null)
 		{
