@@ -46,13 +46,17 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void FindStoresPageSearchesPlacesAndKeepsStoresNearTheChosenOne()
 		{
-			using var app = new AppSession(seed => seed["places"].AsArray().Add(new JsonObject { ["zip"] = "12207", ["city"] = "Albany", ["state"] = "NY", ["lat"] = 42.65, ["lng"] = -73.75 }));
+			using var app = new AppSession(seed =>
+			{
+				seed["places"].AsArray().Add(new JsonObject { ["zip"] = "12207", ["city"] = "Albany", ["state"] = "NY", ["lat"] = 42.65, ["lng"] = -73.75 });
+				seed["stores"][0]["latitude"] = 39.95; // Downtown, 50 miles south of the other stores
+			});
 			app.Do("tap Continue as guest", "location 40.75,-73.99", "open FindStoresPage", "answer Allow", "type Find store = Albany");
 			app.WaitFor("- Albany, NY 12207, USA");
 			Assert.Contains("-- toast: No nearby store", app.Do("tap Albany, NY 12207, USA"));
 			app.Do("type Find store = River Road");
 			app.WaitFor("- 300 River Road, Hoboken, NJ 07030");
-			Assert.Contains("Closed Test", app.Do("tap 300 River Road, Hoboken, NJ 07030", "tap ic_info", "tap ic_cross"));
+			Assert.DoesNotContain("Downtown", app.Do("tap 300 River Road, Hoboken, NJ 07030", "tap ic_info", "tap ic_cross"));
 		}
 	}
 }
