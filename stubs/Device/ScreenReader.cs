@@ -223,7 +223,7 @@ namespace DeviceStandIn
 
 		static string Name(ImageSource source) => (source as FileImageSource)?.File ?? (source as UriImageSource)?.Uri?.ToString() ?? source?.ToString();
 
-		// What a finger on this element runs: the element's own action, else that of the nearest ancestor that takes taps.
+		// What a finger on this element runs, when it and every layout around it are enabled: the element's own action, else that of the nearest ancestor that takes taps.
 		public Action TapOn(Shown shown)
 		{
 			if (!Enabled(shown.Element))
@@ -235,9 +235,9 @@ namespace DeviceStandIn
 				switch (element)
 				{
 					case Button button:
-						return button.IsEnabled ? button.SendClicked : null;
+						return button.SendClicked;
 					case ImageButton imageButton:
-						return imageButton.IsEnabled ? ((IButtonController)imageButton).SendClicked : null;
+						return ((IButtonController)imageButton).SendClicked;
 					case InputView input:
 						return () => input.Focus();
 					case Switch toggle:
@@ -252,7 +252,7 @@ namespace DeviceStandIn
 							return () => cover.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(cover);
 						return () => radio.IsChecked = true;
 				}
-				if (element is View view && view.IsEnabled)
+				if (element is View view)
 				{
 					var tap = view.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault();
 					if (tap != null)
