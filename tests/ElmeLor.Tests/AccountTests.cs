@@ -21,7 +21,7 @@ namespace ElmeLor.Tests
 			app.Do("tap Continue as guest", "tap Messages", "tap Log in");
 			app.Do("type Email address or phone = demo@example.com", "type Password = Passw0rd!", "tap Login");
 			Assert.Contains("tabs: [Home]", app.Screen);
-			Assert.Contains("Ann\n1001", app.Screen);
+			app.WaitFor("Ann\n1001");
 			Assert.Contains("Account settings", app.Do("tab More"));
 		}
 

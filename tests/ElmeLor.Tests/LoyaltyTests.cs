@@ -18,9 +18,9 @@ namespace ElmeLor.Tests
 		public void HomeGreetsTheMemberWithPointsAndTheThemeBanners()
 		{
 			using var app = new AppSession();
-			var home = app.SignIn();
-			Assert.Contains("Ann\n1001", home);
-			Assert.Contains("progress 250", home);
+			app.SignIn();
+			app.WaitFor("Ann\n1001");
+			app.WaitFor("progress 250");
 			Assert.Contains("web https://example.com/welcome", app.Do("tap Read more"));
 		}
 
