@@ -291,9 +291,8 @@ namespace DeviceStandIn
 			var at = items.IndexOf(near);
 			var toggle = IsToggle(near.Element) ? near : items.Where(i => IsToggle(i.Element) && i.Line != null)
 				.OrderBy(i => i.Element.Parent != near.Element.Parent).ThenBy(i => Math.Abs(items.IndexOf(i) - at)).ThenBy(i => items.IndexOf(i) < at).FirstOrDefault();
-			if (toggle == null || !ScreenReader.Enabled(toggle.Element))
-				throw new InvalidOperationException($"No switch to toggle near '{text}'.");
-			return reader.TapOn(toggle);
+			// TapOn refuses a disabled switch as it refuses any disabled view.
+			return (toggle == null ? null : reader.TapOn(toggle)) ?? throw new InvalidOperationException($"No switch to toggle near '{text}'.");
 		}
 
 		static Action Pick(string arg)
