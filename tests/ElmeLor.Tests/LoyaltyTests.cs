@@ -76,7 +76,7 @@ namespace ElmeLor.Tests
 			using var app = new AppSession();
 			Assert.Contains("(Messages)\n•", app.SignIn());
 			app.Do("tap Messages");
-			Assert.Contains("web https://example.com/welcome", app.Do("tap Learn more"));
+			Assert.Contains("web https://example.com/welcome?source=app&memberId=1001&messageId=m1\n", app.Do("tap Learn more"));
 			Assert.DoesNotContain("Welcome", app.Do("back", "tap Delete"));
 			Assert.DoesNotContain("\"m1\"", app.Patron("GetMemberMessages", 1001).ToJsonString());
 			Assert.DoesNotContain("(Messages)\n•", app.Do("back"));
