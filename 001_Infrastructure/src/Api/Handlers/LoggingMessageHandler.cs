@@ -24,7 +24,7 @@ namespace Infrastructure.Api.Handlers
             }
             catch (Exception)
             {
-                return new HttpResponseMessage();
+                throw;
             }
         }
     }

@@ -15,10 +15,6 @@ namespace CloverApi.Api.Handlers
         {
         }
 
-        /// <summary>
-        /// Any transport exception becomes an empty response with default status OK, so callers see
-        /// no exception.
-        /// </summary>
         protected override async Task<HttpResponseMessage> SendAsync(HttpRequestMessage request, CancellationToken cancellationToken)
         {
             try
@@ -27,7 +23,7 @@ namespace CloverApi.Api.Handlers
             }
             catch (Exception)
             {
-                return new HttpResponseMessage();
+                throw;
             }
         }
     }
