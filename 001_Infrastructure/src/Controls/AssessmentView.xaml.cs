@@ -144,7 +144,7 @@ namespace Infrastructure.Controls
 
             control.AssessmentSavingState = (string)newValue;
 
-            if (newValue != null)
+            if (control.AssessmentCount != "" && control.AssessmentSavingState != "")
             {
                 // A null AssessmentCount converts to 0, so the loop in ChangeAssessment touches no
                 // lemons.
@@ -179,11 +179,12 @@ namespace Infrastructure.Controls
             // A fresh layout and a cleared list make a new count replace the old lemons rather
             // than add to them.
             control._stackLayout = new StackLayout();
+            control.Content = control._stackLayout;
             control.Stars.Clear();
             var grid = new Grid();
             
 
-            // A count of zero or less builds nothing and leaves Content as it was.
+            // A count of zero or less builds nothing and leaves Content empty.
             if (count > 0)
             {
                 // One row with one equal-width column per lemon.
