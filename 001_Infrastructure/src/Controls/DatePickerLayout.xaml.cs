@@ -2,6 +2,8 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.ComponentModel;
 
 namespace Infrastructure.Controls
@@ -115,11 +117,17 @@ namespace Infrastructure.Controls
             BindableProperty.Create(nameof(NoteTextColor), typeof(Color), typeof(DatePickerLayout), Color.Black, BindingMode.OneWay, propertyChanged: OnNoteTextColorPropertyChanged);
 
         /// <summary>
-        /// The default list instance is created once and shared by every DatePickerLayout that does
-        /// not assign its own list. Adding to it through one control affects all of them.
+        /// Each DatePickerLayout gets its own default list, and behaviours added to it later are
+        /// attached to the entry as well.
         /// </summary>
         public static readonly BindableProperty EntryBehavioursProperty =
-            BindableProperty.Create(nameof(EntryBehaviours), typeof(IList<Behavior>), typeof(DatePickerLayout), new List<Behavior>(), BindingMode.OneWay, propertyChanged: OnEntryBehavioursPropertyChanged);
+            BindableProperty.Create(nameof(EntryBehaviours), typeof(IList<Behavior>), typeof(DatePickerLayout), null, BindingMode.OneWay, propertyChanged: OnEntryBehavioursPropertyChanged,
+                defaultValueCreator: bindable =>
+                {
+                    var behaviours = new ObservableCollection<Behavior>();
+                    behaviours.CollectionChanged += ((DatePickerLayout)bindable).OnEntryBehavioursCollectionChanged;
+                    return behaviours;
+                });
 
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(
             nameof(FontSize),
@@ -529,7 +537,7 @@ namespace Infrastructure.Controls
         {
             // Hint can be null when this runs before InitializeComponent. Init sets the text again
             // afterwards.
-            if (bindable is DatePickerLayout picker)
+            if (bindable is DatePickerLayout picker && picker.Hint != null)
                 picker.Hint.Text = (string)newValue;
         }
 
@@ -695,6 +703,20 @@ namespace Infrastructure.Controls
 
             foreach (var item in newCollection)
                 picker.Entry.Behaviors.Add(item);
+        }
+
+        private void OnEntryBehavioursCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (Entry == null || !ReferenceEquals(sender, EntryBehaviours))
+                return;
+
+            if (e.OldItems != null)
+                foreach (Behavior item in e.OldItems)
+                    Entry.Behaviors.Remove(item);
+
+            if (e.NewItems != null)
+                foreach (Behavior item in e.NewItems)
+                    Entry.Behaviors.Add(item);
         }
 
         static void OnFontSizePropertyChanged(BindableObject bindable, object oldValue, object newValue)
