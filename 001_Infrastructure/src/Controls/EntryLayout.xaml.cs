@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.Collections.Specialized;
 using System.Windows.Input;
 using Xamarin.Forms;
 
@@ -143,8 +145,14 @@ namespace Infrastructure.Controls
             nameof(EntryBehaviours),
             typeof(IList<Behavior>),
             typeof(EntryLayout),
-            new List<Behavior>(),
-            propertyChanged: OnEntryBehavioursPropertyChanged
+            null,
+            propertyChanged: OnEntryBehavioursPropertyChanged,
+            defaultValueCreator: bindable =>
+            {
+                var behaviours = new ObservableCollection<Behavior>();
+                behaviours.CollectionChanged += ((EntryLayout)bindable).OnEntryBehavioursCollectionChanged;
+                return behaviours;
+            }
         );
         public static readonly BindableProperty FontSizeProperty = BindableProperty.Create(
             nameof(FontSize),
@@ -616,12 +624,9 @@ namespace Infrastructure.Controls
             {
                 return;
             }
-            // A null Text is not forwarded, so the entry keeps its last text when the bound value
-            // becomes null. The same null skip applies to Placeholder and ReturnCommand below.
-            if (newValue != null)
-            {
-                control.Entry.Text = (string)newValue;
-            }
+            // A null Text is forwarded too, so the entry is cleared when the bound value becomes
+            // null. Placeholder and ReturnCommand below skip null values.
+            control.Entry.Text = (string)newValue;
         }
 
         static void EntryTextColorChanged(BindableObject bindable, object oldValue, object newValue)
@@ -879,6 +884,20 @@ namespace Infrastructure.Controls
             {
                 control.Entry.Behaviors.Add(behaviour);
             }
+        }
+
+        private void OnEntryBehavioursCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            if (Entry == null || !ReferenceEquals(sender, EntryBehaviours))
+                return;
+
+            if (e.OldItems != null)
+                foreach (Behavior behaviour in e.OldItems)
+                    Entry.Behaviors.Remove(behaviour);
+
+            if (e.NewItems != null)
+                foreach (Behavior behaviour in e.NewItems)
+                    Entry.Behaviors.Add(behaviour);
         }
 
         static void OnFontSizePropertyChanged(BindableObject bindable, object oldValue, object newValue)
