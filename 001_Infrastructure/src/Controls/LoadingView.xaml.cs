@@ -11,13 +11,24 @@ namespace Infrastructure.Controls
 			RotateImage();
 		}
 
+		private bool _isRotating;
+
+		protected override void OnParentSet()
+		{
+			base.OnParentSet();
+
+			if (Parent != null && !_isRotating)
+				RotateImage();
+		}
+
 		/// <summary>
-		/// Runs for the life of the view. Each cycle takes 2000 ms: 1000 to turn to 360° and 1000
+		/// Runs while the view has a parent. Each cycle takes 2000 ms: 1000 to turn to 360° and 1000
 		/// to turn back to 0.
 		/// </summary>
 		private async void RotateImage()
 		{
-			while(true)
+			_isRotating = true;
+			while(Parent != null)
 			{
 				await Image.RotateTo(
 					360,
@@ -29,6 +40,7 @@ namespace Infrastructure.Controls
 					1000,
 					Easing.CubicInOut);
 			}
+			_isRotating = false;
 		}
 	}
 }
