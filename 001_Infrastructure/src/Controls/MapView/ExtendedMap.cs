@@ -415,6 +415,10 @@ namespace Infrastructure.Controls.MapView
                         control.HasShowUser = false;
                     }
                 }
+                else
+                {
+                    control.HasShowUser = false;
+                }
             });
         }
 
