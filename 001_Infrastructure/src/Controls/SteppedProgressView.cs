@@ -204,8 +204,9 @@ namespace Infrastructure.Controls
         /// Value used for drawing; it differs from Progress while an animation runs.
         /// </summary>
         private double _progressState;
-        private readonly SKPaint _paint;
-        private readonly SKPaint _textPaint;
+        private SKPaint _paint;
+        private SKPaint _textPaint;
+        private bool _paintsDisposed;
         private SKFont _labelFont;
         /// <summary>
         /// Label height in the same units as the bindable sizes, not pixels.
@@ -843,6 +844,7 @@ namespace Infrastructure.Controls
         {
             // The view created both the typeface and the font, so both are released before a fresh
             // pair is built. The old font must not be used after this point.
+            EnsurePaints();
             _labelFont?.Typeface?.Dispose();
             _labelFont?.Dispose();
             _labelFont = null;
@@ -876,7 +878,7 @@ namespace Infrastructure.Controls
             var glyphText = new ushort[charText.Length];
             for (var i = 0; i < charText.Length; i++)
             {
-                glyphText[i] = charText[i];
+                glyphText[i] = _labelFont.GetGlyph(charText[i]);
             }
 
             calculatedTextWidth = _labelFont.MeasureText(glyphText, out var measuredBounds, _textPaint);
@@ -942,18 +944,46 @@ namespace Infrastructure.Controls
 
         /// <summary>
         /// Losing the parent is treated as teardown: both paints and the cached bitmaps are
-        /// released.
+        /// released. A new parent gets new paints.
         /// </summary>
         protected override void OnParentSet()
         {
             base.OnParentSet();
 
             if (Parent != null)
+            {
+                EnsurePaints();
                 return;
+            }
             
             _paint?.Dispose();
             _textPaint?.Dispose();
+            _paintsDisposed = true;
             DisposeImagesIfNeeded();
+        }
+
+        private void EnsurePaints()
+        {
+            if (!_paintsDisposed)
+            {
+                return;
+            }
+
+            _paint = new SKPaint
+            {
+                IsAntialias = true,
+                StrokeCap = SKStrokeCap.Round,
+                StrokeJoin = SKStrokeJoin.Round
+            };
+
+            _textPaint = new SKPaint
+            {
+                IsAntialias = true,
+                StrokeCap = SKStrokeCap.Round,
+                StrokeJoin = SKStrokeJoin.Round
+            };
+
+            _paintsDisposed = false;
         }
 
         /// <summary>
