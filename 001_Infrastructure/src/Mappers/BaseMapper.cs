@@ -126,9 +126,8 @@ namespace Infrastructure.Mappers
 
         public static OrderViewModel MapToOrderViewModel(this TransactionHistoryResponseModel transactionHistoryResponseModel)
         {
-            // Payments is read here before the null check further down, so a null Payments list
-            // throws at this line.
-            var payment = transactionHistoryResponseModel.Payments.FirstOrDefault();
+            // A null Payments list gives a null payment here.
+            var payment = transactionHistoryResponseModel.Payments?.FirstOrDefault();
 
             var orderViewModel = new OrderViewModel
             {
