@@ -325,7 +325,7 @@ namespace Infrastructure.Mappers
                     {
                         // Percent reward value, for example a Price of 4.50 with 10 percent gives
                         // (4.50 / 100) * 10 = 0.45.
-                        var percentAmount = (bagItem.Product.Price / 100) * reward.PercentDiscount;
+                        var percentAmount = (selectedSizePrice / 100) * reward.PercentDiscount;
                         return CardMapper.MapToImportOrderRewardDto(reward, percentAmount);
                     }
 
@@ -436,8 +436,8 @@ namespace Infrastructure.Mappers
                 ArticleId = topping.Id,
                 Description = topping.Name,
                 Qty = topping.Quantity,
-                Price = topping.Price.ToString(),
-                VatPercent = topping.Vat.ToString()
+                Price = topping.Price.ToString(CultureInfo.InvariantCulture),
+                VatPercent = topping.Vat.ToString(CultureInfo.InvariantCulture)
             };
         }
         #endregion
