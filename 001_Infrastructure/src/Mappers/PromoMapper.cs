@@ -35,7 +35,7 @@ namespace Infrastructure.Mappers
                 MaxPromotionAmount = (decimal) promo.MaxPromotionAmount.GetValueOrDefault(),
                 MaxPromotions = promo.MaxPromotions.GetValueOrDefault(),
                 IsPromoTypeFree = isPromoTypeFree,
-				ActivationMode = (PromoActivationModeEnum) promo.ActivationMode.Value,
+				ActivationMode = (PromoActivationModeEnum) promo.ActivationMode.GetValueOrDefault(),
                 DiscountType = isPromoTypeFree ? PromoDiscountTypeEnum.Percentage : ConvertIntToPromoDiscountTypeEnum(
                     (promotionAction?.DiscountType).GetValueOrDefault()),
                 ActionType = (PromoActionEnum) (promotionAction?.ActivationAction).GetValueOrDefault(),
