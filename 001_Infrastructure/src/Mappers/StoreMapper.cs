@@ -65,7 +65,9 @@ namespace Infrastructure.Mappers
         }
 
         private static DateTime GetEndWorkDate(StoreResponseModel store) =>
-            DateTime.ParseExact(store.WorkDays.First().Close, "HH:mm", null);
+            store.WorkDays.Any()
+                ? DateTime.ParseExact(store.WorkDays.First().Close, "HH:mm", null)
+                : default(DateTime);
 
         private static List<DayOfWeekModel> GetWorkingDays(StoreResponseModel store)
         {
