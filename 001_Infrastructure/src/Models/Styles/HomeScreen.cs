@@ -306,6 +306,16 @@ namespace Infrastructure.Models.Styles
             if (!string.IsNullOrEmpty(TopBackgroundImagePath)) TopBackgroundImagePath = TopBackgroundImagePath;
             if (!string.IsNullOrEmpty(TopLogoImagePath)) TopLogoImagePath = TopLogoImagePath;
             if (!string.IsNullOrEmpty(BannersBackgroundColor)) BannersBackgroundColor = BannersBackgroundColor;
+            if (!string.IsNullOrEmpty(GreetingsColor)) GreetingsColor = GreetingsColor;
+            if (!string.IsNullOrEmpty(BalanceColor)) BalanceColor = BalanceColor;
+            if (!string.IsNullOrEmpty(IconOffersBackgroundColor)) IconOffersBackgroundColor = IconOffersBackgroundColor;
+            if (!string.IsNullOrEmpty(IconOffersForegroundColor)) IconOffersForegroundColor = IconOffersForegroundColor;
+            if (!string.IsNullOrEmpty(IconRewardsBackgroundColor)) IconRewardsBackgroundColor = IconRewardsBackgroundColor;
+            if (!string.IsNullOrEmpty(IconRewardsForegroundColor)) IconRewardsForegroundColor = IconRewardsForegroundColor;
+            if (!string.IsNullOrEmpty(IconAccountBackgroundColor)) IconAccountBackgroundColor = IconAccountBackgroundColor;
+            if (!string.IsNullOrEmpty(IconAccountForegroundColor)) IconAccountForegroundColor = IconAccountForegroundColor;
+            if (!string.IsNullOrEmpty(IconMessagesBackgroundColor)) IconMessagesBackgroundColor = IconMessagesBackgroundColor;
+            if (!string.IsNullOrEmpty(IconMessagesForegroundColor)) IconMessagesForegroundColor = IconMessagesForegroundColor;
             // Booleans have no empty state and default to true, so they are always reapplied.
             TopBackgroundVisible = TopBackgroundVisible;
             ThemeHeaderVisible = ThemeHeaderVisible;
