@@ -260,7 +260,8 @@ namespace Infrastructure.Models.UI.Products
             if (reward.PercentDiscount != 0)
             {
                 //calculate % discount
-                Price = Product.Price - Product.Price / 100 * reward.PercentDiscount;
+                var unitPrice = Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price;
+                Price = unitPrice - unitPrice / 100 * reward.PercentDiscount;
                 // The percent applies to products only, toppings are added back at full price.
                 // Example: products 20, toppings 3, 10% gives 20 - 2 + 3 = 21.
                 Subtotal = Product.ProductsSubtotal - Product.ProductsSubtotal / 100 * reward.PercentDiscount + Product.ToppingsSubtotal;
@@ -268,7 +269,7 @@ namespace Infrastructure.Models.UI.Products
             else if (reward.DollarDiscount != 0)
             {
                 //calculate $ discount
-                Price = Product.Price - reward.DollarDiscount;
+                Price = (Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price) - reward.DollarDiscount;
                 // The dollar discount is taken once per unit. Example: products 20 for quantity 2,
                 // toppings 3, $4 off gives 20 - 8 + 3 = 15.
                 Subtotal = Product.ProductsSubtotal - reward.DollarDiscount * Quantity + Product.ToppingsSubtotal;
