@@ -98,7 +98,7 @@ namespace Infrastructure.Models.UI.Products
             // Clone keeps each topping's Quantity, so the copy starts with the same toppings
             // chosen as the source.
             HotToppings = new ObservableCollection<ToppingGroupViewModel>(product.HotToppings.Select(item => item.Clone()));
-            ColdToppings = new ObservableCollection<ToppingGroupViewModel>(product.Toppings.Select(item => item.Clone()));
+            ColdToppings = new ObservableCollection<ToppingGroupViewModel>(product.ColdToppings.Select(item => item.Clone()));
 
             // The article, size and comment collections are copied only for interactive items. For
             // other items they stay null, which HasSelectedSize, SelectedSizePrice and
