@@ -18,7 +18,7 @@ namespace Infrastructure.Models.UI
         /// handler later needs no new command. With no handler the tap does nothing.
         /// </summary>
         public TappableViewModel() =>
-            TapCommand = new AsyncCommand(() => TapCommandExecutor?.Invoke(this));
+            TapCommand = new AsyncCommand(() => TapCommandExecutor?.Invoke(this) ?? Task.CompletedTask);
 
         /// <summary>
         /// Commands and delegates are not serialisable, so they are kept out of JSON.
