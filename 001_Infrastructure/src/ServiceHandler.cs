@@ -78,9 +78,10 @@ namespace Infrastructure
 	    private static void RegisterTranslations(IContainerRegistry containerRegistry, Type appType)
 	    {
             // A language is already set once I18N has been initialized, so a second registration
-            // call skips re-initializing and also skips registering II18N again.
+            // call skips re-initializing and only registers the existing II18N instance.
             if (I18N.Current.Language != null)
             {
+                containerRegistry.RegisterInstance<II18N>(I18N.Current);
                 return;
             }
             
