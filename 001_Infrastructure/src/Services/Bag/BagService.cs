@@ -218,9 +218,9 @@ namespace Infrastructure.Services.Bag
             foreach (var item in _items)
                 if (item.IsRewardApplied)
                 {
-                    // Returns points to the local balance only; the user service reservations are
-                    // not freed here.
+                    // Returns points to the local balance and frees the user service reservation.
                     _points += item.PointsRequired;
+                    _userService.FreeRewardPoints(item.PointsRequired);
                     item.ApplyDefaultState();
                 }
             
