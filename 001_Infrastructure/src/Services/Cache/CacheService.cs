@@ -74,7 +74,7 @@ namespace Infrastructure.Services.Cache
 
         public void RemoveCreditCardFromCache(Models.UI.Cards.CreditCardViewModel card)
         {
-            List<Models.UI.Cards.CreditCardViewModel> cardsInCache = Get<List<Models.UI.Cards.CreditCardViewModel>>("CreditCardsKey");
+            List<Models.UI.Cards.CreditCardViewModel> cardsInCache = Get<List<Models.UI.Cards.CreditCardViewModel>>("CreditCardsKey") ?? new List<Models.UI.Cards.CreditCardViewModel>();
             // Cards are matched by Number alone, so a card that is equal only by number is
             // removed.
             Models.UI.Cards.CreditCardViewModel cardFromCache = cardsInCache.FirstOrDefault(item => item.Number.Equals(card.Number));
@@ -85,7 +85,7 @@ namespace Infrastructure.Services.Cache
 
         public void RemoveStoreFromCache(StoreViewModel store)
         {
-            List<long> favouriteStores = Get<List<long>>("FavouriteStoresKey");
+            List<long> favouriteStores = Get<List<long>>("FavouriteStoresKey") ?? new List<long>();
 
             // If the id is missing, FirstOrDefault gives 0, so Remove then tries to remove 0.
             long storeId = favouriteStores.FirstOrDefault(id => id == store.Id);
