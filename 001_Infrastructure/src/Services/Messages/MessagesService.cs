@@ -55,7 +55,12 @@ namespace Infrastructure.Services.Messages
         /// <inheritdoc/>
         public void FetchMessages()
         {
-            _loadDataCompletionSource = new TaskCompletionSource<List<NewsMessageViewModel>>();
+            // A pending source is kept, so callers already waiting on it get this fetch's result.
+            if (_loadDataCompletionSource == null || _loadDataCompletionSource.Task.IsCompleted)
+            {
+                _loadDataCompletionSource = new TaskCompletionSource<List<NewsMessageViewModel>>();
+            }
+
             _getMessagesCommand.ExecuteAsync();
         }
 
@@ -128,24 +133,32 @@ namespace Infrastructure.Services.Messages
             // The list is rebuilt on every load, so messages from a previous fetch never linger.
             Messages = new List<NewsMessageViewModel>();
 
-            if (response.Data.Any())
+            try
             {
-                for (var i = 0; i < response.Data.Count; i++)
+                if (response.Data.Any())
                 {
-                    // Details are requested one message at a time, in order, so each detail is
-                    // matched to its summary; n messages cost n+1 requests.
-                    await _apiClient.ExecuteRequest(() => _apiClient.SybevanInfrastructureApi.GetMemberMessageDetails(_userService.MemberId, response.Data[i].Id),
-                            (CallbackHandlers<BaseResponseModel<MsgResponseModel>, Exception> handlers) =>
-                            {
-                                handlers.OnComplete(responseModel => OnGetMessagesDetailsComplete(responseModel, response.Data[i]));
-                            });
+                    for (var i = 0; i < response.Data.Count; i++)
+                    {
+                        // Details are requested one message at a time, in order, so each detail is
+                        // matched to its summary; n messages cost n+1 requests.
+                        await _apiClient.ExecuteRequest(() => _apiClient.SybevanInfrastructureApi.GetMemberMessageDetails(_userService.MemberId, response.Data[i].Id),
+                                (CallbackHandlers<BaseResponseModel<MsgResponseModel>, Exception> handlers) =>
+                                {
+                                    handlers.OnComplete(responseModel => OnGetMessagesDetailsComplete(responseModel, response.Data[i]));
+                                });
+                    }
                 }
-            }
 
-            // CheckForNew runs before the result is set, so listeners update the badge as soon as
-            // callers get the list.
-            CheckForNew();
-            _loadDataCompletionSource.TrySetResult(Messages);
+                // CheckForNew runs before the result is set, so listeners update the badge as soon as
+                // callers get the list.
+                CheckForNew();
+                _loadDataCompletionSource.TrySetResult(Messages);
+            }
+            catch (Exception ex)
+            {
+                Crashes.TrackError(ex);
+                _loadDataCompletionSource.TrySetResult(Messages);
+            }
         }
 
         /// <summary>
