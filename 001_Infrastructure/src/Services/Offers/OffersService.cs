@@ -64,8 +64,13 @@ namespace Infrastructure.Services.Offers
         public void FetchOffers()
         {
             // A fresh completion source is created before the fetch starts so GetOffers callers
-            // await this fetch rather than an earlier completed one.
-            _loadDataCompletionSource = new TaskCompletionSource<List<OfferModel>>();
+            // await this fetch rather than an earlier completed one. A pending source is kept, so
+            // callers already waiting on it get this fetch's result.
+            if (_loadDataCompletionSource == null || _loadDataCompletionSource.Task.Status == TaskStatus.RanToCompletion)
+            {
+                _loadDataCompletionSource = new TaskCompletionSource<List<OfferModel>>();
+            }
+
             _getOffersCommand.ExecuteAsync(false);
         }
 
