@@ -129,7 +129,7 @@ namespace Infrastructure.Services.User
             get
             {
                 string birthdayStr = Preferences.Get("Birthday", string.Empty);
-                if (DateTime.TryParse(birthdayStr, out var date))
+                if (DateTime.TryParse(birthdayStr, CultureInfo.InvariantCulture, DateTimeStyles.None, out var date))
                 {
                     return date;
                 }
@@ -138,8 +138,7 @@ namespace Infrastructure.Services.User
             }
             set
             {
-                // Stored with the invariant culture; the getter parses with the current culture,
-                // so the value may read back as null or as a different date under some cultures.
+                // Stored with the invariant culture; the getter parses with the invariant culture too.
                 string birthdayStr = value == null ? string.Empty : value.Value.ToString(CultureInfo.InvariantCulture);
                 Preferences.Set("Birthday", birthdayStr);
             }
