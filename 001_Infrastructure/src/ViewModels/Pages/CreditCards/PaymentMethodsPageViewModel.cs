@@ -391,12 +391,17 @@ namespace Infrastructure.ViewModels.Pages.CreditCards
             // The cache is reloaded without forcing, then the last credit card in the list is
             // selected when choosing; this assumes a newly added card is appended last.
             await LoadData();
-            if (IsForSelecting)
+            if (IsForSelecting && IsCreditCardSelectionMode)
             {
                 CreditCardViewModel lastCreditCard = CreditCards.LastOrDefault(card => card.Type == CardTypeEnum.CreditCard);
 
                 if (lastCreditCard != null)
                 {
+                    foreach (CreditCardViewModel card in CreditCards)
+                    {
+                        card.IsSelected = false;
+                    }
+
                     lastCreditCard.IsSelected = true;
                 }
             }
