@@ -566,9 +566,9 @@ namespace Infrastructure.ViewModels.Pages.Order
 				return;
 			}
 
-			// The estimate is added to midnight today, not to the current time. For example, 5400
-			// seconds gives 01:30 today, and that is compared with the store's end time.
-			if (DateTime.Now.Date.AddSeconds(_orderEstimateSeconds) > Store.EndWorkDate)
+			// The estimate is added to the current time. For example, 5400 seconds gives now plus
+			// 01:30, and that is compared with the store's end time.
+			if (DateTime.Now.AddSeconds(_orderEstimateSeconds) > Store.EndWorkDate)
 			{
 				await UserDialogs.AlertAsync(Localization["order_is_to_large_closing_soon"], Localization["information"],
 					Localization["okay"]);
@@ -655,10 +655,13 @@ namespace Infrastructure.ViewModels.Pages.Order
 		/// </summary>
 		private void OnCheckSoldOut(object sender, ElapsedEventArgs e)
 		{
-			foreach (var product in _bagService.GetAllProducts())
+			Device.BeginInvokeOnMainThread(() =>
 			{
-				product.CheckSoldOutStatus();
-			}
+				foreach (var product in _bagService.GetAllProducts())
+				{
+					product.CheckSoldOutStatus();
+				}
+			});
 		}
 		private async Task LoginAsync()
 		{
