@@ -59,7 +59,7 @@ namespace Infrastructure.ViewModels.Pages.Order
             //search location/address
             _searchSubjectSubject
                 .Throttle(AppConstants.DateTimeConstants.DefaultSearchDelayTime)
-                .Subscribe(SearchPlacesAsync);
+                .Subscribe(text => Device.BeginInvokeOnMainThread(() => SearchPlacesAsync(text)));
 
             //bind variables
             SearchResults = new ObservableCollection<AddressViewModel>();
@@ -492,7 +492,9 @@ namespace Infrastructure.ViewModels.Pages.Order
             // _nearbyStores is set only in OnGetNearbyStoreComplete, so this lookup depends on a
             // position-based load having finished first. Stores come from a map-area search are
             // not in this list. FirstOrDefault yields null when no ShopId matches the given id.
-            var store = _nearbyStores.FirstOrDefault(store => store.ShopId.ToString().Equals(storeId));
+            var store = _nearbyStores?.FirstOrDefault(store => store.ShopId.ToString().Equals(storeId));
+            if (store == null)
+                return;
 
             await NavigationService.NavigateAsync<StoreViewModel, StoreViewModel>(StoreDetailsPopupViewModel.PageName, StoreMapper.MapToStoreViewModel(store));
         }
@@ -562,7 +564,7 @@ namespace Infrastructure.ViewModels.Pages.Order
             // This filters the list from the last position-based load, not the stores currently
             // shown. After a map-area search, the result is built from _nearbyStores rather than
             // from Stores.
-            var stores = StoreMapper.MapToStoreViewModelCollection(_nearbyStores);
+            var stores = StoreMapper.MapToStoreViewModelCollection(_nearbyStores ?? new List<StoreResponseModel>());
             var nearbyStores = new List<StoreViewModel>();
             foreach (var store in stores)
             {
