@@ -654,21 +654,24 @@ namespace Infrastructure.ViewModels.Pages.Order
 		/// </summary>
 		private void OnCheckSoldOut(object sender, ElapsedEventArgs e)
 		{
-			if (ProductsGroup == null)
-				return;
-
-			foreach (ProductGroupViewModel productGroupViewModel in ProductsGroup)
+			Device.BeginInvokeOnMainThread(() =>
 			{
-				foreach (ProductViewModel product in productGroupViewModel.Products)
+				if (ProductsGroup == null)
+					return;
+
+				foreach (ProductGroupViewModel productGroupViewModel in ProductsGroup)
+				{
+					foreach (ProductViewModel product in productGroupViewModel.Products)
+					{
+						product.CheckSoldOutStatus();
+					}
+				}
+
+				foreach (ProductViewModel product in _bagService.GetAllProducts())
 				{
 					product.CheckSoldOutStatus();
 				}
-			}
-
-			foreach (ProductViewModel product in _bagService.GetAllProducts())
-			{
-				product.CheckSoldOutStatus();
-			}
+			});
 		}
 
 		private void UserServiceOnOnUserLoggedIn(object sender, EventArgs e)
