@@ -682,9 +682,9 @@ namespace Infrastructure.ViewModels.Pages.Order
                 }
                 else
                 {
-                    // First() throws when the range list is empty. This needs at least one slot
-                    // from GetTimeRangeList.
-                    newSelectedAvailablePickupTime = AvailablePickupTimes.First();
+                    // FirstOrDefault() gives null when the range list is empty, so no slot is
+                    // selected.
+                    newSelectedAvailablePickupTime = AvailablePickupTimes.FirstOrDefault();
                 }
 
                 // The store's remembered time is replaced when it is "asap" or is no longer
@@ -701,12 +701,9 @@ namespace Infrastructure.ViewModels.Pages.Order
 
         private async Task SubmitExecute()
         {
-            // The check uses today's midnight plus the estimate, not the current time. For
-            // example, with an estimate of 1800 seconds it compares 00:30 today against the
-            // store's end time.
-            var now = DateTime.Now;
-            now = now.Date;
-            if (now.AddSeconds(_orderEstimateSeconds) > Store.EndWorkDate)
+            // The check uses the current time plus the estimate. For example, with an estimate
+            // of 1800 seconds it compares half an hour from now against the store's end time.
+            if (DateTime.Now.AddSeconds(_orderEstimateSeconds) > Store.EndWorkDate)
             {
                 // In dev mode the raw estimate and closing time are added to the alert to help
                 // with diagnosis.
@@ -832,7 +829,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                 Data = _productDetailsList,
                 ShopId = Store.Id,
                 Tips = Math.Round(Tips.First(item => item.IsSelected).Value, 2, MidpointRounding.AwayFromZero),
-                CreateDatetime = $"{DateTime.Now:yyyy-MM-dd hh:mm:ss}",
+                CreateDatetime = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss}",
                 Instruction = Instruction,
                 CustomerPhone = CustomerPhone,
                 CustomerName = CustomerName,
