@@ -216,7 +216,7 @@ namespace Infrastructure.ViewModels.Pages.Order
                 Data = Order.Store.OrderProductsDetails,
                 ShopId = Order.Store.Id,
                 Tips = (int) (Order.Store.OrderTip * 100),
-                CreateDatetime = $"{DateTime.Now:yyyy-MM-dd hh:mm:ss}",
+                CreateDatetime = $"{DateTime.Now:yyyy-MM-dd HH:mm:ss}",
                 Instruction = Order.Store.OrderInstruction,
                 CustomerPhone = _userService.MemberPhone,
                 CustomerPickTime = Order.Store.SelectedAvailablePickupTime,
