@@ -801,8 +801,9 @@ namespace Infrastructure.ViewModels.Pages.Order
                 foreach (var toppingViewModel in toppingGroupViewModel.Toppings)
                 {
                     // Topping quantities are reset to 0 on every temperature switch. Group-limit
-                    // flags are not recomputed here.
+                    // flags are cleared with them.
                     toppingViewModel.Quantity = 0;
+                    toppingViewModel.IsReachGroupLimit = false;
                 }
             }
 
