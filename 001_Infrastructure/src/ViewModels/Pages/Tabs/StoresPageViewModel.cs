@@ -53,8 +53,8 @@ namespace Infrastructure.ViewModels.Pages.Tabs
 
         /// <summary>
         /// Search text goes through this subject so SearchPlaces runs only after typing pauses for
-        /// the throttle delay. Throttle emits on a background scheduler, so SearchPlaces does not
-        /// start on the UI thread.
+        /// the throttle delay. Throttle emits on a background scheduler, so each value is handed to
+        /// the UI thread before SearchPlaces runs.
         /// </summary>
         private readonly Subject<string> _searchSubjectSubject = new Subject<string>();
 
@@ -107,7 +107,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
             // This subscription is never disposed, so it lives as long as this view model does.
             _searchSubjectSubject
                 .Throttle(AppConstants.DateTimeConstants.DefaultSearchDelayTime)
-                .Subscribe(SearchPlaces);
+                .Subscribe(text => MainThread.BeginInvokeOnMainThread(() => SearchPlaces(text)));
 
             ShowStorePopupCommand = new DelegateCommand<string>(async storeId => await OnShowStorePopup(storeId));
             InfoCommand = new DelegateCommand<StoreViewModel>(async store => await OnInfo(store));
