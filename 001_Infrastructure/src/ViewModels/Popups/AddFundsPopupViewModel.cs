@@ -305,7 +305,7 @@ namespace Infrastructure.ViewModels.Popups
 
             // ExpireDate digits must be MMYY, for example "08/27" gives month "08" and year
             // "2027". Fewer than four digits makes Substring throw.
-            var (token, _) = await _cloverService.GetCardToken(new CardDto
+            var (token, isSuccess) = await _cloverService.GetCardToken(new CardDto
             {
                 Brand = SelectedCard.Number.ToCreditCardType().ToFriendlyName(typeof(DescriptionAttribute)),
                 Number = SelectedCard.Number.OnlyNumbers(),
@@ -314,6 +314,13 @@ namespace Infrastructure.ViewModels.Popups
                 Cvv = SelectedCard.Cvv,
                 AddressZip = SelectedCard.ZipCode
             });
+
+            if (!isSuccess)
+            {
+                UserDialogs.Instance.HideLoading();
+                await UserDialogs.Instance.AlertAsync(Localization["your_transaction_cannot_be_completed"], Localization["error"], Localization["okay"]);
+                return;
+            }
 
             var requestData = new AddFundsRequestModel
             {
