@@ -20,7 +20,7 @@ namespace Infrastructure.ViewModels.Popups
         {
             // The command stays disabled while the text does not parse or the tip is above the
             // total, and it re-checks whenever any of these three properties changes.
-            SetTipCommand = new DelegateCommand(OnSetTip, () => TipValue <= Total && IsTipsHaveCorrectValue)
+            SetTipCommand = new DelegateCommand(OnSetTip, () => Math.Abs(TipValue) <= Total && IsTipsHaveCorrectValue)
                 .ObservesProperty(() => TipValue)
                 .ObservesProperty(() => Total)
                 .ObservesProperty(() => IsTipsHaveCorrectValue);
@@ -161,7 +161,7 @@ namespace Infrastructure.ViewModels.Popups
                     TipValue = tipValue;
                 }
 
-                IsTipsMoreThanAmountText = TipValue > Total;
+                IsTipsMoreThanAmountText = Math.Abs(TipValue) > Total;
             }
         }
 
@@ -173,7 +173,7 @@ namespace Infrastructure.ViewModels.Popups
         {
             // This repeats the command's guard, so a stale enabled state cannot return a tip above
             // the total.
-            if (TipValue > Total)
+            if (Math.Abs(TipValue) > Total)
             {
                 return;
             }
