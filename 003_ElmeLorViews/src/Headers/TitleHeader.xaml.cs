@@ -47,13 +47,13 @@ namespace ElmeLor.Views.Headers
 
         public string TitleFontSize
         {
-            get => (string)GetValue(TitleFontSizeProperty);
+            get => Convert.ToString(GetValue(TitleFontSizeProperty));
             set
             {
                 if (string.Equals(TitleFontSize, value, StringComparison.Ordinal))
                     return;
 
-                SetValue(TitleFontSizeProperty, value);
+                SetValue(TitleFontSizeProperty, Convert.ToInt32(value));
                 OnPropertyChanged();
             }
         }
