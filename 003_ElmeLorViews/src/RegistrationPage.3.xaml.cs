@@ -41,7 +41,7 @@ namespace ElmeLor.Views
             form.Children.Add(passwordHintLabel);
 
             AddInputField(form, "phone_number", "please_enter_valid_phone_number",
-                null, nameof(RegistrationPageViewModel.IsPhoneNumberInvalid));
+                nameof(RegistrationPageViewModel.PhoneNumber), nameof(RegistrationPageViewModel.IsPhoneNumberInvalid));
 
             return form;
         }
