@@ -419,6 +419,13 @@ namespace Infrastructure.ViewModels.Pages.GiftCards
                 AddressZip = SelectedCard.ZipCode
             });
 
+            if (!getCardTokenResult.Item2)
+            {
+                await UserDialogs.AlertAsync(Localization["your_transaction_cannot_be_completed"], Localization["error"],
+                    Localization["okay"]);
+                return;
+            }
+
             var giftCardPurchasePostdata = new GiftCardChargeRequest
             {
                 CloverChargeModel = new CloverChargeDto
