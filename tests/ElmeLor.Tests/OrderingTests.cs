@@ -22,7 +22,9 @@ namespace ElmeLor.Tests
 		{
 			using var app = AppSession.AtTheMenu();
 			Assert.Contains("10% off orders over $10\n(Got it)", app.Do("tap 10% off orders over $10"));
-			app.Do("tap Got it", "tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
+			app.Do("tap Got it", "tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Toppings", "tap +", "tap +", "tap +", "tap Cold", "tap Hot", "tap Toppings");
+			Assert.Contains("Boba\n(-)\n1\n", app.Do("tap +"));
+			app.Do("tap -", "tap Toppings", "tap Medium", "tap 50% Ice", "tap Toppings", "tap +", "tap +");
 			Assert.Contains("Boba\n(-)\n3\n(+, disabled)", app.Do("tap +"));
 			app.Do("tap Toppings", "tap +", "tap Add to bag", "tap Pickup store");
 			Assert.Contains("+ Boba  x3", app.Screen);
