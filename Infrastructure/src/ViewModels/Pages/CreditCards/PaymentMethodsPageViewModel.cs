@@ -246,8 +246,8 @@ namespace Infrastructure.ViewModels.Pages.CreditCards
         /// <inheritdoc />
         protected override async Task LoadData(bool isForce = false)
         {
-            // Gift cards come from the server, credit cards only from the local cache; the cached
-            // call is used unless isForce is set.
+            // Gift cards come from the server, credit cards only from the local cache; the loader
+            // shows unless isForce is set.
             await _apiClient.ExecuteRequest(
                 () => _apiClient.SybevanInfrastructureApi.GetMembersCards(_userService.MemberId),
                 handlers => handlers.OnComplete(OnGetMembersCardsComplete),

@@ -263,8 +263,8 @@ namespace Infrastructure.ViewModels.Pages.Tabs
                 return;
             }
 
-            // A forced load passes false as the cache flag, which skips the cached
-            // "ProfileCacheKey" response.
+            // A forced load shows no loader. The response is saved under "ProfileCacheKey", and
+            // that copy is offered only when offline.
             await _apiClient.ExecuteRequest(() => _apiClient.SybevanInfrastructureApi.GetMember(_userService.MemberId),
                 handlers =>
                 {

@@ -306,7 +306,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
                 return;
             }
 
-            // Without force the cached response may be used; forcing skips it. Errors are not
+            // Without force the loader shows; a forced load runs without it. Errors are not
             // shown to the user for this request.
             await _apiClient.ExecuteRequest<BaseResponseModel<List<GiftCardResponseModel>>>(
                 () => _apiClient.SybevanInfrastructureApi.GetMembersCards(_userService.MemberId),
