@@ -13,7 +13,6 @@ namespace ElmeLor.Tests
 
 		static string Points(AppSession app) => app.Patron("GetMemberRewards", 1001)["pointBalance"].ToString();
 
-		// J11
 		[Fact]
 		public void HomeGreetsTheMemberWithPointsAndTheThemeBanners()
 		{
@@ -24,7 +23,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("web https://example.com/welcome", app.Do("tap Read more"));
 		}
 
-		// J12
 		[Fact]
 		public void MemberBarcodeShowsTheMemberIdAndPointsOnTheScanTab()
 		{
@@ -36,7 +34,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("250\nAnn Lee", scan);
 		}
 
-		// J13
 		[Fact]
 		public void RewardsShowTheBalanceTiersAndRedemptionHistory()
 		{
@@ -48,7 +45,6 @@ namespace ElmeLor.Tests
 			Assert.Contains(DateTime.Today.AddDays(-30).ToString("MMMM yyyy") + "\n100", rewards);
 		}
 
-		// J14
 		[Fact]
 		public void AnOfferOpensInAPopupAndSeenOffersClearTheBadge()
 		{
@@ -60,7 +56,7 @@ namespace ElmeLor.Tests
 			Assert.DoesNotContain("(Offers)\n•", app.Screen);
 		}
 
-		// J14, as a guest: the offers ask for an account first.
+		// As a guest, the offers ask for an account first.
 		[Fact]
 		public void AGuestIsAskedToSignUpBeforeTheOffers()
 		{
@@ -69,7 +65,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("Create an account", app.Do("tap Offers"));
 		}
 
-		// J15
 		[Fact]
 		public void MessagesOpenAndAHiddenOneLeavesTheServerList()
 		{
@@ -82,7 +77,6 @@ namespace ElmeLor.Tests
 			Assert.DoesNotContain("(Messages)\n•", app.Do("back"));
 		}
 
-		// J16
 		[Fact]
 		public void SharedInviteLinkOpensSignUpWithTheReferral()
 		{
@@ -94,7 +88,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("[Referral code: Ann Lee]", app.Screen);
 		}
 
-		// J17; a receipt is claimed once: a second scan of it goes wrong and credits nothing,
+		// A receipt is claimed once: a second scan of it goes wrong and credits nothing,
 		// and an unknown store on the same page is not taken from the scan before.
 		[Fact]
 		public void AScannedReceiptCreditsThePointsOnce()
@@ -112,7 +106,6 @@ namespace ElmeLor.Tests
 			Assert.Equal("262", Points(app));
 		}
 
-		// J18
 		[Fact]
 		public void TransactionHistoryListsTheMembersPurchases()
 		{
@@ -121,7 +114,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("- Downtown", app.Do("open TransactionHistoryPage"));
 		}
 
-		// J35
 		[Fact]
 		public void FeedbackIsSentThroughTheMailComposer()
 		{
@@ -132,7 +124,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("Great tea", app.Screen);
 		}
 
-		// J36
 		[Fact]
 		public void MoreLinksOpenTheWebPageOrTheBrowser()
 		{
@@ -142,7 +133,6 @@ namespace ElmeLor.Tests
 			Assert.Contains("-- browser: https://instagram.example.com/elmelor", app.Do("back", "tap ic_instagram_logo"));
 		}
 
-		// J37
 		[Fact]
 		public void AnOptionalUpdateCanBeSkipped()
 		{
@@ -153,7 +143,7 @@ namespace ElmeLor.Tests
 			Assert.Contains("tabs: [Home]", app.WaitFor("tabs:"));
 		}
 
-		// Rules: a receipt code must be a JSON object with a till, a transaction and an amount (an unknown store: J17).
+		// Rules: a receipt code must be a JSON object with a till, a transaction and an amount; an unknown store is covered above.
 		[Theory]
 		[InlineData("not a receipt")]
 		[InlineData("{\"shop_id\":1,\"trans_num\":\"5001\",\"total_amount\":\"12.40\"}")]
