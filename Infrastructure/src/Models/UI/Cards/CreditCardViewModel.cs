@@ -26,9 +26,10 @@ namespace Infrastructure.Models.UI.Cards
         }
 
         /// <summary>
-        /// Keeps only the last four characters. For example, 4111111111111111 gives *1111.
+        /// Keeps only the last four characters. For example, 4111111111111111 gives *1111. A
+        /// shorter number, such as the "-" of an order without payments, shows as it is.
         /// </summary>
-        public string ShortNumber => "*" + Number.Substring(Number.Length - 4, 4);
+        public string ShortNumber => Number.Length < 4 ? Number : "*" + Number.Substring(Number.Length - 4, 4);
 
         public string Cvv
         {
