@@ -22,6 +22,8 @@ namespace ElmeLor.Tests
 			using var app = new AppSession(seed =>
 			{
 				var orders = seed["orders"].AsArray();
+				// An order the server holds without payments is listed all the same.
+				orders[0].AsObject().Remove("payments");
 				for (var i = 0; i < 25; i++)
 				{
 					var copy = orders[0].DeepClone();

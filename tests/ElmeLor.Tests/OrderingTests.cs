@@ -20,7 +20,8 @@ namespace ElmeLor.Tests
 		[Fact]
 		public void MemberOrdersForPickupAndTheServerHoldsItemsTotalAndPayment()
 		{
-			using var app = AppSession.AtTheMenu();
+			// A promotion sent without an activation mode leaves the others listed.
+			using var app = AppSession.AtTheMenu(editSeed: seed => seed["promos"][1].AsObject().Remove("activationMode"));
 			Assert.Contains("10% off orders over $10\n(Got it)", app.Do("tap 10% off orders over $10"));
 			app.Do("tap Got it", "tap Milk Tea", "tap Jasmine Tea", "tap Hot", "tap Toppings", "tap +", "tap +", "tap +", "tap Cold", "tap Hot", "tap Toppings");
 			Assert.Contains("Boba\n(-)\n1\n", app.Do("tap +"));
