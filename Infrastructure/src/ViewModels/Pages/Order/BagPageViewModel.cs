@@ -655,7 +655,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 		/// </summary>
 		private void OnCheckSoldOut(object sender, ElapsedEventArgs e)
 		{
-			Device.BeginInvokeOnMainThread(() =>
+			InvokeOnMainThread(() =>
 			{
 				foreach (var product in _bagService.GetAllProducts())
 				{

@@ -59,7 +59,7 @@ namespace Infrastructure.ViewModels.Pages.Order
             //search location/address
             _searchSubjectSubject
                 .Throttle(AppConstants.DateTimeConstants.DefaultSearchDelayTime)
-                .Subscribe(text => Device.BeginInvokeOnMainThread(() => SearchPlacesAsync(text)));
+                .Subscribe(text => InvokeOnMainThread(() => SearchPlacesAsync(text)));
 
             //bind variables
             SearchResults = new ObservableCollection<AddressViewModel>();

@@ -654,7 +654,7 @@ namespace Infrastructure.ViewModels.Pages.Order
 		/// </summary>
 		private void OnCheckSoldOut(object sender, ElapsedEventArgs e)
 		{
-			Device.BeginInvokeOnMainThread(() =>
+			InvokeOnMainThread(() =>
 			{
 				if (ProductsGroup == null)
 					return;

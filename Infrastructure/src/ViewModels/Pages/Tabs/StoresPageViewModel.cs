@@ -107,7 +107,7 @@ namespace Infrastructure.ViewModels.Pages.Tabs
             // This subscription is never disposed, so it lives as long as this view model does.
             _searchSubjectSubject
                 .Throttle(AppConstants.DateTimeConstants.DefaultSearchDelayTime)
-                .Subscribe(text => MainThread.BeginInvokeOnMainThread(() => SearchPlaces(text)));
+                .Subscribe(text => InvokeOnMainThread(() => SearchPlaces(text)));
 
             ShowStorePopupCommand = new DelegateCommand<string>(async storeId => await OnShowStorePopup(storeId));
             InfoCommand = new DelegateCommand<StoreViewModel>(async store => await OnInfo(store));
