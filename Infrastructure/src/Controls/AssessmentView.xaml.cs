@@ -233,7 +233,6 @@ namespace Infrastructure.Controls
                 }
 
                 control._stackLayout.Children.Add(grid);
-                control.Content = control._stackLayout;
             }
 
             // The new images are all empty, so the stored selection is drawn again. For example,

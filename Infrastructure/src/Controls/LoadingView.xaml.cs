@@ -7,8 +7,6 @@ namespace Infrastructure.Controls
 		public LoadingView()
 		{
 			InitializeComponent();
-
-			RotateImage();
 		}
 
 		private bool _isRotating;
