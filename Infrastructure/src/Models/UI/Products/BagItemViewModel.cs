@@ -248,6 +248,11 @@ namespace Infrastructure.Models.UI.Products
             }
         }
 
+        /// <summary>
+        /// One item's price before any reward: the selected size price when a size is chosen.
+        /// </summary>
+        private decimal UnitPrice => Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price;
+
         public void ApplyRewardState()
         {
             if (!IsRewardAvailable) return;
@@ -260,8 +265,7 @@ namespace Infrastructure.Models.UI.Products
             if (reward.PercentDiscount != 0)
             {
                 //calculate % discount
-                var unitPrice = Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price;
-                Price = unitPrice - unitPrice / 100 * reward.PercentDiscount;
+                Price = UnitPrice - UnitPrice / 100 * reward.PercentDiscount;
                 // The percent applies to products only, toppings are added back at full price.
                 // Example: products 20, toppings 3, 10% gives 20 - 2 + 3 = 21.
                 Subtotal = Product.ProductsSubtotal - Product.ProductsSubtotal / 100 * reward.PercentDiscount + Product.ToppingsSubtotal;
@@ -269,7 +273,7 @@ namespace Infrastructure.Models.UI.Products
             else if (reward.DollarDiscount != 0)
             {
                 //calculate $ discount
-                Price = (Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price) - reward.DollarDiscount;
+                Price = UnitPrice - reward.DollarDiscount;
                 // The dollar discount is taken once per unit. Example: products 20 for quantity 2,
                 // toppings 3, $4 off gives 20 - 8 + 3 = 15.
                 Subtotal = Product.ProductsSubtotal - reward.DollarDiscount * Quantity + Product.ToppingsSubtotal;
@@ -288,7 +292,7 @@ namespace Infrastructure.Models.UI.Products
         public void ApplyDefaultState()
         {
             //set defaults
-            Price = Product.HasSelectedSize ? Product.SelectedSizePrice : Product.Price;
+            Price = UnitPrice;
             Subtotal = Product.ProductsSubtotal + Product.ToppingsSubtotal - Product.AllProductsPromoDiscount;
             IsRewardApplied = false;
 
