@@ -616,19 +616,8 @@ namespace Infrastructure.Controls
 
         public SteppedProgressView()
         {
-            _paint = new SKPaint
-            {
-                IsAntialias = true,
-                StrokeCap = SKStrokeCap.Round,
-                StrokeJoin = SKStrokeJoin.Round
-            };
-
-            _textPaint = new SKPaint
-            {
-                IsAntialias = true,
-                StrokeCap = SKStrokeCap.Round,
-                StrokeJoin = SKStrokeJoin.Round
-            };
+            _paint = CreatePaint();
+            _textPaint = CreatePaint();
 
             // Bindable property callbacks do not run for default values, so this call sets the
             // initial HeightRequest. It must follow the creation of _textPaint, which
@@ -969,22 +958,17 @@ namespace Infrastructure.Controls
                 return;
             }
 
-            _paint = new SKPaint
-            {
-                IsAntialias = true,
-                StrokeCap = SKStrokeCap.Round,
-                StrokeJoin = SKStrokeJoin.Round
-            };
-
-            _textPaint = new SKPaint
-            {
-                IsAntialias = true,
-                StrokeCap = SKStrokeCap.Round,
-                StrokeJoin = SKStrokeJoin.Round
-            };
-
+            _paint = CreatePaint();
+            _textPaint = CreatePaint();
             _paintsDisposed = false;
         }
+
+        private static SKPaint CreatePaint() => new SKPaint
+        {
+            IsAntialias = true,
+            StrokeCap = SKStrokeCap.Round,
+            StrokeJoin = SKStrokeJoin.Round
+        };
 
         /// <summary>
         /// Clears both caches whichever image changed. Nulling the fields is what lets the Load
