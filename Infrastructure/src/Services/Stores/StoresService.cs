@@ -64,15 +64,17 @@ namespace Infrastructure.Services.Stores
             _lastSearch = requestData;
 
             // Replaced before the request starts, so callers of the parameterless overload get
-            // this search's task.
-            _taskCompletionSource = new TaskCompletionSource<List<StoreViewModel>>();
+            // this search's task. The response completes the task of its own search, even when a
+            // newer search has replaced the shared one; a request that ends without a list
+            // (no network, a server error or a null response) completes it with an empty list.
+            TaskCompletionSource<List<StoreViewModel>> taskCompletionSource = _taskCompletionSource = new TaskCompletionSource<List<StoreViewModel>>();
             _apiClient.ExecuteRequest<List<StoreResponseModel>>(
                  () => _apiClient.SybevanOrderApi.GetStore(requestData),
                 handlers =>
                 {
-                    handlers.OnComplete(OnGetStores);
+                    handlers.OnComplete(response => OnGetStores(response, taskCompletionSource));
                 },
-                showLoader, true);
+                showLoader, true).ContinueWith(request => taskCompletionSource.TrySetResult(new List<StoreViewModel>()));
 
             return _taskCompletionSource.Task;
         }
@@ -114,10 +116,10 @@ namespace Infrastructure.Services.Stores
             GetStoresAsync(0, 0, 0, false, true);
         }
 
-        private void OnGetStores(List<StoreResponseModel> storeResponseModels)
+        private void OnGetStores(List<StoreResponseModel> storeResponseModels, TaskCompletionSource<List<StoreViewModel>> taskCompletionSource)
         {
-            // With a null response the task is never completed, so anyone awaiting it keeps
-            // waiting.
+            // A null response leaves the task to the request's continuation, which completes it
+            // with an empty list.
             if (storeResponseModels != null)
             {
                 List<long> favouriteStores = _cacheService.Get<List<long>>("FavouriteStoresKey") ?? new List<long>();
@@ -144,7 +146,7 @@ namespace Infrastructure.Services.Stores
                     store.IsFavourite = favouriteStores.Any(id => id == store.Id);
                 }
 
-                _taskCompletionSource.SetResult(result);
+                taskCompletionSource.SetResult(result);
             }
         }
     }
