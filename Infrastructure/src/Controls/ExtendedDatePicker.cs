@@ -168,14 +168,13 @@ namespace Infrastructure.Controls
 				PresetMaximumDate = MaximumDate;
 			}
 			else if(propertyName == DateProperty.PropertyName ||
-			        propertyName == IsFocusedProperty.PropertyName ||
 			        (propertyName == IsFocusedProperty.PropertyName
 			         && !IsFocused
 			         && Date.Date == DateTime.Now.Date))
 			{
 				MaximumDate = PresetMaximumDate;
-				// Any change of Date or focus copies Date into NullableDate, so opening the picker
-				// fills in a value even if nothing is picked.
+				// A change of Date copies it into NullableDate. So does closing the picker on
+				// today's date, which raises no Date change; opening it fills in nothing.
 				AssignValue();
 			}
 			else if(propertyName == NullableDateProperty.PropertyName)
@@ -185,8 +184,9 @@ namespace Infrastructure.Controls
 				if(NullableDate != null)
 				{
 					Date = NullableDate.Value;
-					UpdateDate();
 				}
+
+				UpdateDate();
 			}
 		}
 
