@@ -13,6 +13,7 @@ using FFImageLoading.Cache;
 using Plugin.FirebasePushNotification;
 using ElmeLor.Views.Pages.Base;
 using Infrastructure.Models.UI.Products;
+using Infrastructure.ViewModels.Pages.Order;
 
 namespace ElmeLor.Views.Pages.Order
 {
@@ -35,6 +36,10 @@ namespace ElmeLor.Views.Pages.Order
                 quantityLabel.Triggers.Add(CreateToppingTrigger(typeof(Label), nameof(ToppingViewModel.IsSoldOut), VisualElement.IsVisibleProperty, false));
 
                 var tapGesture = new TapGestureRecognizer();
+                // A tap adds the topping through the page's AddToppingCommand; the row's own
+                // BindingContext is the topping, so the command is found on the page's view model.
+                tapGesture.SetBinding(TapGestureRecognizer.CommandProperty, new Binding(nameof(ProductDetailsPageViewModel.AddToppingCommand),
+                    source: new RelativeBindingSource(RelativeBindingSourceMode.FindAncestorBindingContext, typeof(ProductDetailsPageViewModel))));
                 // Binding to "." makes the command parameter the whole ToppingViewModel, not one
                 // of its properties.
                 tapGesture.SetBinding(TapGestureRecognizer.CommandParameterProperty, ".");
